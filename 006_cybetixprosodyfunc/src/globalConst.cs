@@ -1,0 +1,41 @@
+using System.Net;
+
+namespace cybetix.prosody.func;
+
+public class globalConst
+{
+    private static string apiProdSrv01 = "https://chat-api.example";
+    private static string apiProdSrv02 = "https://chat-api-2.example";
+
+    private static string apiProdSrvCheckLink1 = apiProdSrv01 + "/healthz";
+    private static string apiProdSrvCheckLink2 = apiProdSrv02 + "/healthz";
+    
+    public static string apiSrvCurrent()
+    {
+        string asw = "";
+        HttpWebRequest req = (HttpWebRequest)WebRequest.Create(apiProdSrvCheckLink2);
+        req.AllowAutoRedirect = false;
+        req.Method = "HEAD";
+        try
+        {
+            req.GetResponse();
+            asw = apiProdSrv02;
+        }
+        catch (WebException ex)
+        {
+            req = (HttpWebRequest)WebRequest.Create(apiProdSrvCheckLink1);
+            req.AllowAutoRedirect = false;
+            req.Method = "HEAD";
+            try
+            {
+                req.GetResponse();
+                asw = apiProdSrv01;
+            }
+            catch (WebException)
+            {
+            }
+        }
+
+        return asw;
+    }
+}

@@ -1,0 +1,28 @@
+/*
+ * Checks the database for a work group of the given client whose name matches exactly.
+ */
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using cybetix.client.db;
+
+using static cybetix.programs.func.programm;
+
+
+namespace cybetix.client.func
+{
+	public partial class workGroup
+	{
+		public class exists
+		{
+			public static bool byGUID(long incGUID, string name)
+			{
+
+				if (new clientModel().workGroups.Where(w => w.clientId == incGUID && w.name == name).ToList().Count == 0)
+				{ return false; }
+				else
+				{ return true; }
+			}
+		}
+
+	}
+}

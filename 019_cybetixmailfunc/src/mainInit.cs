@@ -1,0 +1,197 @@
+/*
+ * Builds one queued message and sends it over SMTP. _new checks the sender profile, builds a
+ * multipart message from the entry's stored body and the attachments fetched for that entry, then
+ * asks initSMTPConnectAsync for a client. That method picks the server from the sender's domain,
+ * connects over SSL and logs in. Several early failures write a reason into the entry's comment
+ * and push it back through putModifyAsync; initImapConnect maps domains to IMAP servers in the
+ * same way.
+ */
+using System;
+using System.Threading.Tasks;
+using MailKit;
+using MailKit.Net.Smtp;
+using MailKit.Net.Imap;
+using MimeKit;
+using MailKit.Net.Pop3;
+using cybetix.mail.db;
+using System.Net.Mail;
+
+namespace cybetix.mail.func
+{
+    public class mainInit
+    {
+        /// <summary>
+        /// Returns an authenticated client, or null once the reason has been stored on tMSG and
+        /// sent to the backend; the connect and login calls block and throw on failure instead of
+        /// returning null.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<MailKit.Net.Smtp.SmtpClient?> initSMTPConnectAsync(string incUserProfileEmail, string incUserProfilePassword, cybetix.mail.db.msgQuery tMSG, string authString)
+        {
+            var smtp = new MailKit.Net.Smtp.SmtpClient();
+            var emailSender = new MailAddress(incUserProfileEmail);
+            switch (emailSender.Host)
+            {
+                case "company.example":
+                case "yandex.ru":
+                case "client-a.example":
+                case "company-global.example":
+                    smtp.Connect("smtp.yandex.com", 465, true);
+                    break;
+                case "client-b.example":
+                case "mail.ru":
+                case "client-c.example":
+                case "list.ru":
+                case "inbox.ru":
+                    smtp.Connect("smtp.mail.ru", 465, true);
+                    break;
+                case "tech.example":
+                    smtp.Connect("h01.vps.tech.example", 465, true);
+                    break;
+                case null:
+                    tMSG.comment = "Error smth wrong with address";
+                    await msgQuery.api.putData.putModifyAsync(tMSG, authString);
+                    return null;
+                default:
+                    tMSG.comment = "Error No server to send Set";
+                    await msgQuery.api.putData.putModifyAsync(tMSG, authString);
+                    return null;
+            }
+            smtp.Authenticate(incUserProfileEmail, incUserProfilePassword);
+
+            return smtp;
+        }
+
+        /// <summary>
+        /// Uses the same domain table, but returns null for unknown domains without recording
+        /// anything, and gives the tech.example domain its own host and port.
+        /// </summary>
+        public static MailKit.Net.Imap.ImapClient? initImapConnect(string incUserProfileEmail, string incUserProfilePassword)
+        {
+            var imapClient = new MailKit.Net.Imap.ImapClient();
+            var emailSender = new MailAddress(incUserProfileEmail);
+            switch (emailSender.Host)
+            {
+                case "company.example":
+                case "yandex.ru":
+                case "client-a.example":
+                case "company-global.example":
+                    imapClient.Connect("imap.yandex.com", 993, true);
+                    break;
+                case "client-b.example":
+                case "mail.ru":
+                case "client-c.example":
+                case "list.ru":
+                case "inbox.ru":
+                    imapClient.Connect("imap.mail.ru", 993, true);
+                    break;
+                case "tech.example":
+                    imapClient.Connect("mail.tech.example", 995, true);
+                    break;
+                default:
+                    return null;
+            }
+            imapClient.Authenticate(incUserProfileEmail, incUserProfilePassword);
+
+            return imapClient;
+        }
+
+        /// <summary>
+        /// Copies the bytes straight into chars, two bytes per char in machine order, with no text
+        /// decoding, so the stored body must hold UTF-16 code units; for example, 4 bytes give a
+        /// 2-character string.
+        /// </summary>
+        static string GetString(byte[] bytes)
+        {
+            char[] chars = new char[bytes.Length / sizeof(char)];
+            System.Buffer.BlockCopy(bytes, 0, chars, 0, bytes.Length);
+            return new string(chars);
+        }
+
+        public static async System.Threading.Tasks.Task<bool> _new(cybetix.mail.db.msgQuery tMSG, string? sender, string? senderName, string? senderPassword, string authString)
+        {
+            // A missing sender address or display name is recorded on the entry and stops the
+            // send.
+            if ((sender == null) || (senderName == null))
+            {
+                tMSG.comment = "Error User mail Profile not set";
+                await msgQuery.api.putData.putModifyAsync(tMSG, authString);
+                return false;
+            }
+            var globalSender = new MailboxAddress(senderName, sender);
+
+            // A missing recipient returns false without updating the entry.
+            if (tMSG.address == null)
+            {
+                return false;
+            }
+            await cybetix.tools.log.init("POSTSystem ", "Mail now started to fill");
+            var message = new MimeMessage();
+            var to = new MailboxAddress(tMSG.addressName, tMSG.address);
+            message.To.Add(to);
+            message.From.Add(globalSender);
+            message.Subject = tMSG.subject;
+
+            // The body is always sent as a plain-text part built from the raw bytes of valueB.
+            var bodyPart = new TextPart("plain")
+            {
+                Text = GetString(tMSG.valueB)
+            };
+
+            // multipart/mixed puts the body first and each attachment after it; the message is
+            // multipart even when there are no files.
+            var multipart = new Multipart("mixed");
+            multipart.Add(bodyPart);
+
+            // Load attachments
+            var fs = await msgQueryFile.api.getData.byQueryId(tMSG.Id, authString);
+            foreach (var f in fs)
+            {
+                string? fnmae = f.name;
+
+                // Read the file data
+                System.IO.Stream data = new System.IO.MemoryStream(f.data);
+                MimePart attachment = new MimePart
+                {
+                    Content = new MimeContent(data)
+                };
+
+                attachment.ContentDisposition = new ContentDisposition(ContentDisposition.Attachment);
+                // Base64 transfer encoding keeps binary file data intact over SMTP.
+                attachment.ContentTransferEncoding = ContentEncoding.Base64;
+
+                attachment.FileName = f.name;
+
+                multipart.Add(attachment);
+            }
+
+            message.Body = multipart;
+            await cybetix.tools.log.init("POSTSystem ", "Mail now finished to fill");
+
+            // The server connection is opened only after the message has been fully built.
+            var smtp = await initSMTPConnectAsync(sender, senderPassword, tMSG, authString);
+            if (smtp == null) return false;
+            try
+            {
+                smtp.Send(message);
+                await cybetix.tools.log.init("POSTSystem ", "Mail now sended");
+            }
+            catch (Exception e)
+            {
+                await cybetix.tools.log.init("POSTSystem ", "Mail now data saved");
+                tMSG.comment = e.Message;
+                smtp.Disconnect(true);
+                smtp.Dispose();
+                return false;
+            }
+            smtp.Disconnect(true);
+            smtp.Dispose();
+            // After a successful send the entry is pushed back as it stands, and true is returned
+            // once that call completes.
+            await msgQuery.api.putData.putModifyAsync(tMSG, authString);
+
+            return true;
+        }
+
+
+    }
+}
