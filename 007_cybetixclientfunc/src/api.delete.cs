@@ -14,7 +14,7 @@ namespace cybetix.client.func
 {
 	public partial class workGroup
 	{
-		public class api
+		public partial class api
 		{
 			public class delete
 			{

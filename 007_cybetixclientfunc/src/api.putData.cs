@@ -16,7 +16,7 @@ namespace cybetix.client.func
 {
 	public partial class workGroup
 	{
-		public class api
+		public partial class api
 		{
 			public class putData
 			{

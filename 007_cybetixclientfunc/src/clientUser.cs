@@ -62,7 +62,7 @@ public class clientUser
             public static async Task<cybetix.client.db.clientUser?> forAuth(string authString)
             {
                 //------------------------------------------
-                string url  = await globalConst.apiSrvCurrent(true) + "/api/auth/" + authString;
+                string url  = await pLib.globalConst.apiSrvCurrent(true) + "/api/auth/" + authString;
                 // Network, read and parse steps all sit inside this try, so the method does not
                 // throw for them and reports failure only as null.
                 try
@@ -101,7 +101,7 @@ public class clientUser
             public static async Task<List<cybetix.client.db.clientUser>?> getAll(string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/" + authString;
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/" + authString;
                 try
                 {
                     //------------------------------------------
@@ -131,7 +131,7 @@ public class clientUser
             public static async Task<List<cybetix.client.db.clientUser>?> getAllEnabled(string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/all/enabled/" + authString;
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/all/enabled/" + authString;
                 try
                 {
                     //------------------------------------------
@@ -160,7 +160,7 @@ public class clientUser
             public static async Task<cybetix.client.db.clientUser?> getClientUser(long Id, string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/" + Id.ToString() + "," + authString;
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/" + Id.ToString() + "," + authString;
                 try
                 {
                     //------------------------------------------
@@ -189,7 +189,7 @@ public class clientUser
             public static async Task<List<cybetix.client.db.clientUser>?> byClientId(long Id, string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/byClientId/" + Id.ToString() + "," + authString;
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/byClientId/" + Id.ToString() + "," + authString;
                 try
                 {
                     //------------------------------------------
@@ -218,7 +218,7 @@ public class clientUser
             public static async Task<List<cybetix.client.db.clientUser>?> byClientIdEnabled(long Id, string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/byClientId/enabled/" + Id.ToString() + "," + authString;
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/byClientId/enabled/" + Id.ToString() + "," + authString;
                 try
                 {
                     //------------------------------------------
@@ -247,7 +247,7 @@ public class clientUser
             public static async Task<cybetix.client.db.clientUser?> byTelegramChatId(long Id, string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/byTelegramChatId/" + Id.ToString() + "," + authString;
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/byTelegramChatId/" + Id.ToString() + "," + authString;
                 try
                 {
                     //------------------------------------------
@@ -277,7 +277,7 @@ public class clientUser
             public static async Task<cybetix.client.db.clientUser?> byEmail(string email, string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/byEmail/" + email + "," + authString;
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/byEmail/" + email + "," + authString;
                 try
                 {
                     //------------------------------------------
@@ -306,7 +306,7 @@ public class clientUser
             public static async Task<cybetix.client.db.clientUser?> byEncryptedPasswordAndEmail(string email, string password, string authString)
             {
                 //------------------------------------------
-                string url = await globalConst.apiSrvCurrent(true) + "/api/clientUser/byEncryptedPasswordAndEmail/" + authString + "?email=" + Uri.EscapeDataString(email ?? "") + "&password=" + Uri.EscapeDataString(password ?? "");
+                string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/byEncryptedPasswordAndEmail/" + authString + "?email=" + Uri.EscapeDataString(email ?? "") + "&password=" + Uri.EscapeDataString(password ?? "");
                 try
                 {
                     //------------------------------------------
@@ -346,7 +346,7 @@ public class clientUser
 
                 // The path segment before the comma is whatever inc.ToString() returns, or empty
                 // when inc is null; authString follows the comma.
-                string url  = await globalConst.apiSrvCurrent(true) + "/api/clientUser/new/" + inc?.ToString() + "," + authString;
+                string url  = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/new/" + inc?.ToString() + "," + authString;
                 // The request body is written by System.Net.Http.Json, but the reply is read by
                 // Newtonsoft.Json, so property names must round-trip through both serializers.
                 var response = await client.PostAsJsonAsync(url, inc);
@@ -367,7 +367,7 @@ public class clientUser
             {
                 HttpClient client  = new HttpClient();
 
-                string url  = await globalConst.apiSrvCurrent(true)+ "/api/clientUser/modify/" + inc?.ToString() + "," + authString;
+                string url  = await pLib.globalConst.apiSrvCurrent(true)+ "/api/clientUser/modify/" + inc?.ToString() + "," + authString;
                 var response = await client.PutAsJsonAsync(url, inc);
                 using var content = response.Content;
                 var data = await content.ReadAsStringAsync();
@@ -393,7 +393,7 @@ public class clientUser
             {
                 HttpClient client  = new HttpClient();
 
-                string url  = await globalConst.apiSrvCurrent(true) + "/api/clientUser/byId/" + inc.ToString() + "," + authString;
+                string url  = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientUser/byId/" + inc.ToString() + "," + authString;
                 try
                 {
                     // The nested using blocks release the content and the response when the method

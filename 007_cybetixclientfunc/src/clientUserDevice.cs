@@ -459,13 +459,13 @@ namespace cybetix.client.func
             /// its key matters to the delete. If no row has that key, EF Core raises a concurrency
             /// exception on save.
             /// </summary>
-            public static async Task initAsync(client.db.clientUserDevice Inc)
+            public static async Task initAsync(cybetix.client.db.clientUserDevice Inc)
             {
                 cybetix.client.clientModel nForm = new();
                 nForm.clientUserDevices.Remove(Inc);
                 await nForm.SaveChangesAsync();
             }
-            public static void init(client.db.clientUserDevice Inc)
+            public static void init(cybetix.client.db.clientUserDevice Inc)
             {
                 cybetix.client.clientModel nForm = new();
                 nForm.clientUserDevices.Remove(Inc);
@@ -478,7 +478,7 @@ namespace cybetix.client.func
             /// Setting the entry state to Modified attaches Inc and marks every property as
             /// changed, so the save writes all columns from Inc, not just the edited ones.
             /// </summary>
-            public static void init(client.db.clientUserDevice Inc)
+            public static void init(cybetix.client.db.clientUserDevice Inc)
             {
                 var nForm = new cybetix.client.clientModel();
                 if (nForm != null)
@@ -490,7 +490,7 @@ namespace cybetix.client.func
             /// <summary>
             /// Same full-row update, returning the instance that was passed in.
             /// </summary>
-            public static client.db.clientUserDevice initD(client.db.clientUserDevice Inc)
+            public static cybetix.client.db.clientUserDevice initD(cybetix.client.db.clientUserDevice Inc)
             {
                 var nForm = new cybetix.client.clientModel();
                 if (nForm != null)

@@ -4,7 +4,7 @@
  * globalConst.apiSrvCurrent and puts the auth string into the URL path. func builds new entries
  * and either posts them to the API (addNew) or stores them with their files directly through the
  * Entity Framework context (initNew, then add.init). exists, add, del and modify each open a fresh
- * db.model context, and dataGridView.AllList is the row shape for a status grid.
+ * model context, and dataGridView.AllList is the row shape for a status grid.
  */
 using cybetix.mail.db;
 using cybetix.tools;
@@ -312,7 +312,7 @@ namespace cybetix.mail.func
             {
                 List<cybetix.mail.db.msgQuery> newDBdata;
 
-                db.model _model = new model();
+                model _model = new model();
                 newDBdata = _model.msgQueries.Where(w => w.Id == incID).ToList();
 
                 if (newDBdata.Count == 0)
@@ -331,7 +331,7 @@ namespace cybetix.mail.func
             {
                 // The collection initializer calls Add on msgQueries, so inc is tracked as a new
                 // row and inserted by SaveChanges.
-                db.model _model = new db.model() { msgQueries = { inc } };
+                model _model = new model() { msgQueries = { inc } };
                 // Saving comes before the file loop because EF Core writes any store-generated key
                 // back into inc.Id, which each file row then references.
                 _model.SaveChanges();
@@ -353,7 +353,7 @@ namespace cybetix.mail.func
             /// </summary>
             public static async System.Threading.Tasks.Task<cybetix.mail.db.msgQuery> initAsync(cybetix.mail.db.msgQuery inc)
             {
-                db.model _model = new db.model() { msgQueries = { inc } };
+                model _model = new model() { msgQueries = { inc } };
                 await _model.SaveChangesAsync();
                 return inc;
             }
@@ -366,7 +366,7 @@ namespace cybetix.mail.func
             /// </summary>
             public static async System.Threading.Tasks.Task initAsync(cybetix.mail.db.msgQuery Inc)
             {
-                db.model _model = new db.model();
+                model _model = new model();
                 _model.msgQueries.Remove(Inc);
                 await _model.SaveChangesAsync();
             }
@@ -375,7 +375,7 @@ namespace cybetix.mail.func
             /// </summary>
             public static void init(cybetix.mail.db.msgQuery Inc)
             {
-                db.model _model = new db.model();
+                model _model = new model();
                 _model.msgQueries.Remove(Inc);
                 _model.SaveChanges();
             }
@@ -389,7 +389,7 @@ namespace cybetix.mail.func
             /// </summary>
             static void init(cybetix.mail.db.msgQuery Inc)
             {
-                db.model _model = new db.model();
+                model _model = new model();
                 if (_model != null)
                 {
                     _model.Entry(Inc).State = Microsoft.EntityFrameworkCore.EntityState.Modified;

@@ -73,17 +73,17 @@ namespace cybetix {
                 currentPswd = pswdGet(password, email);
             }
 
-            var tCU = await cybetix.client.func.clientUser.api.getData.byEncryptedPasswordAndEmail(email, currentPswd, globalConst.apiKeyForDockerBot);
+            var tCU = await cybetix.client.func.clientUser.api.getData.byEncryptedPasswordAndEmail(email, currentPswd, pLib.globalConst.apiKeyForDockerBot);
 
             if (tCU.Id != 0) {
-                var by = await clientUserSetting.api.getData.byId(tCU.Id, globalConst.apiKeyForDockerBot);
+                var by = await clientUserSetting.api.getData.byId(tCU.Id, pLib.globalConst.apiKeyForDockerBot);
                 if (by == null) {
-                    clientUserSetting.func.defaultInit(tCU.Id, "", "", globalConst.apiKeyForDockerBot);
+                    clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                     return await startMain(email, password, secure);
                 } else {
                     if (by.Id == 0) {
-                        clientUserSetting.func.defaultInit(tCU.Id, "", "", globalConst.apiKeyForDockerBot);
+                        clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                         return await startMain(email, password, secure);
                     } else if (by.Id != 0) {
@@ -202,7 +202,7 @@ namespace cybetix {
                 return null;
             }
 
-            if (authString == globalConst.apiKeyForDockerBot) {
+            if (authString == pLib.globalConst.apiKeyForDockerBot) {
                 return await cybetix.client.func.clientUser.load.byIdAsync(1);
             } else {
                 authString = transformation.modifySTR(authString);

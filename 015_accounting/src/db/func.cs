@@ -18,9 +18,9 @@ namespace accounting.db
             /// <summary>
             /// Builds a fresh model on every call, so callers never share one instance.
             /// </summary>
-            public static accounting.db.model context()
+            public static accounting.model context()
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
 
                 if (context != null)
                     return context;

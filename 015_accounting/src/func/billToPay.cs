@@ -14,7 +14,7 @@ namespace accounting.func
         {
             public static async Task<accounting.db.billToPay> initAsync(accounting.db.billToPay inc)
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 context.billToPays.Add(inc);
                 // SaveChangesAsync writes the insert, and EF Core copies store-generated values
                 // back into inc.

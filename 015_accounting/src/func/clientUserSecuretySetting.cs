@@ -314,7 +314,7 @@ namespace accounting.func
             /// </summary>
             public static bool byGUID(long id)
             {
-                var db = new accounting.db.model();
+                var db = new accounting.model();
                 var docs = db.clientUserSecuretySettings.Where(w => w.Id == id).ToList();
                 if (docs.Count == 0) return false;
                 return true;
@@ -328,7 +328,7 @@ namespace accounting.func
             /// </summary>
             public static accounting.db.clientUserSecuretySetting init(accounting.db.clientUserSecuretySetting inc)
             {
-                accounting.db.model ncontext = new accounting.db.model();
+                accounting.model ncontext = new accounting.model();
                 ncontext.clientUserSecuretySettings.Add(inc);
                 ncontext.SaveChanges();
                 return inc;
@@ -339,7 +339,7 @@ namespace accounting.func
             /// </summary>
             public static async Task<accounting.db.clientUserSecuretySetting> initAsync(accounting.db.clientUserSecuretySetting inc)
             {
-                accounting.db.model ncontext = new accounting.db.model();
+                accounting.model ncontext = new accounting.model();
                 ncontext.clientUserSecuretySettings.Add(inc);
                 await ncontext.SaveChangesAsync();
                 return inc;
@@ -353,7 +353,7 @@ namespace accounting.func
             /// </summary>
             private static List<accounting.db.clientUserSecuretySetting>? all()
             {
-                accounting.db.model ncontext = accounting.db.func.load.context();
+                accounting.model ncontext = accounting.db.func.load.context();
                 if (ncontext == null) return null;
                 var items = ncontext.clientUserSecuretySettings.ToList();
                 return items;
@@ -375,7 +375,7 @@ namespace accounting.func
             /// </summary>
             private static accounting.db.clientUserSecuretySetting? byId(long incId)
             {
-                accounting.db.model ncontext = accounting.db.func.load.context();
+                accounting.model ncontext = accounting.db.func.load.context();
 
                 if (ncontext == null) return null;
                 var items = ncontext.clientUserSecuretySettings.Where(w => w.Id == incId).FirstOrDefault();

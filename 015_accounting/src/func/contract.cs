@@ -261,7 +261,7 @@ namespace accounting.func
             /// </summary>
             public static async Task<accounting.db.contract> initAsync(accounting.db.contract inc)
             {
-                accounting.db.model ncontext = new accounting.db.model();
+                accounting.model ncontext = new accounting.model();
                 ncontext.contracts.Add(inc);
                 await ncontext.SaveChangesAsync();
                 return inc;

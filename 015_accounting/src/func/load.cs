@@ -1,6 +1,6 @@
 /*
  * Reads bills straight from the database through EF Core instead of the web service. Each method
- * opens its own accounting.db.model context, runs one query and returns entities, so nothing is
+ * opens its own accounting.model context, runs one query and returns entities, so nothing is
  * shared between calls. The async methods either await EF Core's ToListAsync or run the
  * synchronous all and byId on the thread pool through Task.Run.
  */
@@ -23,21 +23,21 @@ namespace accounting.func
             /// </summary>
             private static List<accounting.db.billToPay> all()
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 return context.billToPays.ToList();
             }
             public static async Task<List<accounting.db.billToPay>> allInWork()
             {
                 // Bills in work are those with disabled false and payed false, so a paid or
                 // disabled bill is left out.
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 return await context.billToPays
                     .Where(w => w.disabled == false && w.payed == false)
                     .ToListAsync();
             }
             public static async Task<List<accounting.db.billToPay>> allActive()
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 return await context.billToPays
                     .Where(w => w.disabled == false)
                     .ToListAsync();
@@ -54,12 +54,12 @@ namespace accounting.func
             /// </summary>
             public static async Task<List<accounting.db.billToPay>> take100Async()
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 return await context.billToPays.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
             }
             public static async Task<List<accounting.db.billToPay>> take(int takeCount)
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 return await context.billToPays.OrderByDescending(ob => ob.Id).Take(takeCount).ToListAsync();
             }
             /// <summary>
@@ -67,7 +67,7 @@ namespace accounting.func
             /// </summary>
             public static accounting.db.billToPay? byId(long incId)
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 return context.billToPays.Where(w => w.Id == incId).FirstOrDefault();
             }
             /// <summary>
@@ -82,7 +82,7 @@ namespace accounting.func
             }
             public static async Task<List<accounting.db.billToPay>> byClient(long incClient)
             {
-                var context = new accounting.db.model();
+                var context = new accounting.model();
                 return await context.billToPays.Where(w => w.clientId == incClient).ToListAsync();
             }
         }

@@ -40,7 +40,7 @@ public class grayList
             /// </summary>
             public static async Task<db.grayList> byId(long id, string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/byId/{id},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/byId/{id},{authString}";
 
                 try
                 {
@@ -78,7 +78,7 @@ public class grayList
             /// </summary>
             public static async Task<db.grayList> byValue(string value, string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/byValue/{value},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/byValue/{value},{authString}";
 
                 try
                 {
@@ -111,7 +111,7 @@ public class grayList
             /// </summary>
             public static async Task<List<db.grayList>?> allActive(string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/allActive/{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/allActive/{authString}";
 
                 try
                 {
@@ -143,7 +143,7 @@ public class grayList
             /// </summary>
             public static async Task<List<db.grayList>?> all(string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/all/{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/all/{authString}";
 
                 try
                 {
@@ -181,7 +181,7 @@ public class grayList
             {
                 HttpClient client = new HttpClient();
 
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/new/{inc},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/new/{inc},{authString}";
 
                 // PostAsJsonAsync serializes with System.Text.Json, while the reply is read with
                 // Newtonsoft.Json. Property naming must therefore agree under both serializers.
@@ -205,7 +205,7 @@ public class grayList
             {
                 HttpClient client = new HttpClient();
 
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/modify/{inc},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/modify/{inc},{authString}";
 
                 HttpResponseMessage response = await client.PutAsJsonAsync(url, inc);
                 using (HttpContent content = response.Content)
@@ -232,7 +232,7 @@ public class grayList
             {
                 HttpClient client = new HttpClient();
 
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/delete/byId/{inc},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/grayList/delete/byId/{inc},{authString}";
 
                 try
                 {

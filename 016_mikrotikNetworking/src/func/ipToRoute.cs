@@ -40,7 +40,7 @@ public class ipToRoute
             /// </summary>
             public static async Task<db.ipToRoute> byId(long id, string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byId/{id},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byId/{id},{authString}";
 
                 try
                 {
@@ -73,7 +73,7 @@ public class ipToRoute
             /// </summary>
             public static async Task<List<db.ipToRoute>?> byTGUserId(long value, string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byTGUserId/{value},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byTGUserId/{value},{authString}";
 
                 try
                 {
@@ -108,7 +108,7 @@ public class ipToRoute
             /// </summary>
             public static async Task<db.ipToRoute?> byValueAndList(string value,string value2, string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byValueAndList/{value},{value2},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byValueAndList/{value},{value2},{authString}";
 
                 try
                 {
@@ -141,7 +141,7 @@ public class ipToRoute
             /// </summary>
             public static async Task<List<db.ipToRoute>?> byList(string value, string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byList/{value},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byList/{value},{authString}";
 
                 try
                 {
@@ -173,7 +173,7 @@ public class ipToRoute
             /// </summary>
             public static async Task<List<db.ipToRoute>?> all(string authString)
             {
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/all/{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/all/{authString}";
 
                 try
                 {
@@ -212,7 +212,7 @@ public class ipToRoute
             {
                 HttpClient client = new HttpClient();
 
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/new/{inc},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/new/{inc},{authString}";
 
                 HttpResponseMessage response = await client.PostAsJsonAsync(url, inc);
                 using (HttpContent content = response.Content)
@@ -235,7 +235,7 @@ public class ipToRoute
             {
                 HttpClient client = new HttpClient();
 
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/modify/{inc},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/modify/{inc},{authString}";
 
                 HttpResponseMessage response = await client.PutAsJsonAsync(url, inc);
                 using (HttpContent content = response.Content)
@@ -261,7 +261,7 @@ public class ipToRoute
             {
                 HttpClient client = new HttpClient();
 
-                string url = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/delete/byId/{inc},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/delete/byId/{inc},{authString}";
 
                 try
                 {

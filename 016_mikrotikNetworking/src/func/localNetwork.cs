@@ -2,7 +2,7 @@
  * Reads and saves local network records in two ways. One way is through a remote web service:
  * api.getData issues GETs, and api.putData sends the record as JSON by POST or PUT, each with an
  * auth string in the URL. The other way is directly in the database, where add, modify and load
- * each open their own new db.model context. The two ways share no state, and each call builds its
+ * each open their own new model context. The two ways share no state, and each call builds its
  * own HttpClient or context, so calls can come in any order. Web reads return null on any failure,
  * while web writes and database calls let exceptions reach the caller.
  */
@@ -185,7 +185,7 @@ namespace mikrotikNetworking.func
             {
                 // The collection initializer calls Add on the context's localNetworks set, so inc
                 // and any untracked entities reachable from it are marked Added.
-                var ctx = new db.model
+                var ctx = new model
                 {
                     localNetworks = { inc }
                 };
@@ -198,7 +198,7 @@ namespace mikrotikNetworking.func
 
             public static async Task<db.localNetwork> initAsync(mikrotikNetworking.db.localNetwork inc)
             {
-                var ctx = new db.model
+                var ctx = new model
                 {
                     localNetworks = { inc }
                 };
@@ -213,7 +213,7 @@ namespace mikrotikNetworking.func
         {
             public static void init(db.localNetwork Inc)
             {
-                var ctx = new db.model();
+                var ctx = new model();
                 if (ctx == null) { return; }
                 // Only Inc is attached, and it is marked Modified, so SaveChanges issues an UPDATE
                 // of all its columns matched by its key. Related entities are not attached, and if
@@ -227,7 +227,7 @@ namespace mikrotikNetworking.func
         {
             public static db.localNetwork byId(long incId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // FirstOrDefault yields null when no row has this Id.
                 var rec = ctx.localNetworks
@@ -243,7 +243,7 @@ namespace mikrotikNetworking.func
             }
             public static List<mikrotikNetworking.db.localNetwork> all()
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 var rec = ctx.localNetworks.ToList();
 
@@ -251,7 +251,7 @@ namespace mikrotikNetworking.func
             }
             public static List<mikrotikNetworking.db.localNetwork> all(long clientId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // Compares against clientId, so the argument is a client id; an unknown id gives
                 // an empty list.

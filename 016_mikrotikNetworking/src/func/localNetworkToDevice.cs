@@ -1,7 +1,7 @@
 /*
  * Reads and saves the records that link a local network to a device and port, through the same two
  * routes as the other record types. api.getData and api.putData call the remote web service with
- * an auth string in the URL. add, modify and load work on the database through a fresh db.model
+ * an auth string in the URL. add, modify and load work on the database through a fresh model
  * context per call. Lookups exist by record id, by local network id, by device id and by a pair of
  * values; in load.pyParams that pair is a local network id and a port id. Web reads swallow
  * failures and return null, web writes and database calls let exceptions through, and no state is
@@ -210,7 +210,7 @@ namespace mikrotikNetworking.func
             {
                 // Adding through the collection initializer marks inc and every untracked entity
                 // reachable from it as Added, including a localNetwork set on inc.
-                var ctx = new db.model
+                var ctx = new model
                 {
                     localNetworkToDevices = { inc }
                 };
@@ -223,7 +223,7 @@ namespace mikrotikNetworking.func
 
             public static async Task<db.localNetworkToDevice> initAsync(db.localNetworkToDevice inc)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // Clearing the navigation first stops Add from marking the referenced local
                 // network as Added and inserting it as a new row. The link still points at it
@@ -244,7 +244,7 @@ namespace mikrotikNetworking.func
         {
             public static void init(db.localNetworkToDevice Inc)
             {
-                var ctx = new db.model();
+                var ctx = new model();
                 if (ctx == null) { return; }
                 // Marks only Inc as Modified, so SaveChanges updates every column of the row with
                 // its key. Related entities are not attached, and a missing row makes EF Core
@@ -258,7 +258,7 @@ namespace mikrotikNetworking.func
         {
             public static db.localNetworkToDevice byId(long incId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // FirstOrDefault returns null when no link has this Id.
                 var rec = ctx.localNetworkToDevices
@@ -274,7 +274,7 @@ namespace mikrotikNetworking.func
             }
             public static List<db.localNetworkToDevice> all()
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 var rec = ctx.localNetworkToDevices.ToList();
 
@@ -282,7 +282,7 @@ namespace mikrotikNetworking.func
             }
             public static List<db.localNetworkToDevice> allLocalNetwork(long localNetworkId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // Returns all links of one local network; an unknown id gives an empty list, not
                 // null.
@@ -295,7 +295,7 @@ namespace mikrotikNetworking.func
 
             public static List<db.localNetworkToDevice> allDevice(long deviceId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // Returns all links on one device, matched by deviceId, and an empty list when
                 // there are none.
@@ -308,7 +308,7 @@ namespace mikrotikNetworking.func
 
             public static db.localNetworkToDevice pyParams(long localNetworkId, long portId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // Finds the link for one local network on one port. The query has no ordering, so
                 // if several rows match, which one comes back is up to the database; no match

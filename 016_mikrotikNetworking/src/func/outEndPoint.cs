@@ -2,7 +2,7 @@
  * Reads and saves outbound endpoint records, either through the remote web service or directly in
  * the database. api.getData fetches lists (all records, or those for a device id or a client id)
  * and returns null on any failure. api.putData posts new records or puts changes, and lets
- * exceptions reach the caller. add, modify and load each open a new db.model context, so nothing
+ * exceptions reach the caller. add, modify and load each open a new model context, so nothing
  * tracked in one call is seen by the next. Unlike the other record types here, the web service
  * side has no single-record lookup; only load.byId reads one endpoint, and it reads it from the
  * database.
@@ -176,7 +176,7 @@ namespace mikrotikNetworking.func
             {
                 // The collection initializer adds inc to outEndPoints, marking it and any
                 // untracked reachable entities as Added.
-                var ctx = new db.model
+                var ctx = new model
                 {
                     outEndPoints = { inc }
                 };
@@ -189,7 +189,7 @@ namespace mikrotikNetworking.func
 
             public static async Task<db.outEndPoint> initAsync(db.outEndPoint inc)
             {
-                var ctx = new db.model
+                var ctx = new model
                 {
                     outEndPoints = { inc }
                 };
@@ -204,7 +204,7 @@ namespace mikrotikNetworking.func
         {
             public static void init(db.outEndPoint Inc)
             {
-                var ctx = new db.model();
+                var ctx = new model();
                 if (ctx == null) { return; }
                 // Setting the state to Modified attaches only Inc and makes SaveChanges update all
                 // its columns by key. If no row has that key, EF Core throws
@@ -218,7 +218,7 @@ namespace mikrotikNetworking.func
         {
             public static db.outEndPoint byId(long incId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // FirstOrDefault gives null when no endpoint has this Id.
                 var rec = ctx.outEndPoints
@@ -234,7 +234,7 @@ namespace mikrotikNetworking.func
             }
             public static List<db.outEndPoint> all()
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 var rec = ctx.outEndPoints.ToList();
 
@@ -242,7 +242,7 @@ namespace mikrotikNetworking.func
             }
             public static List<db.outEndPoint> allByDev(long deviceId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // Returns endpoints matched by deviceId; an unknown device gives an empty list.
                 var rec = ctx.outEndPoints
@@ -259,7 +259,7 @@ namespace mikrotikNetworking.func
             }
             public static List<db.outEndPoint> allByClient(long clientId)
             {
-                var ctx = new db.model();
+                var ctx = new model();
 
                 // Returns endpoints matched by clientId, and an empty list when there are none.
                 var rec = ctx.outEndPoints

@@ -16,10 +16,10 @@ namespace cybetix.clientUser
             public static async Task<cybetix.client.db.clientUser> init(string email, string password, long incClientId, string fio1, string fio2, string fio3, string mobPhone, bool newMessUser)
             {
                 string fio = fio1 + " " + fio2 + " " + fio3;
-                var tClientUser = await cybetix.client.func.clientUser.api.getData.byEmail(email, globalConst.apiKeyForDockerBot);
+                var tClientUser = await cybetix.client.func.clientUser.api.getData.byEmail(email, pLib.globalConst.apiKeyForDockerBot);
                 if (tClientUser.Id == 0)
                 {
-                    var w = cybetix.prosody.func.auth.pswdGet(password, email);
+                    var w = cybetix.auth.pswdGet(password, email);
                     var tCU = new cybetix.client.db.clientUser
                     {
                         clientId = incClientId,
@@ -36,13 +36,13 @@ namespace cybetix.clientUser
                         mobPhone = mobPhone,
                     };
 
-                    tClientUser = await cybetix.client.func.clientUser.api.putData.putNewAsync(tCU, globalConst.apiKeyForDockerBot);
+                    tClientUser = await cybetix.client.func.clientUser.api.putData.putNewAsync(tCU, pLib.globalConst.apiKeyForDockerBot);
 
-                    var tClientSetting = await client.func.clientSetting.api.getData.byId(incClientId, globalConst.apiKeyForDockerBot);
+                    var tClientSetting = await client.func.clientSetting.api.getData.byId(incClientId, pLib.globalConst.apiKeyForDockerBot);
 
                     var domainName = cybetix.client.func.clientUserSetting.func.getDomainName(fio1, fio2);
 
-                    client.func.clientUserSetting.func.defaultInit(tCU.Id, "", "", globalConst.apiKeyForDockerBot);
+                    client.func.clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                     if (newMessUser == true)
                     {
@@ -54,7 +54,7 @@ namespace cybetix.clientUser
                             login = domainName,
                             name = fio,
                             sWord = password
-                        }, globalConst.apiKeyForDockerBot);
+                        }, pLib.globalConst.apiKeyForDockerBot);
                     }
 
                     await itLib.func.clientUserAccessList.api.putData.putNewAsync(new itLib.db.clientUserAccessList
@@ -64,7 +64,7 @@ namespace cybetix.clientUser
                         login = domainName,
                         password = password,
                         type = "Универсальный пароль"
-                    }, globalConst.apiKeyForDockerBot);
+                    }, pLib.globalConst.apiKeyForDockerBot);
                 }
 
                 return tClientUser;

@@ -1,7 +1,7 @@
 /*
  * Manages backup-server records in two ways. The api classes call the remote service over HTTP and
  * resolve the live host through globalConst.apiSrvCurrent on every request. add, modify and load
- * go straight to the database through a db.model context that each method creates and disposes, so
+ * go straight to the database through a model2 context that each method creates and disposes, so
  * the entities they return are not tracked by any context. comboBoxs builds picker items from
  * api.getData.all.
  */
@@ -264,7 +264,7 @@ namespace itLib.func
       /// </summary>
       public static db.backUpSrv init(db.backUpSrv inc)
       {
-        using db.model db = new();
+        using model2 db = new();
         db.backUpSrvs.Add(inc);
         db.SaveChanges();
         return inc;
@@ -272,7 +272,7 @@ namespace itLib.func
       
       public async static Task<db.backUpSrv> initAsync(db.backUpSrv inc)
       {
-        using db.model db = new();
+        using model2 db = new();
         db.backUpSrvs.Add(inc);
         await db.SaveChangesAsync();
         return inc;
@@ -287,7 +287,7 @@ namespace itLib.func
       /// </summary>
       public static void init(db.backUpSrv Inc)
       {
-        using db.model? db = new();
+        using model2? db = new();
         if (db != null)
         {
           db.Entry(Inc).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
@@ -303,7 +303,7 @@ namespace itLib.func
       /// </summary>
       public static db.backUpSrv byId(Int64 incId)
       {
-        using db.model db = new();
+        using model2 db = new();
         return db.backUpSrvs.Where(w => w.Id == incId).FirstOrDefault();
       }
 
@@ -321,7 +321,7 @@ namespace itLib.func
 
       public static List<db.backUpSrv> all()
       {
-        using db.model db = new();
+        using model2 db = new();
         var result = db.backUpSrvs.ToList();
         return result;
       }

@@ -1,7 +1,7 @@
 /*
  * Manages backup-task records in the same two ways as the server records. Nested api classes call
  * the remote service over HTTP and choose the host through globalConst.apiSrvCurrent on each
- * request, while add, modify and load use a short-lived db.model context for each call. Tasks are
+ * request, while add, modify and load use a short-lived model2 context for each call. Tasks are
  * matched to a server through backUpSrvId, and several tasks can share one GUID. dataGridView.main
  * is the flat row shape for showing tasks in a grid.
  */
@@ -297,7 +297,7 @@ namespace itLib.func
       /// </summary>
       public static db.backUpTask init(db.backUpTask inc)
       {
-        using db.model db = new();
+        using model2 db = new();
         db.backUpTasks.Add(inc);
         db.SaveChanges();
         return inc;
@@ -308,7 +308,7 @@ namespace itLib.func
       /// </summary>
       public async static Task<db.backUpTask> initAsync(db.backUpTask inc)
       {
-        using db.model db = new();
+        using model2 db = new();
         db.backUpTasks.Add(inc);
         await db.SaveChangesAsync();
         return inc;
@@ -323,7 +323,7 @@ namespace itLib.func
       /// </summary>
       public static void init(db.backUpTask Inc)
       {
-        using db.model? db = new();
+        using model2? db = new();
         if (db != null)
         {
           db.Entry(Inc).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
@@ -340,7 +340,7 @@ namespace itLib.func
       /// </summary>
       public static db.backUpTask byValue(string value)
       {
-        using db.model db = new();
+        using model2 db = new();
         return db.backUpTasks.Where(w => w.GUID == value).FirstOrDefault();
       }
 
@@ -361,7 +361,7 @@ namespace itLib.func
       /// </summary>
       public async static Task<List<db.backUpTask>> byGUID(string value)
       {
-        using db.model db = new();
+        using model2 db = new();
         return await (db.backUpTasks.Where(w => w.GUID == value)).ToListAsync();
       }
 
@@ -371,7 +371,7 @@ namespace itLib.func
       /// </summary>
       public async static Task<List<db.backUpTask>> byServer(Int64 value)
       {
-        using db.model db = new();
+        using model2 db = new();
         return await (db.backUpTasks.Where(w => w.backUpSrvId == value)).ToListAsync();
       }
 
@@ -380,7 +380,7 @@ namespace itLib.func
       /// </summary>
       public static db.backUpTask byId(Int64 incId)
       {
-        using db.model db = new();
+        using model2 db = new();
         return db.backUpTasks.Where(w => w.Id == incId).FirstOrDefault();
       }
 
@@ -400,7 +400,7 @@ namespace itLib.func
       /// </summary>
       public static List<db.backUpTask> all()
       {
-        using db.model db = new();
+        using model2 db = new();
         var result = db.backUpTasks.ToList();
         return result;
       }

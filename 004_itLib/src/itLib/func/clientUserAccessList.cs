@@ -7,7 +7,7 @@
  * modify, del, add and load go straight through Entity Framework Core contexts instead of the
  * service. dataGridView and comboBoxs shape the data for grid and drop-down controls.
  */
-using itLib.db.func;
+using static itLib.db.func;
 using System.Net.Http.Json;
 using Microsoft.EntityFrameworkCore;
 

@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 using System.ComponentModel;
 using System.Net.Http.Json;
 using itLib.db;
-using itLib.db.func;
+using static itLib.db.func;
 using itLib.func.internalFunct;
 using Microsoft.EntityFrameworkCore;
 

@@ -1,6 +1,6 @@
 /*
  * Fetches, creates, changes and deletes selfService records in two ways: over HTTP against the
- * server address returned by globalConst.apiSrvCurrent(), or directly through a fresh db.model2
+ * server address returned by globalConst.apiSrvCurrent(), or directly through a fresh model2
  * context for each call. The api readers and the delete call catch every exception, write it to
  * the console and return null, so callers must check for null. The put calls have no catch, so
  * network and JSON errors reach the caller. The dataGridView classes are flat row shapes whose
@@ -200,7 +200,7 @@ namespace itLib.func
 			/// </summary>
 			public static async Task<db.selfService> initAsync(db.selfService inc)
 			{
-				db.model2 conDb2 = new db.model2();
+				model2 conDb2 = new model2();
 				conDb2.selfServices.Add(inc);
 
 				await conDb2.SaveChangesAsync();
@@ -215,25 +215,25 @@ namespace itLib.func
 			/// This loads the whole table synchronously and is private. Callers go through
 			/// allAsync, which runs it on a thread-pool thread.
 			/// </summary>
-			static List<db.selfService>? all() => new db.model2().selfServices.ToList();
+			static List<db.selfService>? all() => new model2().selfServices.ToList();
 
 			public static async Task<List<db.selfService>?> allAsync() => await Task.Run(() => all());
 
 			/// <summary>
 			/// This sorts by Id descending, so with ids 1 to 150 it returns 150 down to 51.
 			/// </summary>
-			public static async Task<List<db.selfService>?> take100Async() => await new db.model2().selfServices.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
+			public static async Task<List<db.selfService>?> take100Async() => await new model2().selfServices.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
 
 			/// <summary>
 			/// FirstOrDefault yields null when no row has this Id.
 			/// </summary>
-			public static db.selfService? byId(long incId) => new db.model2().selfServices.Where(w => w.Id == incId).FirstOrDefault();
+			public static db.selfService? byId(long incId) => new model2().selfServices.Where(w => w.Id == incId).FirstOrDefault();
 			public static async Task<db.selfService?> byIdAsync(long incId) => await Task.Run(() => byId(incId));
 
 			/// <summary>
 			/// This returns an empty list, not null, when the client has no records.
 			/// </summary>
-			public static async Task<List<db.selfService>?> byClientId(long clientId) => await new db.model2().selfServices.Where(w => w.clientId == clientId).ToListAsync();
+			public static async Task<List<db.selfService>?> byClientId(long clientId) => await new model2().selfServices.Where(w => w.clientId == clientId).ToListAsync();
 		}
 
 		public class dataGridView
