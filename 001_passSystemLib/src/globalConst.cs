@@ -11,7 +11,7 @@ namespace passSystemLib;
 public class globalConst
 {
     public static string fromInputForm = "";
-    private static string apiProdSrv = "https://passes.api.example";
+    private static string apiProdSrv = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://passes.api.example";
     private static string apiDevSrv01 = "https://passes.dev.api.example";
 
     public static string apiSrvCurrent()

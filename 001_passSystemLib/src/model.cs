@@ -51,7 +51,7 @@ public class model : DbContext
                && !optionsBuilder.Options.Extensions
                    .Any(ext => ext is not RelationalOptionsExtension && ext is not CoreOptionsExtension))
         {
-            optionsBuilder.UseSqlServer("Data Source=db-srv.example;Initial Catalog=passSystem;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=False");
+            cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-srv.example;Initial Catalog=passSystem;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=False");
         }
 
         base.OnConfiguring(optionsBuilder);

@@ -52,7 +52,7 @@ namespace cybetix.programs
 			{
 				// UseSqlServer updates an existing SQL Server extension rather than adding a
 				// second one, so this string wins over an empty one.
-				optionsBuilder.UseSqlServer(@"Data Source=db-srv02.example;Initial Catalog=programm;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=YOUR_PASSWORD;TrustServerCertificate=True");
+				cybetix.tools.backendDb.use(this, optionsBuilder, @"Data Source=db-srv02.example;Initial Catalog=programm;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=YOUR_PASSWORD;TrustServerCertificate=True");
 			}
 
 			base.OnConfiguring(optionsBuilder);

@@ -30,7 +30,7 @@ namespace cybetix.prosody
                 || !optionsBuilder.Options.Extensions.OfType<RelationalOptionsExtension>().Any(ext => !string.IsNullOrEmpty(ext.ConnectionString) || ext.Connection != null)
                 && !optionsBuilder.Options.Extensions.Any(ext => !(ext is RelationalOptionsExtension) && !(ext is CoreOptionsExtension)))
             {
-                optionsBuilder.UseSqlServer("Data Source=sqlserver.example;Initial Catalog=cybetix.prosody.1;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
+                cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=sqlserver.example;Initial Catalog=cybetix.prosody.1;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
             }
 
             base.OnConfiguring(optionsBuilder);

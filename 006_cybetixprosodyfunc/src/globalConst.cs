@@ -4,8 +4,8 @@ namespace cybetix.prosody.func;
 
 public class globalConst
 {
-    private static string apiProdSrv01 = "https://chat-api.example";
-    private static string apiProdSrv02 = "https://chat-api-2.example";
+    private static string apiProdSrv01 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://chat-api.example";
+    private static string apiProdSrv02 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://chat-api-2.example";
 
     private static string apiProdSrvCheckLink1 = apiProdSrv01 + "/healthz";
     private static string apiProdSrvCheckLink2 = apiProdSrv02 + "/healthz";

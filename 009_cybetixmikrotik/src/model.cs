@@ -34,7 +34,7 @@ namespace cybetix.mikrotik
             {
                 // Hard-wired fallback connection; Integrated Security is off, so the server checks
                 // the SQL login in the string rather than a Windows identity.
-                optionsBuilder.UseSqlServer("Data Source=db-server.example;Initial Catalog=cybetix.mikrotik.db.1;Integrated Security=False;Persist Security Info=True;User ID=<user>;Password=<password>;TrustServerCertificate=False");
+                cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-server.example;Initial Catalog=cybetix.mikrotik.db.1;Integrated Security=False;Persist Security Info=True;User ID=<user>;Password=<password>;TrustServerCertificate=False");
             }
             base.OnConfiguring(optionsBuilder);
         }

@@ -71,15 +71,15 @@ namespace pLib
         /// Each base address pairs with a health link below that is the same address plus the
         /// health path. Changing a server therefore means editing both fields.
         /// </summary>
-        private static string apiProdSrv01 = "https://old.api.example";
-        private static string apiProdSrv02 = "https://old.2.api.example";
-        private static string apiWebAuth1 = "https://auth.api.example";
-        private static string apiWebAuth2 = "https://auth.2.api.example";
+        private static string apiProdSrv01 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://old.api.example";
+        private static string apiProdSrv02 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://old.2.api.example";
+        private static string apiWebAuth1 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://auth.api.example";
+        private static string apiWebAuth2 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://auth.2.api.example";
 
-        private static string apiWebAuth1CheckLink = "https://auth.api.example/owhealthz";
-        private static string apiWebAuth2CheckLink = "https://auth.2.api.example/owhealthz";
-        private static string apiProdSRV1CheckLink = "https://old.api.example/owhealthz";
-        private static string apiProdSRV2CheckLink = "https://old.2.api.example/owhealthz";
+        private static string apiWebAuth1CheckLink = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://auth.api.example") + "/owhealthz";
+        private static string apiWebAuth2CheckLink = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://auth.2.api.example") + "/owhealthz";
+        private static string apiProdSRV1CheckLink = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://old.api.example") + "/owhealthz";
+        private static string apiProdSRV2CheckLink = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://old.2.api.example") + "/owhealthz";
 
         /// <summary>
         /// Only a success status picks a server; the content read does not affect the choice. With

@@ -40,7 +40,7 @@ namespace pLib
                  !optionsBuilder.Options.Extensions.Any(x =>
                         !(x is Microsoft.EntityFrameworkCore.Infrastructure.RelationalOptionsExtension) &&
                         !(x is Microsoft.EntityFrameworkCore.Infrastructure.CoreOptionsExtension))))
-                optionsBuilder.UseSqlServer("Data Source=db-srv02.example;Initial Catalog=programm;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<db-password>;TrustServerCertificate=False");
+                cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-srv02.example;Initial Catalog=programm;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<db-password>;TrustServerCertificate=False");
 
             // The base call comes after the provider may have been added, so it sees the final
             // builder.

@@ -10,10 +10,10 @@ namespace cybetix.programs.func
     public class globalConst
     {
         
-        static string apiProdSrv01 = "https://programs.api.example";
-        static string apiProdSrv02 = "https://programs.2.api.example";
-        static string apiProdSrvCheckLink1 = "https://programs.api.example/owhealthz";
-        static string apiProdSrvCheckLink2 = "https://programs.2.api.example/owhealthz";
+        static string apiProdSrv01 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://programs.api.example";
+        static string apiProdSrv02 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://programs.2.api.example";
+        static string apiProdSrvCheckLink1 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://programs.api.example") + "/owhealthz";
+        static string apiProdSrvCheckLink2 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://programs.2.api.example") + "/owhealthz";
         
         public static string currentUpdaterDownloadLink = "https://downloads.example/files/updater.zip";
 

@@ -16,12 +16,12 @@ public class globalConst
 {
     public static long version = 1;
     // REAL bot ////
-    public static TelegramBotClient botClient1 = new TelegramBotClient("000000001:BOT_TOKEN_1_PLACEHOLDER");
-    public static TelegramBotClient botClient2 = new TelegramBotClient("000000002:BOT_TOKEN_2_PLACEHOLDER");
-    private static string apiProdSrvCheckLink1 = "https://tg1.api.example/healthz";
-    private static string apiProdSrvCheckLink2 = "https://tg2.api.example/healthz";
-    private static string apiProdSrv01 = "https://tg1.api.example";
-    private static string apiProdSrv02 = "https://tg2.api.example";
+    public static TelegramBotClient botClient1 = new TelegramBotClient(new TelegramBotClientOptions("000000001:BOT_TOKEN_1_PLACEHOLDER", Environment.GetEnvironmentVariable("TELEGRAM_API")));
+    public static TelegramBotClient botClient2 = new TelegramBotClient(new TelegramBotClientOptions("000000002:BOT_TOKEN_2_PLACEHOLDER", Environment.GetEnvironmentVariable("TELEGRAM_API")));
+    private static string apiProdSrvCheckLink1 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://tg1.api.example") + "/healthz";
+    private static string apiProdSrvCheckLink2 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://tg2.api.example") + "/healthz";
+    private static string apiProdSrv01 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://tg1.api.example";
+    private static string apiProdSrv02 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://tg2.api.example";
     /// <summary>
     /// Makes a blocking HEAD request to the first health URL on every call. Any WebException, which
     /// covers timeouts, refused connections and HTTP error statuses, moves it on to the second URL.

@@ -35,7 +35,7 @@ public partial class model : DbContext
         if(!optionsBuilder.IsConfigured || !optionsBuilder.Options.Extensions.OfType<Microsoft.EntityFrameworkCore.Infrastructure.RelationalOptionsExtension>().Any(ext => !string.IsNullOrEmpty(ext.ConnectionString) || ext.Connection != null) &&
             !optionsBuilder.Options.Extensions.Any(ext => !(ext is Microsoft.EntityFrameworkCore.Infrastructure.RelationalOptionsExtension) && !(ext is Microsoft.EntityFrameworkCore.Infrastructure.CoreOptionsExtension)))
         {
-            optionsBuilder.UseSqlServer("Data Source=db-server.example;Initial Catalog=telegram;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
+            cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-server.example;Initial Catalog=telegram;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
         }
         base.OnConfiguring(optionsBuilder);
     }

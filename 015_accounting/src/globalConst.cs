@@ -43,10 +43,10 @@ namespace accounting
             return currentApiSrvUrl;
         }
 
-        private static string apiProdSrv01 = @"https://acc.api.service.example";
-        private static string apiProdSrv02 = @"https://acc.2.api.service.example";
-        private static string apiProdSrvCheckLink1 = @"https://acc.api.service.example/owhealthz";
-        private static string apiProdSrvCheckLink2 = @"https://acc.2.api.service.example/owhealthz";
+        private static string apiProdSrv01 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://acc.api.service.example";
+        private static string apiProdSrv02 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://acc.2.api.service.example";
+        private static string apiProdSrvCheckLink1 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://acc.api.service.example") + "/owhealthz";
+        private static string apiProdSrvCheckLink2 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://acc.2.api.service.example") + "/owhealthz";
         //Глобальные настройки пользователя в рамках системы
         public static db.clientUserSecuretySetting accountingSettings = new db.clientUserSecuretySetting();
     }

@@ -56,7 +56,7 @@ namespace accounting
                 // catalog. If a SQL Server extension without a connection was already present,
                 // UseSqlServer reuses that extension and fills in its connection rather than
                 // adding a second provider.
-                optionsBuilder.UseSqlServer("Data Source=db-server.example;Initial Catalog=accounting;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=True");
+                cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-server.example;Initial Catalog=accounting;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=True");
             }
             // Keeps the base class hook in the chain after the fallback decision has been made.
             base.OnConfiguring(optionsBuilder);

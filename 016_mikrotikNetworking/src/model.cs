@@ -59,7 +59,7 @@ namespace mikrotikNetworking{
 
                 // The fixed connection targets the mikrotikNetworking catalog with SQL login
                 // credentials and accepts the server certificate without validation.
-                optionsBuilder.UseSqlServer(@"Data Source=db-server.example;Initial Catalog=mikrotikNetworking;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
+                cybetix.tools.backendDb.use(this, optionsBuilder, @"Data Source=db-server.example;Initial Catalog=mikrotikNetworking;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
             }
 
             // Called after the fallback so the base class sees the final options.

@@ -45,7 +45,7 @@ namespace mikrotikApiLib
                 {
                     // Any change to this string affects every context built through the
                     // parameterless constructor, including the one DbContextLoader returns.
-                    optionsBuilder.UseSqlServer("Data Source=db-srv.example;Initial Catalog=mikrotik;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=YOUR_PASSWORD;TrustServerCertificate=True");
+                    cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-srv.example;Initial Catalog=mikrotik;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=YOUR_PASSWORD;TrustServerCertificate=True");
                 }
                 base.OnConfiguring(optionsBuilder);
         }

@@ -13,10 +13,10 @@ namespace cybetix.mail.func
 {
     public class globalConst
     {
-        private static string apiProdSrv01 = "https://mail.api.tech.example"; // Prod server
-        private static string apiProdSrv02 = "https://mail.2.api.tech.example";
-        private static string apiProdSrvCheckLink1 = "https://mail.api.tech.example/owhealthz";
-        private static string apiProdSrvCheckLink2 = "https://mail.2.api.tech.example/owhealthz";
+        private static string apiProdSrv01 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://mail.api.tech.example"; // Prod server
+        private static string apiProdSrv02 = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://mail.2.api.tech.example";
+        private static string apiProdSrvCheckLink1 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://mail.api.tech.example") + "/owhealthz";
+        private static string apiProdSrvCheckLink2 = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://mail.2.api.tech.example") + "/owhealthz";
 
         public static async System.Threading.Tasks.Task<string> apiSrvCurrent()
         {

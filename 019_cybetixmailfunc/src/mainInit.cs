@@ -21,6 +21,19 @@ namespace cybetix.mail.func
     public class mainInit
     {
         /// <summary>
+        /// Connects with TLS to the server picked for the sender's domain, or to the one that the
+        /// BACKEND_MAIL setting (host:port) names in its place.
+        /// </summary>
+        private static void connect(MailKit.MailService client, string host, int port)
+        {
+            string[] setting = Environment.GetEnvironmentVariable("BACKEND_MAIL")?.Split(':');
+            if (setting != null)
+                client.Connect(setting[0], int.Parse(setting[1]), true);
+            else
+                client.Connect(host, port, true);
+        }
+
+        /// <summary>
         /// Returns an authenticated client, or null once the reason has been stored on tMSG and
         /// sent to the backend; the connect and login calls block and throw on failure instead of
         /// returning null.
@@ -35,17 +48,17 @@ namespace cybetix.mail.func
                 case "yandex.ru":
                 case "client-a.example":
                 case "company-global.example":
-                    smtp.Connect("smtp.yandex.com", 465, true);
+                    connect(smtp, "smtp.yandex.com", 465);
                     break;
                 case "client-b.example":
                 case "mail.ru":
                 case "client-c.example":
                 case "list.ru":
                 case "inbox.ru":
-                    smtp.Connect("smtp.mail.ru", 465, true);
+                    connect(smtp, "smtp.mail.ru", 465);
                     break;
                 case "tech.example":
-                    smtp.Connect("h01.vps.tech.example", 465, true);
+                    connect(smtp, "h01.vps.tech.example", 465);
                     break;
                 case null:
                     tMSG.comment = "Error smth wrong with address";
@@ -75,17 +88,17 @@ namespace cybetix.mail.func
                 case "yandex.ru":
                 case "client-a.example":
                 case "company-global.example":
-                    imapClient.Connect("imap.yandex.com", 993, true);
+                    connect(imapClient, "imap.yandex.com", 993);
                     break;
                 case "client-b.example":
                 case "mail.ru":
                 case "client-c.example":
                 case "list.ru":
                 case "inbox.ru":
-                    imapClient.Connect("imap.mail.ru", 993, true);
+                    connect(imapClient, "imap.mail.ru", 993);
                     break;
                 case "tech.example":
-                    imapClient.Connect("mail.tech.example", 995, true);
+                    connect(imapClient, "mail.tech.example", 995);
                     break;
                 default:
                     return null;

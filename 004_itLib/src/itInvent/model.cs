@@ -50,7 +50,7 @@ public class model : DbContext
             // Fallback connection to the itInvent catalog using SQL Server authentication; pass
             // options to the second constructor to point the context elsewhere without editing
             // this string.
-            optionsBuilder.UseSqlServer("Data Source=db-srv.example;Initial Catalog=itInvent;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=True");
+            cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-srv.example;Initial Catalog=itInvent;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=True");
         }
         base.OnConfiguring(optionsBuilder);
     }

@@ -18,7 +18,7 @@ namespace itInventWH
             if (!optionsBuilder.IsConfigured || !optionsBuilder.Options.Extensions.OfType<Microsoft.EntityFrameworkCore.Infrastructure.RelationalOptionsExtension>().Any(ext => !String.IsNullOrEmpty(ext.ConnectionString) || ext.Connection != null)
                                              && !optionsBuilder.Options.Extensions.Any(ext => !(ext is Microsoft.EntityFrameworkCore.Infrastructure.RelationalOptionsExtension) && !(ext is Microsoft.EntityFrameworkCore.Infrastructure.CoreOptionsExtension)))
             {
-             optionsBuilder.UseSqlServer("Data Source=db-srv.example;Initial Catalog=itInventWH;Integrated Security=False;Persist Security Info=True;User ID=<db-user>;Password=<db-password>;TrustServerCertificate=True");
+             cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-srv.example;Initial Catalog=itInventWH;Integrated Security=False;Persist Security Info=True;User ID=<db-user>;Password=<db-password>;TrustServerCertificate=True");
             }
             base.OnConfiguring(optionsBuilder);
         }

@@ -11,10 +11,10 @@ namespace itLib
   public class globalConst
   {
     #region Настройки облака
-    static string apiProdSrv01 { get; } = "https://it.api.example";
-    static string apiProdSrv02 { get; } = "https://it.2.api.example";
-    static string apiProdSrvCheckLink1 { get; } = "https://it.api.example/healthz";
-    static string apiProdSrvCheckLink2 { get; } = "https://it.2.api.example/healthz";
+    static string apiProdSrv01 { get; } = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://it.api.example";
+    static string apiProdSrv02 { get; } = Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://it.2.api.example";
+    static string apiProdSrvCheckLink1 { get; } = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://it.api.example") + "/healthz";
+    static string apiProdSrvCheckLink2 { get; } = (Environment.GetEnvironmentVariable("BACKEND_API") ?? "https://it.2.api.example") + "/healthz";
 
     /// <summary>
     /// Sends a HEAD request to the second host's health check first and falls back to the first

@@ -44,7 +44,7 @@ using itLib.db;
             {
                 // Every context reaching this branch connects to the same fixed database with SQL
                 // Server authentication and without validating the server certificate.
-                optionsBuilder.UseSqlServer("Data Source=db-srv02.example;Initial Catalog=itTickets;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=True");
+                cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-srv02.example;Initial Catalog=itTickets;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<DB_PASSWORD>;TrustServerCertificate=True");
             }
             base.OnConfiguring(optionsBuilder);
         }

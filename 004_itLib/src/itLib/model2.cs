@@ -55,7 +55,7 @@ public class model2: DbContext
                 // The connection string is a constant, so every context that reaches this branch
                 // talks to the same server and catalog in every environment; to target another
                 // database, pass options that carry a connection string, which skips this branch.
-                optionsBuilder.UseSqlServer("Data Source=db-srv02.example;Initial Catalog=itBD2;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
+                cybetix.tools.backendDb.use(this, optionsBuilder, "Data Source=db-srv02.example;Initial Catalog=itBD2;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=True");
         }
 
         base.OnConfiguring(optionsBuilder);

@@ -49,7 +49,7 @@ namespace cybetix.mail {
 	            // Fixed fallback connection used whenever the condition above holds; pointing such
 	            // instances at another database means changing this string or supplying configured
 	            // options.
-	            optionsBuilder.UseSqlServer(@"Data Source=db-srv02.example;Initial Catalog=emailLib;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<db-password>;TrustServerCertificate=False");
+	            cybetix.tools.backendDb.use(this, optionsBuilder, @"Data Source=db-srv02.example;Initial Catalog=emailLib;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<db-password>;TrustServerCertificate=False");
 			}
 			base.OnConfiguring (optionsBuilder);
 		}

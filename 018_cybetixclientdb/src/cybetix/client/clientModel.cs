@@ -50,7 +50,7 @@ namespace cybetix.client
             {
                 // Fallback provider and connection string, used only when the condition above
                 // holds. Changing it affects every context created without its own connection.
-                optionsBuilder.UseSqlServer(@"Data Source=db-srv02.example;Initial Catalog=client;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=False");
+                cybetix.tools.backendDb.use(this, optionsBuilder, @"Data Source=db-srv02.example;Initial Catalog=client;Integrated Security=False;Persist Security Info=True;User ID=sa;Password=<password>;TrustServerCertificate=False");
             }
             // Called last so that base handling sees the builder after any fallback has been
             // added.
