@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using cybetix.client.db;
 using cybetix.mail.func;
 using cybetix.tools;
+using clientUser = cybetix.client.db.clientUser;
 
 namespace cybetix.client.forms;
 

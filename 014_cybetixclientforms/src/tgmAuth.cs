@@ -32,11 +32,12 @@ public partial class tgmAuth : Form
         var data = await clientUserSetting.api.getData.byTGMode(textBox1.Text);
         if (data.Id != 0)
         {
+            auth.currentUserWebApiAuthString = data.authStr;
             auth.clientUser = await cybetix.client.func.clientUser.api.getData.getClientUser(data.Id, data.authStr);
             // The client has to load after the user, because it needs the user's clientId.
             auth.client = await cybetix.client.func.client.api.getData.getClient(auth.clientUser.clientId, data.authStr);
             data.telegramAuthCode = "1";
-            await clientUserSetting.api.putData.putModifyAsync(data, globalConst.apiKeyForDockerBot);
+            await clientUserSetting.api.putData.putModifyAsync(data, pLib.globalConst.apiKeyForDockerBot);
             Close();
         }
         else
@@ -53,10 +54,11 @@ public partial class tgmAuth : Form
             var csData = await clientUserSetting.api.getData.byTGMode(textBox1.Text);
             if (csData.Id != 0)
             {
+                auth.currentUserWebApiAuthString = csData.authStr;
                 auth.clientUser = await cybetix.client.func.clientUser.api.getData.getClientUser(csData.Id, csData.authStr);
                 auth.client = await cybetix.client.func.client.api.getData.getClient(auth.clientUser.clientId, csData.authStr);
                 csData.telegramAuthCode = "1";
-                await clientUserSetting.api.putData.putModifyAsync(csData, globalConst.apiKeyForDockerBot);
+                await clientUserSetting.api.putData.putModifyAsync(csData, pLib.globalConst.apiKeyForDockerBot);
                 Close();
             }
             else

@@ -12,8 +12,10 @@ namespace cybetix.tools
             string chars = (digits ? "0123456789" : "") + (lowerCase ? "abcdefghijklmnopqrstuvwxyz" : "")
                 + (upperCase ? "ABCDEFGHIJKLMNOPQRSTUVWXYZ" : "") + (specialSymbols ? "!@#$%^&*()-_=+" : "");
             char[] ret = new char[size];
+            byte[] random = new byte[4 * size];
+            RandomNumberGenerator.Create().GetBytes(random);
             for (int i = 0; i < size; i++)
-                ret[i] = chars[RandomNumberGenerator.GetInt32(chars.Length)];
+                ret[i] = chars[(int)(BitConverter.ToUInt32(random, 4 * i) % (uint)chars.Length)];
             return new string(ret);
         }
     }

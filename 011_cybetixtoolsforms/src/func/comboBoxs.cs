@@ -6,7 +6,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Krypton.Toolkit;
-using cB;
+using cybetix.tools.cB;
 
 namespace cybetix.tools.forms.func;
 

@@ -6,7 +6,7 @@
  */
 using System.Collections.Generic;
 using System.Windows.Forms;
-using cB;
+using cybetix.tools.cB;
 
 namespace cybetix.tools.forms.func;
 
@@ -32,6 +32,7 @@ public class dataGridView
         public static void initStringList(DataGridView outList, List<string> incData, List<int> visibleOffList)
         {
             var bindingSource = new BindingSource();
+            bindingSource.DataSource = incData;
             outList.DataSource = bindingSource;
             if (visibleOffList == null)
                 return;
