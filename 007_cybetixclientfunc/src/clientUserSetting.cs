@@ -87,7 +87,7 @@ namespace cybetix.client.func
                     return await sendTGAuthCode(tCUS);
                 }
             }
-            public static async void defaultInit(long incId, string domainName, string pswd, string authStr)
+            public static async Task defaultInit(long incId, string domainName, string pswd, string authStr)
             {
                 db.clientUserSettings tCUS = new db.clientUserSettings
                 {
@@ -104,7 +104,7 @@ namespace cybetix.client.func
                 };
                 await clientUserSetting.api.putData.putNewAsync(tCUS, authStr);
             }
-            public static async void defaultInitAPI(long incId, string domainName, string pswd)
+            public static async Task defaultInitAPI(long incId, string domainName, string pswd)
             {
                 db.clientUserSettings tCUS = new db.clientUserSettings
                 {

@@ -32,7 +32,7 @@ namespace cybetix.client.func
                 {
                     // The id and authString travel in the path joined by a comma, so id 42 with
                     // token abc ends the URL with "/byId/42,abc".
-                    var url = pLib.globalConst.apiSrvCurrent(true)?.ToString() + "/api/client/workGroupTeam/byId/" + id + "," + authString;
+                    var url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/workGroupTeam/byId/" + id + "," + authString;
                     try
                     {
                         var client = new HttpClient();
@@ -65,7 +65,7 @@ namespace cybetix.client.func
                 /// </summary>
                 public static async Task<List<cybetix.client.db.workGroupTeam>> byUserId(Int64 id, String authString)
                 {
-                    var url = pLib.globalConst.apiSrvCurrent(true)?.ToString() + "/api/client/workGroupTeam/byUserId/" + id + "," + authString;
+                    var url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/workGroupTeam/byUserId/" + id + "," + authString;
                     try
                     {
                         var client = new HttpClient();
@@ -94,7 +94,7 @@ namespace cybetix.client.func
                 /// </summary>
                 public static async Task<List<cybetix.client.db.workGroupTeam>> byWGId(Int64 id, String authString)
                 {
-                    var url = pLib.globalConst.apiSrvCurrent(true)?.ToString() + "/api/client/workGroupTeam/byWGId/" + id + "," + authString;
+                    var url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/workGroupTeam/byWGId/" + id + "," + authString;
                     try
                     {
                         var client = new HttpClient();
@@ -122,7 +122,7 @@ namespace cybetix.client.func
                 /// </summary>
                 public static async Task<List<cybetix.client.db.workGroupTeam>> all(String authString)
                 {
-                    var url = pLib.globalConst.apiSrvCurrent(true)?.ToString() + "/api/client/workGroupTeam/all/" + authString;
+                    var url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/workGroupTeam/all/" + authString;
                     try
                     {
                         var client = new HttpClient();
@@ -158,7 +158,7 @@ namespace cybetix.client.func
                     // inc?.ToString() puts the object's string form into the path in addition to
                     // the JSON body; with a null inc that segment is empty and the body is JSON
                     // null.
-                    var url = pLib.globalConst.apiSrvCurrent(true)?.ToString() + "/api/client/workGroupTeam/new/" + inc?.ToString() + "," + authString;
+                    var url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/workGroupTeam/new/" + inc?.ToString() + "," + authString;
                     // PostAsJsonAsync serializes with System.Text.Json, while the reply is parsed
                     // with Newtonsoft, so both serializers must agree on the field names.
                     var response = await client.PostAsJsonAsync(url, inc);
@@ -180,7 +180,7 @@ namespace cybetix.client.func
                 public static async Task<cybetix.client.db.workGroupTeam> putModifyAsync(cybetix.client.db.workGroupTeam inc, String authString)
                 {
                     var client = new HttpClient();
-                    var url = pLib.globalConst.apiSrvCurrent(true)?.ToString() + "/api/client/workGroupTeam/modify/" + inc?.ToString() + "," + authString;
+                    var url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/workGroupTeam/modify/" + inc?.ToString() + "," + authString;
                     var response = await client.PutAsJsonAsync(url, inc);
                     using (var content = response.Content)
                     {
@@ -204,7 +204,7 @@ namespace cybetix.client.func
                     var client = new HttpClient();
                     // The id and authString are joined with a comma in the path, as in the
                     // getters.
-                    var url = pLib.globalConst.apiSrvCurrent(true)?.ToString() + "/api/client/workGroupTeam/delete/" + inc + "," + authString;
+                    var url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/workGroupTeam/delete/" + inc + "," + authString;
                     try
                     {
                         using (var response = await client.DeleteAsync(url))

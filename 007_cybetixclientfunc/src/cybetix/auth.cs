@@ -78,12 +78,12 @@ namespace cybetix {
             if (tCU.Id != 0) {
                 var by = await clientUserSetting.api.getData.byId(tCU.Id, pLib.globalConst.apiKeyForDockerBot);
                 if (by == null) {
-                    clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
+                    await clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                     return await startMain(email, password, secure);
                 } else {
                     if (by.Id == 0) {
-                        clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
+                        await clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                         return await startMain(email, password, secure);
                     } else if (by.Id != 0) {
@@ -114,12 +114,12 @@ namespace cybetix {
 
                 var by = await clientUserSetting.load.byIdAsync(tCU.Id);
                 if (by == null) {
-                    clientUserSetting.func.defaultInitAPI(tCU.Id, "", "");
+                    await clientUserSetting.func.defaultInitAPI(tCU.Id, "", "");
 
                     return await startMainAPI(email, password, secure);
                 } else {
                     if (by.Id == 0) {
-                        clientUserSetting.func.defaultInitAPI(tCU.Id, "", "");
+                        await clientUserSetting.func.defaultInitAPI(tCU.Id, "", "");
 
                         return await startMainAPI(email, password, secure);
                     } else if (by.Id != 0) {
@@ -170,7 +170,7 @@ namespace cybetix {
 
             if (ptc == null) {
                 if (progId == 2) {
-                    programs.func.programmToClient.api.putData.putNew(new programs.db.programmToClient {
+                    await programs.func.programmToClient.api.putData.putNewAsync(new programs.db.programmToClient {
                         clientId = client.Id,
                         permament = true,
                         programmId = progId,
