@@ -31,7 +31,7 @@ namespace mikrotikNetworking.func
                     // The id and authString are joined by a comma into one path segment, so id 42
                     // gives ".../localNetwork/byId/42,<authString>". authString goes in unescaped,
                     // so characters such as '/' or '?' in it would change the path.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/byId/{id},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/byId/{id},{authString}";
 
                     try
                     {
@@ -67,7 +67,7 @@ namespace mikrotikNetworking.func
                 {
                     // The all route carries only the auth string as its final segment, with no
                     // comma.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/all/{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/all/{authString}";
 
                     try
                     {
@@ -98,7 +98,7 @@ namespace mikrotikNetworking.func
                 {
                     // Uses the same id-comma-auth segment as byId, but the reply is read as a list
                     // of local networks.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/byClientId/{id},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/byClientId/{id},{authString}";
 
                     try
                     {
@@ -136,7 +136,7 @@ namespace mikrotikNetworking.func
 
                     // inc appears in the path through its ToString() result, and it is also sent
                     // as the JSON body.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/new/{inc},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/new/{inc},{authString}";
 
                     // System.Text.Json writes the body while Newtonsoft.Json reads the reply
                     // below, so attributes for one serializer do not affect the other.
@@ -162,7 +162,7 @@ namespace mikrotikNetworking.func
                 {
                     var client = new HttpClient();
 
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/modify/{inc},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetwork/modify/{inc},{authString}";
 
                     var response = await client.PutAsJsonAsync(path, inc);
 

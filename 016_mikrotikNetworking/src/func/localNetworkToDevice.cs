@@ -31,7 +31,7 @@ namespace mikrotikNetworking.func
                 {
                     // id and authString share one path segment joined by a comma, so id 7 gives
                     // ".../byId/7,<authString>". authString is inserted unescaped.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byId/{id},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byId/{id},{authString}";
 
                     try
                     {
@@ -65,7 +65,7 @@ namespace mikrotikNetworking.func
                 public static async Task<List<db.localNetworkToDevice>> all(string authString)
                 {
                     // There is no id here; the auth string alone forms the last path segment.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/all/{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/all/{authString}";
 
                     try
                     {
@@ -94,7 +94,7 @@ namespace mikrotikNetworking.func
                 {
                     // Asks for every link that belongs to one local network, and the reply is read
                     // as a list.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byLocalNetworkId/{id},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byLocalNetworkId/{id},{authString}";
 
                     try
                     {
@@ -124,7 +124,7 @@ namespace mikrotikNetworking.func
                     // Joins three values with commas, so id 3 and id2 9 give
                     // ".../byParams/3,9,<authString>". The reply is read as a single link, or
                     // null.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byParams/{id},{id2},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byParams/{id},{id2},{authString}";
 
                     try
                     {
@@ -162,7 +162,7 @@ namespace mikrotikNetworking.func
 
                     // inc appears in the path through its ToString() result, and again as the JSON
                     // body sent below.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/new/{inc},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/new/{inc},{authString}";
 
                     // System.Text.Json writes the body while Newtonsoft.Json parses the reply, so
                     // serializer attributes on db.localNetworkToDevice apply only to the matching
@@ -187,7 +187,7 @@ namespace mikrotikNetworking.func
                     var client = new HttpClient();
 
                     // Follows the same flow as putNewAsync, but sends a PUT to the modify route.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/modify/{inc},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/modify/{inc},{authString}";
 
                     var response = await client.PutAsJsonAsync(path, inc);
 

@@ -31,7 +31,7 @@ namespace mikrotikNetworking.func
                 public static async Task<List<db.outEndPoint>> all(string authString)
                 {
                     // The auth string alone forms the final path segment.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/all/{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/all/{authString}";
 
                     try
                     {
@@ -65,7 +65,7 @@ namespace mikrotikNetworking.func
                 {
                     // Device id and auth string share one comma-joined segment, so id 5 gives
                     // ".../byDeviceId/5,<authString>". authString is not escaped.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/byDeviceId/{id},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/byDeviceId/{id},{authString}";
 
                     try
                     {
@@ -92,7 +92,7 @@ namespace mikrotikNetworking.func
                 public static async Task<List<db.outEndPoint>> byClientId(long id, string authString)
                 {
                     // Same shape as byDeviceId, but keyed by client id.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/byClientId/{id},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/byClientId/{id},{authString}";
 
                     try
                     {
@@ -130,7 +130,7 @@ namespace mikrotikNetworking.func
 
                     // inc enters the path through its ToString() result, and it is also the JSON
                     // body.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/new/{inc},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/new/{inc},{authString}";
 
                     // System.Text.Json writes the body and Newtonsoft.Json reads the reply, so
                     // each serializer's attributes apply only to its own side.
@@ -153,7 +153,7 @@ namespace mikrotikNetworking.func
                     var client = new HttpClient();
 
                     // Follows the same flow as putNewAsync, but sends a PUT to the modify route.
-                    string path = $"{globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/modify/{inc},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/outEndPoint/modify/{inc},{authString}";
 
                     var response = await client.PutAsJsonAsync(path, inc);
 
