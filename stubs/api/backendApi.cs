@@ -173,7 +173,7 @@ public class op
 /// its own). how is an op, or "class.method" (or "method") of the func class: its entity-typed
 /// parameter gets the body (on DELETE the record found by the first argument), a string parameter
 /// named auth... the auth string, the others the path arguments in order. one/list say what the
-/// caller reads: one object or a list.
+/// caller reads: one object or a list; oneOrNull answers null, not {}, when nothing is found.
 /// </summary>
 public class set<T> where T : class
 {
@@ -189,6 +189,7 @@ public class set<T> where T : class
     }
 
     public set<T> one(string path, object how) => on("GET", path, how, false);
+    public set<T> oneOrNull(string path, object how) => on("GET", path, how, false, true);
     public set<T> list(string path, object how) => on("GET", path, how, true);
     public set<T> list(string path, Func<T, bool> keep) => list(path, op.by(0, c => c.rows().Cast<T>().Where(keep).ToList()));
     public set<T> list(string path, Func<T, string, bool> keep) => list(path, op.by(1, c => c.rows().Cast<T>().Where(e => keep(e, c.args[0])).ToList()));
@@ -196,12 +197,12 @@ public class set<T> where T : class
     public set<T> put(string path, object how = null) => on("PUT", path, how ?? op.update, false);
     public set<T> delete(string path, object how = null) => on("DELETE", path, how ?? op.remove, false);
 
-    set<T> on(string verb, string path, object how, bool list)
+    set<T> on(string verb, string path, object how, bool list, bool orNull = false)
     {
         string full = path.StartsWith("/") ? path.Substring(1) : path == "" ? prefix : prefix + "/" + path;
         var ops = how is op o ? new List<op> { o } : twins((string)how, verb);
         foreach (var x in ops)
-            table.add(verb + " " + full, new routes.entry { type = typeof(T), list = list, op = x });
+            table.add(verb + " " + full, new routes.entry { type = typeof(T), list = list, orNull = orNull, op = x });
         return this;
     }
 
@@ -251,6 +252,7 @@ public partial class routes
     {
         public Type type;
         public bool list;
+        public bool orNull;
         public op op;
     }
 
@@ -341,18 +343,19 @@ public partial class routes
             result = null;
         }
         http.Response.ContentType = "application/json; charset=utf-8";
-        await http.Response.WriteAsync(reply(result, e.list));
+        await http.Response.WriteAsync(reply(result, e.list, e.orNull));
     }
 
     /// <summary>
-    /// A list caller gets a list ([] for nothing), a single caller one object ({} for nothing).
+    /// A list caller gets a list ([] for nothing), a single caller one object ({} for nothing, or
+    /// null where the caller tests for null).
     /// </summary>
-    static string reply(object r, bool list)
+    static string reply(object r, bool list, bool orNull)
     {
         if (list)
             return JsonConvert.SerializeObject(r == null ? new object[0] : r is IEnumerable && r is not string ? r : new[] { r }, json);
         if (r is IEnumerable seq && r is not string)
             r = seq.Cast<object>().FirstOrDefault();
-        return r == null ? "{}" : JsonConvert.SerializeObject(r, json);
+        return r == null ? orNull ? "null" : "{}" : JsonConvert.SerializeObject(r, json);
     }
 }

@@ -42,4 +42,20 @@ public class backendApiTests : IClassFixture<apiFixture>
         Assert.Equal(stored.Id, answer.Id);
         Assert.Equal("New name", (await pass.load.byIdAsync(stored.Id)).contragent);
     }
+
+    [Fact]
+    public async Task Sign_in_to_a_program_the_client_has_no_licence_for_is_refused()
+    {
+        string email = "nolicence@company.example";
+        var client = await cybetix.client.func.client.add(new cybetix.client.db.client { name = "No licence" });
+        await cybetix.client.func.clientUser.add.initAsync(new cybetix.client.db.clientUser
+        {
+            email = email, fio = "Petrov", clientId = client.Id, password = "", password1 = cybetix.auth.pswdGet("secret", email)
+        });
+
+        await cybetix.auth.start(email, "secret", 5, 1, false, false);
+
+        Assert.False(cybetix.auth.verified);
+        Assert.Equal("Лицензия на данную программу не выдана для вашей организации.", cybetix.auth.verifiedReason);
+    }
 }

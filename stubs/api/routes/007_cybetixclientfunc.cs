@@ -11,8 +11,10 @@ public partial class routes
 {
     static void part007(routes t)
     {
+        // An unknown token answers null, as authForApi does (clientUserSetting.func.tempFillAuthStr
+        // tests for null).
         t.of<clientUser>("auth", typeof(cybetix.auth))
-            .one("", op.of(1, async c => await cybetix.auth.authForApi(c.segment)));
+            .oneOrNull("", op.of(1, async c => await cybetix.auth.authForApi(c.segment)));
 
         t.of<client>("client", typeof(clientFunc.client))
             .list("all", "load.allAsync")

@@ -20,7 +20,8 @@ public partial class routes
 
         t.of<programmToClient>("programmToClient", typeof(programsFunc.programmToClient))
             .list("all", "load.all")
-            .one("byProgIdAndClientId", "load.byProgrammIdAndClientIdAsync")
+            // cybetix.auth.start takes a null answer as "no licence for this program".
+            .oneOrNull("byProgIdAndClientId", "load.byProgrammIdAndClientIdAsync")
             .list("byClientId", "load.byClientIdAsync")
             .one("", "load.byIdAsync")
             .post("new", "add.initAsync")
