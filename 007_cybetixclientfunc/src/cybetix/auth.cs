@@ -110,7 +110,7 @@ namespace cybetix {
 
             var tCU = await cybetix.client.func.clientUser.load.clientUserByEncryptedPasswordAndEmailAsync(email, currentPswd);
 
-            if (tCU.Id != 0) {
+            if (tCU != null && tCU.Id != 0) {
 
                 var by = await clientUserSetting.load.byIdAsync(tCU.Id);
                 if (by == null) {
