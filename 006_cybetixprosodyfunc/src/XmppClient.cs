@@ -16,6 +16,7 @@ public class XmppClient
     private string _resource;
     private bool _useTls;
     private Random _random = new Random();
+    private bool _receiving;
 
     public event Action<string>? OnMessageReceived;
     public event Action<string> OnContactAdded;
@@ -96,9 +97,11 @@ public class XmppClient
 
                 OnStatusChanged?.Invoke("Requesting contact list...");
                 await RequestRoster();
+                await SendAsync("<presence/>");
 
                 OnStatusChanged?.Invoke("Connected successfully!");
                 
+                _receiving = true;
                 _ = Task.Run(ReceiveMessagesAsync);
                 return true;
             }
@@ -150,11 +153,6 @@ public class XmppClient
             if (response.Contains("type='result'"))
             {
                 OnStatusChanged?.Invoke("Legacy authentication successful!");
-                
-                // Перезапускаем поток
-                await SendAsync($"<stream:stream to='{server}' version='1.0' xmlns='jabber:client' " +
-                              "xmlns:stream='http://etherx.jabber.org/streams'>");
-                await ReadUntil("</stream:features>");
 
                 // Привязка ресурса
                 var bindId = GenerateId();
@@ -169,9 +167,11 @@ public class XmppClient
 
                 OnStatusChanged?.Invoke("Requesting contact list...");
                 await RequestRoster();
+                await SendAsync("<presence/>");
 
                 OnStatusChanged?.Invoke("Connected successfully!");
                 
+                _receiving = true;
                 _ = Task.Run(ReceiveMessagesAsync);
                 return true;
             }
@@ -272,7 +272,7 @@ public class XmppClient
         {
             var iqId = GenerateId();
             await SendAsync($"<iq id='{iqId}' type='get'><query xmlns='jabber:iq:roster'/></iq>");
-            await ReadUntil($"id='{iqId}'");
+            if (!_receiving) await ReadUntil($"id='{iqId}'");
             return new List<string>();
         }
         catch (Exception ex)
