@@ -313,7 +313,7 @@ namespace cybetix.client
             // inserting.
             modelBuilder.Entity<global::cybetix.client.db.clientSetting>().Property(x => x.Id).IsRequired(true).ValueGeneratedNever().HasColumnName("Id");
             modelBuilder.Entity<global::cybetix.client.db.clientSetting>().Property(x => x.adDomainName).IsRequired(true).ValueGeneratedNever().HasColumnName("adDomainName");
-            modelBuilder.Entity<global::cybetix.client.db.clientSetting>().Property(x => x.adDomainNameShort).IsRequired(true).ValueGeneratedNever().HasColumnName("adDomainNameShort");
+            modelBuilder.Entity<global::cybetix.client.db.clientSetting>().Property(x => x.adDomainNameShort).IsRequired(false).ValueGeneratedNever().HasColumnName("adDomainNameShort");
             modelBuilder.Entity<global::cybetix.client.db.clientSetting>().Property(x => x.adDomainSrv).IsRequired(true).ValueGeneratedNever().HasColumnName("adDomainSrv");
             modelBuilder.Entity<global::cybetix.client.db.clientSetting>().Property(x => x.adDomainAdminName).IsRequired(true).ValueGeneratedNever().HasColumnName("adDomainAdminName");
             modelBuilder.Entity<global::cybetix.client.db.clientSetting>().Property(x => x.adDomainAdminPassword).IsRequired(true).ValueGeneratedNever().HasColumnName("adDomainAdminPassword");
