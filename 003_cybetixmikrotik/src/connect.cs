@@ -57,12 +57,12 @@ namespace cybetix.mikrotik
         public bool Login(string username, string password)
         {
             Send("/login", true);
-            _ = Read()[0].Split(new string[] { "ret=" }, StringSplitOptions.None)[1];
+            string hash = Read()[0].Split(new string[] { "ret=" }, StringSplitOptions.None)[1];
             Send("/login");
             Send("=name=" + username);
             try
             {
-                Send("=password=" + password, true);
+                Send("=response=" + EncodePassword(password, hash), true);
             }
             catch (Exception)
             {

@@ -323,7 +323,7 @@ namespace cybetix.mikrotik.func
             }
             static public List<string> getQueueList(connect incConnection)
             {
-                incConnection.Send("/interface/wireguard/peers/print", true);
+                incConnection.Send("/queue/simple/print", true);
 
                 List<string> retVal = incConnection.Read();
 
@@ -447,13 +447,14 @@ namespace cybetix.mikrotik.func
                 public class w60g
                 {
                     /// <summary>
-                    /// The second word names the interface "wlan60-1" together with "once" in one
-                    /// fixed string, so only that interface can be monitored through this method.
+                    /// Monitors the fixed interface "wlan60-1" once, so only that interface can be
+                    /// monitored through this method.
                     /// </summary>
                     static public List<string> monitorOnce(connect incConnection)
                     {
                         incConnection.Send("/interface/w60g/monitor");
-                        incConnection.Send("=numbers=wlan60-1 once", true);
+                        incConnection.Send("=numbers=wlan60-1");
+                        incConnection.Send("=once=", true);
                         List<string> retVal = incConnection.Read();
 
                         return retVal;

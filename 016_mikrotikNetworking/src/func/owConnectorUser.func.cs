@@ -3,8 +3,8 @@
  * the stored per-service range lists free of overlaps. routeIPFinder returns either the whole IPv4
  * space or the DNS server as a /32, followed by the merged ranges of every service the device has
  * switched on; those ranges are fetched through ipToRoute.api and reduced by ipFilter2. ipFilter
- * does the same reduction on incoming text plus every stored entry, then writes back to the named
- * list only the values that list does not already hold. Both reductions rely on cidrIsInRange and
+ * does the same reduction on incoming text plus the named list's stored entries, then writes back
+ * to that list only the values it does not already hold. Both reductions rely on cidrIsInRange and
  * IpAddressIsInRange, which mask 32-bit values built from the address bytes and compare them.
  */
 using mikrotikNetworking.db;
@@ -77,7 +77,7 @@ public partial class owConnectorUser
 				}
 
 				// The merge runs once over the combined entries of all selected lists.
-				toSend = toSend + ", " + ipFilter2(tipToRList);
+				if (tipToRList.Count > 0) toSend = toSend + ", " + ipFilter2(tipToRList);
 			}
 
 			return toSend;
@@ -223,7 +223,7 @@ public partial class owConnectorUser
 			int deducedIpRange = BitConverter.ToInt32(ipRange.GetAddressBytes(), 0);
 
 			//convert cidr bit mask in to 32 bit ipv4 subnet mask value in network order
-			int cidrSubnetMask = IPAddress.HostToNetworkOrder(-1 << 32 - cidrBitMaskLength);
+			int cidrSubnetMask = IPAddress.HostToNetworkOrder((int)(-1L << 32 - cidrBitMaskLength));
 
 			//perform bitmask and comparison, return true if ip is in range of CIDR IP
 			return (cidrIpRange & cidrSubnetMask) == (deducedIpRange & cidrSubnetMask);
@@ -245,10 +245,7 @@ public partial class owConnectorUser
 			//parse the ip in cidrIP
 			IPAddress ipRange = ParseIPv4Addresses(cidrIp)[0];
 
-			var only3OctetsCidrIp = cidrSections1[0]
-										.Split('.');
-
-			IPAddress checkIp = ParseIPv4Addresses(only3OctetsCidrIp[0] + "." + only3OctetsCidrIp[1] + "." + only3OctetsCidrIp[2] + ".1")[0];
+			IPAddress checkIp = ParseIPv4Addresses(cidrSections1[0])[0];
 
 			//split cidr into its two constituent two parts using "/" as delimiter
 			//holds IP range value and bit mask
@@ -287,7 +284,7 @@ public partial class owConnectorUser
 			var deducedIpRange = BitConverter.ToInt32(ipRange.GetAddressBytes(), 0);
 
 			//convert cidr bit mask in to 32 bit ipv4 subnet mask value in network order
-			var cidrSubnetMask = IPAddress.HostToNetworkOrder(-1 << 32 - cidrBitMaskLength);
+			var cidrSubnetMask = IPAddress.HostToNetworkOrder((int)(-1L << 32 - cidrBitMaskLength));
 
 
 			//perform bitmask and comparison, return true if ip is in range of CIDR IP
@@ -295,14 +292,13 @@ public partial class owConnectorUser
 		}
 
 		/// <summary>
-		/// Merges the incoming text with the stored entries of every list, then saves under toList
-		/// each surviving address and range that toList does not already hold. Entries read from
-		/// other lists take part as well and, if they survive, are also written under toList.
+		/// Merges the incoming text with the stored entries of toList, then saves under toList
+		/// each surviving address and range that toList does not already hold.
 		/// </summary>
 		private static async Task ipFilter(string incData, string toList)
 		{
 			List<db.ipToRoute> ipToRouteList =
-				await ipToRoute.api.getData.all(globalConst.apiKeyForDockerBot);
+				await ipToRoute.api.getData.byList(toList, globalConst.apiKeyForDockerBot);
 
 			List<string> subNets = new();
 			List<string> dropSubnets = new();
