@@ -1,10 +1,17 @@
+using System.Reflection;
 using mikrotikNetworking.func;
 using Xunit;
 
 namespace backend.Tests;
 
-public class owConnectorUserTests
+public class owConnectorUserTests : IClassFixture<apiFixture>
 {
+    static async Task stored(string list, params string[] values)
+    {
+        foreach (string value in values)
+            await ipToRoute.api.putData.putNewAsync(new mikrotikNetworking.db.ipToRoute { list = list, value = value, dtAdded = DateTime.Now }, pLib.globalConst.apiKeyForDockerBot);
+    }
+
     [Fact]
     public void IpAddressIsInRange_tells_inside_from_outside()
     {
@@ -44,5 +51,23 @@ public class owConnectorUserTests
     {
         Assert.Equal("0.0.0.0/0", await owConnectorUser.func.routeIPFinder(new mikrotikNetworking.db.owConnectorUser { hideRealIP = true }, "10.53.0.1"));
         Assert.Equal("10.53.0.1/32", await owConnectorUser.func.routeIPFinder(new mikrotikNetworking.db.owConnectorUser { discord1 = false }, "10.53.0.1"));
+
+        await stored("CloudFlare", "10.1.0.0/16", "10.1.2.0/24", "10.2.0.5/32", "10.1.3.4");
+        await stored("Meta", "10.3.0.0/16");
+        Assert.Equal("10.53.0.1/32, 10.2.0.5, 10.1.0.0/16", await owConnectorUser.func.routeIPFinder(
+            new mikrotikNetworking.db.owConnectorUser { discord1 = false, youtube2 = true }, "10.53.0.1"));
+    }
+
+    [Fact]
+    public async Task ipFilter_writes_to_its_list_what_no_range_of_that_list_holds()
+    {
+        await stored("filterOther", "10.6.0.0/16");
+        await stored("filterTo", "10.5.0.1");
+        // ipFilter's one caller, routeIPFinder2, is async void and fills a fixed list, so the test
+        // calls it directly.
+        await (Task)typeof(owConnectorUser.func).GetMethod("ipFilter", BindingFlags.NonPublic | BindingFlags.Static)
+            .Invoke(null, ["10.4.0.0/16, 10.4.1.0/24, 10.4.1.9, 10.5.0.1", "filterTo"]);
+        Assert.Equal(new[] { "10.4.0.0/16", "10.5.0.1" },
+            (await ipToRoute.api.getData.byList("filterTo", pLib.globalConst.apiKeyForDockerBot)).Select(i => i.value).Order());
     }
 }

@@ -6,9 +6,10 @@ namespace backend.Tests;
 
 /// <summary>
 /// The router jobs of 003 against the RouterOS API stand-in (stubs/routeros), a fresh one per test
-/// with its seed tables (router.rsc), and a session logged in as its "api" user.
+/// with its seed tables (router.rsc), and a session logged in as its "api" user; the REST back-end
+/// stand-in keeps the device records.
 /// </summary>
-public class routerTests : IDisposable
+public class routerTests : IClassFixture<apiFixture>, IDisposable
 {
     readonly routeros.router router = start();
     readonly connect con;
@@ -54,6 +55,21 @@ public class routerTests : IDisposable
         router.Dispose();
         api.write.ip_firewall_addressList_add(con, "10.1.1.1", "vpn", 42, out bool done);
         Assert.DoesNotContain(session, globalConst.mikrotikConns);
+    }
+
+    [Fact]
+    public async Task baseParamsFromDevice_fills_the_device_from_the_router_and_saves_it()
+    {
+        var device = new cybetix.mikrotik.db.device { ip = "127.0.0.1", apiPort = (short)router.port, note = "", serialNumber = "", boardName = "" };
+        using (var m = new cybetix.mikrotik.model()) { m.devices.Add(device); m.SaveChanges(); }
+
+        await api.func.firstInit.baseParamsFromDevice(con, device);
+
+        using (var m = new cybetix.mikrotik.model())
+        {
+            var saved = m.devices.Find(device.Id);
+            Assert.Equal(("7.14.3", "ARMv7", "hAP-ac2", "SN0000TEST01"), (saved.version, saved.cpu, saved.boardName, saved.serialNumber));
+        }
     }
 
     [Fact]
