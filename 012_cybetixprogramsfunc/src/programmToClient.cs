@@ -33,10 +33,11 @@ namespace cybetix.programs.func
         }
         /// <summary>
         /// The collection initializer adds inc to the programmToClients set, and the save inserts
-        /// it together with any untracked objects reachable from it.
+        /// it. The programm navigation is cleared first, so a linked program is not inserted again.
         /// </summary>
         public static async Task Add(db.programmToClient inc)
         {
+            inc.programm = null;
             model db = new model()
             {
                 programmToClients = { inc }
@@ -281,11 +282,12 @@ namespace cybetix.programs.func
         public class add
         {
             /// <summary>
-            /// The programm navigation is left as it is, so a program object linked from inc is
-            /// tracked as Added along with it. initAsync below avoids that.
+            /// The programm navigation is cleared first, as in initAsync below, so a program
+            /// object linked from inc is not inserted again.
             /// </summary>
             public static async Task<db.programmToClient?> initNew(db.programmToClient inc)
             {
+                inc.programm = null;
                 model db = new model()
                 {
                     programmToClients = { inc }
