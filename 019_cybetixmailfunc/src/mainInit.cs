@@ -198,8 +198,10 @@ namespace cybetix.mail.func
             }
             smtp.Disconnect(true);
             smtp.Dispose();
-            // After a successful send the entry is pushed back as it stands, and true is returned
-            // once that call completes.
+            // After a successful send the entry is marked sent and pushed back, and true is
+            // returned once that call completes.
+            tMSG.sended = true;
+            tMSG.timeStampSended = DateTime.Now;
             await msgQuery.api.putData.putModifyAsync(tMSG, authString);
 
             return true;

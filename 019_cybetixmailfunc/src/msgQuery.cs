@@ -384,10 +384,9 @@ namespace cybetix.mail.func
         {
             /// <summary>
             /// Marks the whole entity Modified, so SaveChanges writes every column of the row
-            /// matched by key with Inc's values; it is private, so only code inside modify can call
-            /// it.
+            /// matched by key with Inc's values.
             /// </summary>
-            static void init(cybetix.mail.db.msgQuery Inc)
+            public static void init(cybetix.mail.db.msgQuery Inc)
             {
                 model _model = new model();
                 if (_model != null)

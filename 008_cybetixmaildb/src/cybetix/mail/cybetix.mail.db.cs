@@ -348,13 +348,11 @@ namespace cybetix.mail {
 				.HasColumnType("datetime2")
 				.IsRequired()
 				.ValueGeneratedNever();
-			// Required even when sended is false, so an unsent row still needs a datetime2 value
-			// here; the CLR default DateTime fits datetime2's range.
+			// Optional, as the property is nullable: an unsent row leaves it empty.
 			modelBuilder.Entity<msgQuery>()
 				.Property(x => x.timeStampSended)
 				.HasColumnName("timeStampSended")
 				.HasColumnType("datetime2")
-				.IsRequired()
 				.ValueGeneratedNever();
 			modelBuilder.Entity<msgQuery>()
 				.Property(x => x.subject)
