@@ -1,12 +1,10 @@
 using System.Diagnostics;
-using System.Runtime.InteropServices;
 
 namespace backend.Tests;
 
 /// <summary>
 /// Runs stubs/mail/mailserver.py (SMTP and IMAP over TLS) on two free loopback ports with one
-/// login, and trusts its test certificate through SSL_CERT_FILE (read natively by OpenSSL, so it
-/// is set with setenv before the first TLS connection).
+/// login, serving the run's test certificate (testCertificate).
 /// </summary>
 public class mailServer : IDisposable
 {
@@ -17,12 +15,11 @@ public class mailServer : IDisposable
     public readonly string imap = "127.0.0.1:" + settings.freePort();
     private readonly Process process;
 
-    [DllImport("libc")]
-    private static extern int setenv(string name, string value, int overwrite);
-
     public mailServer()
     {
-        setenv("SSL_CERT_FILE", Path.Combine(folder, "cert.pem"), 1);
+        Directory.CreateDirectory(folder);
+        File.Copy(testCertificate.cert, Path.Combine(folder, "cert.pem"));
+        File.Copy(testCertificate.key, Path.Combine(folder, "key.pem"));
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "backend.sln")))
             root = Path.GetDirectoryName(root);
@@ -41,5 +38,6 @@ public class mailServer : IDisposable
     {
         process.Kill();
         process.WaitForExit();
+        Directory.Delete(folder, true);
     }
 }
