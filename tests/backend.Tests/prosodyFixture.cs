@@ -1,14 +1,11 @@
 using System.Diagnostics;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 
 namespace backend.Tests;
 
 /// <summary>
-/// Runs Debian's prosody on loopback for the XMPP tests: a temp folder for its data, pid, log and a
-/// test certificate for localhost (trusted through SSL_CERT_FILE), the accounts made with prosodyctl,
+/// Runs Debian's prosody on loopback for the XMPP tests: a temp folder for its data, pid, log and the
+/// run's test certificate (testCertificate), the accounts made with prosodyctl,
 /// the server started with tests/prosody/prosody.cfg.lua and stopped by its process id.
 /// </summary>
 public class prosodyFixture : IDisposable
@@ -21,18 +18,8 @@ public class prosodyFixture : IDisposable
     public prosodyFixture()
     {
         Directory.CreateDirectory(dir);
-        using (var rsa = RSA.Create(2048))
-        {
-            var request = new CertificateRequest("CN=localhost", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-            var names = new SubjectAlternativeNameBuilder();
-            names.AddDnsName("localhost");
-            request.CertificateExtensions.Add(names.Build());
-            using var cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
-            File.WriteAllText(Path.Combine(dir, "localhost.crt"), cert.ExportCertificatePem());
-            File.WriteAllText(Path.Combine(dir, "localhost.key"), rsa.ExportPkcs8PrivateKeyPem());
-        }
-        // set in the process itself: .NET reads SSL_CERT_FILE through libc when it first loads the trusted roots
-        setenv("SSL_CERT_FILE", Path.Combine(dir, "localhost.crt"), 1);
+        File.Copy(testCertificate.cert, Path.Combine(dir, "localhost.crt"));
+        File.Copy(testCertificate.key, Path.Combine(dir, "localhost.key"));
 
         foreach (var (user, password) in accounts)
             using (var p = start("prosodyctl", "register", user, "localhost", password))
@@ -47,9 +34,6 @@ public class prosodyFixture : IDisposable
             catch (SocketException) when (DateTime.Now < deadline) { Thread.Sleep(100); }
         }
     }
-
-    [DllImport("libc")]
-    static extern int setenv(string name, string value, int overwrite);
 
     Process start(string program, params string[] args)
     {
