@@ -42,7 +42,7 @@ namespace cybetix.clientUser
 
                     var domainName = cybetix.client.func.clientUserSetting.func.getDomainName(fio1, fio2);
 
-                    client.func.clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
+                    client.func.clientUserSetting.func.defaultInit(tClientUser.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                     if (newMessUser == true)
                     {

@@ -394,8 +394,8 @@ public class comment
 
             }
 
-            // The second mail goes to the ticket's author. The name placed after the author label
-            // is looked up from tempTicket.email, so it is the ticket author's own name.
+            // The second mail goes to the ticket's author and names the comment's writer after the
+            // author label, as the agent mail does.
             string userFio2 = "";
             if (tempTicket.email != null)
             {
@@ -409,7 +409,7 @@ public class comment
                 "Текст вашей заявки:" + Environment.NewLine + tempTicket.text +
                 Environment.NewLine + Environment.NewLine +
                 "Текст комментария:" + Environment.NewLine + tComment.text + Environment.NewLine +
-                "Написал: " + userFio2 + Environment.NewLine +
+                "Написал: " + whoWroteComment + Environment.NewLine +
                 cybetix.mail.func.itTicket.globalSign;
             byte[] convertedMailBody2 = GetBytes(message2);
             var subject2 = "Новый комментарий к заявке номер: " + tempTicket.Id.ToString() + ".";

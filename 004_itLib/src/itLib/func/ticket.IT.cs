@@ -606,19 +606,19 @@ namespace itLib.func
                 if (forIT == true)
                 {
                     var tTCAL = await clientAdmin.api.getData.allFirstLineITByClientId(tClientId, authStr);
-                    tCAL = tCAL.Union(tTCAL).ToList();
+                    if (tTCAL != null) { tCAL = tCAL.Union(tTCAL).ToList(); }
                 }
                 if (for1c == true)
                 {
                     var tTCAL = await clientAdmin.api.getData.allFirstLine1cByClientId(tClientId, authStr);
-                    tCAL = tCAL.Union(tTCAL).ToList();
+                    if (tTCAL != null) { tCAL = tCAL.Union(tTCAL).ToList(); }
                 }
                 // When neither flag is set, or both lookups found nobody, the general first-line
                 // list for the client is used instead.
                 if (tCAL.Count() == 0)
                 {
                     var tTCAL = await clientAdmin.api.getData.allFirstLineByClientId(tClientId, authStr);
-                    tCAL = tTCAL.ToList();
+                    if (tTCAL != null) { tCAL = tTCAL.ToList(); }
                 }
                 // Administrators are handled one at a time. An exception for one of them stops the
                 // rest, and the ticket is then never returned.
