@@ -8,8 +8,15 @@ public partial class routes
 {
     static void part004(routes t)
     {
+        // A GUID names the tasks of one machine (backUpTask.GUID): its servers are the ones those
+        // tasks copy to.
         t.of<itLib.db.backUpSrv>("backUpSrv", typeof(itLib.func.backUpSrv))
             .one("byId", "load.byIdAsync")
+            .list("byGUID", op.of(1, async c =>
+            {
+                var ids = (await itLib.func.backUpTask.load.byGUID(c.args[0])).Select(x => x.backUpSrvId).ToList();
+                return (await itLib.func.backUpSrv.load.allAsync()).Where(s => ids.Contains(s.Id)).ToList();
+            }))
             .list("all", "load.allAsync")
             .post("new", "add.initAsync")
             .put("modify", "modify.init")
