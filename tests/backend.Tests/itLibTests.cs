@@ -209,7 +209,10 @@ public class itLibTests : IClassFixture<apiFixture>
         Assert.True((await cybetix.client.func.clientUserSetting.load.byIdAsync(u.Id)).notificatonEmail);
         var entry = Assert.Single(await clientUserAccessList.load.allByClientUserIdAsync(u.Id));
         Assert.Equal("p.ivanov", entry.login);
-        Assert.Equal("Ivanov Petr Sergeevich", new cybetix.prosody.model().messUsers.Single(m => m.login == "p.ivanov").name);
+        var chat = new cybetix.prosody.model().messUsers.Single(m => m.login == "p.ivanov");
+        Assert.Equal("Ivanov Petr Sergeevich", chat.name);
+        // messUserTests counts every chat account in the shared database.
+        await cybetix.prosody.func.messUser.api.delete.init(chat.Id, auth);
         Assert.Equal(u.Id, (await cybetix.clientUser.func.clientUser.init("new@user.example", "x", client.Id, "", "", "", "", false)).Id);
     }
 
