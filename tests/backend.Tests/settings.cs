@@ -14,6 +14,7 @@ namespace backend.Tests;
 public static class settings
 {
     public static string apiUrl;
+    public static string telegramUrl;
 
     [ModuleInitializer]
     public static void init()
@@ -22,6 +23,8 @@ public static class settings
         Environment.SetEnvironmentVariable("BACKEND_DB", folder);
         apiUrl = "http://127.0.0.1:" + freePort();
         Environment.SetEnvironmentVariable("BACKEND_API", apiUrl);
+        telegramUrl = "http://127.0.0.1:" + freePort();
+        Environment.SetEnvironmentVariable("TELEGRAM_API", telegramUrl);
     }
 
     public static int freePort()

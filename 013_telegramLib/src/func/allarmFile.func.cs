@@ -1,7 +1,7 @@
 /*
  * Stores binary attachments for alarms (allarmFile rows) directly in the database through the EF
- * context model. func.initNew builds a row from raw bytes and an alarm id and passes it to
- * add.init; the out overload of add.init hands back the same instance after SaveChanges has filled
+ * context model. func.initNew builds a row from raw bytes, an alarm id and a file name and passes
+ * it to add.init; the out overload of add.init hands back the same instance after SaveChanges has filled
  * in its generated key. del and modify attach a detached entity to a fresh context and act by its
  * key, and load returns every row together with its data. dataGridView holds a row shape for
  * display in a grid.
@@ -17,16 +17,17 @@ namespace telegramLib.func
         public class func
         {
             /// <summary>
-            /// intTicketId is stored as allarmId, which ties the file to that alarm; the timestamp
-            /// is local time.
+            /// intTicketId is stored as allarmId, which ties the file to that alarm, and fileName as
+            /// its name; the timestamp is local time.
             /// </summary>
-            public static void initNew(byte[] incData, long intTicketId, out telegramLib.db.allarmFile outItem)
+            public static void initNew(byte[] incData, long intTicketId, string fileName, out telegramLib.db.allarmFile outItem)
             {
                 outItem = null!;
                 telegramLib.func.allarmFile.@add.init(new telegramLib.db.allarmFile
                 {
                     data = incData,
                     allarmId = intTicketId,
+                    name = fileName,
                     timeStamp = DateTime.Now
                 }, out outItem);
             }
