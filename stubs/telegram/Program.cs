@@ -193,13 +193,14 @@ public class server
                 int limit = int.TryParse(args.GetValueOrDefault("limit"), out int l) && l > 0 ? l : 100;
                 int.TryParse(args.GetValueOrDefault("timeout"), out int timeout);
                 var until = DateTime.UtcNow.AddSeconds(timeout);
+                var stopping = req.HttpContext.RequestServices.GetRequiredService<IHostApplicationLifetime>().ApplicationStopping;
                 while (true)
                 {
                     lock (state)
                     {
                         // An offset confirms every update before it.
                         state.updates.RemoveAll(w => (long)w["update_id"] < offset);
-                        if (state.updates.Count > 0 || DateTime.UtcNow >= until || req.HttpContext.RequestAborted.IsCancellationRequested)
+                        if (state.updates.Count > 0 || DateTime.UtcNow >= until || req.HttpContext.RequestAborted.IsCancellationRequested || stopping.IsCancellationRequested)
                             return ok(new JsonArray(state.updates.Take(limit).Select(u => u.DeepClone()).ToArray()));
                     }
                     await Task.Delay(100);
