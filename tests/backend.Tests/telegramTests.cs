@@ -10,7 +10,7 @@ using Xunit;
 
 namespace backend.Tests;
 
-public class telegramTests : IClassFixture<telegramFixture>
+public class telegramTests : IClassFixture<telegramFixture>, IClassFixture<apiFixture>
 {
     const string token1 = "000000001:BOT_TOKEN_1_PLACEHOLDER";
 
@@ -91,5 +91,46 @@ public class telegramTests : IClassFixture<telegramFixture>
         for (int i = 0; i < 50 && !other.deleted; i++)
             await Task.Delay(100);
         Assert.True(other.deleted);
+    }
+
+    [Fact]
+    public async Task pelvoroWoWHelper_answers_each_menu_text_with_its_reply_and_keyboard()
+    {
+        pelvoroWoWHelper.keyboards.initKB();
+        string auth = cybetix.auth.currentUserWebApiAuthString;
+        cybetix.auth.currentUserWebApiAuthString = pLib.globalConst.apiKeyForDockerBot;
+        try
+        {
+            var command = pelvoroWoWHelper.commands._default;
+            var reply = pelvoroWoWHelper.commands.msgsToSend;
+            var expected = new (string text, string reply, ReplyKeyboardMarkup kb)[]
+            {
+                (command[0], reply[3], pelvoroWoWHelper.keyboards._default.start),
+                (command[6], reply[3], pelvoroWoWHelper.keyboards._default.start),
+                (command[1], reply[0], pelvoroWoWHelper.keyboards._default.order),
+                (command[2], reply[1], pelvoroWoWHelper.keyboards._default.orderProof),
+                (command[3], reply[2], pelvoroWoWHelper.keyboards._default.orderCancel),
+                (command[4], reply[2], pelvoroWoWHelper.keyboards._default.orderCancel),
+                (command[5], reply[4], pelvoroWoWHelper.keyboards._default.orderGame),
+                (command[7], reply[5], pelvoroWoWHelper.keyboards._default.orderGameProof),
+                (command[8], reply[6], pelvoroWoWHelper.keyboards._default.orderGameProof),
+                (command[9], reply[7], pelvoroWoWHelper.keyboards._default.orderGameProof),
+            };
+            long chatId = newChat();
+            foreach (var e in expected)
+            {
+                var sent = Assert.Single(await deliver(chatId, e.text, pelvoroWoWHelper.start));
+                Assert.Equal(e.reply, sent.text);
+                Assert.Equal(rows(e.kb), rows(sent.replyMarkup, "keyboard"));
+                Assert.True((bool)JsonNode.Parse(sent.replyMarkup)["resize_keyboard"]);
+            }
+            // The game order's confirm button and any other text get no reply.
+            Assert.Empty(await deliver(chatId, command[10], pelvoroWoWHelper.start));
+            Assert.Empty(await deliver(chatId, "hello", pelvoroWoWHelper.start));
+        }
+        finally
+        {
+            cybetix.auth.currentUserWebApiAuthString = auth;
+        }
     }
 }
