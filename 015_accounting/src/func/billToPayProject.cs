@@ -496,7 +496,7 @@ namespace accounting.func
                         if (ret.Where(w => w.Value == tP.name).Count() == 0)
                         {
                             var t = new ComboboxItem();
-                            t.ID = w.Id;
+                            t.ID = tP.Id;
                             t.Value = tP.name;
                             ret.Add(t);
                         }
@@ -531,7 +531,7 @@ namespace accounting.func
                     if (ret.Where(w => w.Value == tP.name).Count() == 0)
                     {
                         var t = new ComboboxItem();
-                        t.ID = w.Id;
+                        t.ID = tP.Id;
                         t.Value = tP.name;
                         ret.Add(t);
                     }
@@ -548,8 +548,8 @@ namespace accounting.func
             catch (Exception ex) { return null; }
         }
         /// <summary>
-        /// Lists every project from the service, not limited to a user's entries. Here the item ID
-        /// is the project's own Id.
+        /// Lists every project from the service, not limited to a user's entries. The item ID is the
+        /// project's own Id, as in the overloads above.
         /// </summary>
         public async static Task<List<ComboboxItem>> allProjects(string authString)
         {

@@ -151,13 +151,13 @@ namespace accounting.func
                     return null;
                 }
                 /// <summary>
-                /// Sends the contragent id and the type as two comma-separated path values under
-                /// the all route, and deserializes the reply as a single contract.
+                /// Sends the contragent id and the type as two comma-separated path values and
+                /// deserializes the reply as a single contract, like load.byContragentIdAndType.
                 /// </summary>
                 public static async Task<accounting.db.contract?>? byContragentIdAndType(long value1, string value2, string authString)
                 {
 
-                    string q = globalConst.apiSrvCurrent() + $@"/api/accounting/contract/all/byContragentIdAndType/{value1},{value2},{authString}";
+                    string q = globalConst.apiSrvCurrent() + $@"/api/accounting/contract/byContragentIdAndType/{value1},{value2},{authString}";
                     try
                     {
                         var httpClient = new HttpClient();
