@@ -3,7 +3,7 @@
  * classes go through the web service chosen by globalConst.apiSrvCurrent, while add and load use
  * the model database context directly. Web reads and deletes log exceptions to the console and
  * return null, create and modify throw to the caller, and every reply body is parsed with
- * Newtonsoft.Json. haveThat sends a whole document's string form in the URL, and load.byManOrderId
+ * Newtonsoft.Json. haveThat sends a whole document as JSON in the URL, and load.byManOrderId
  * selects documents by their bankBillId. Grid row classes supply column headers for showing
  * documents.
  */
@@ -68,14 +68,12 @@ namespace accounting.func
                     return null;
                 }
                 /// <summary>
-                /// Takes a whole document but puts only id?.ToString() into the URL, so what the
-                /// server receives depends on db.bankBillDocument's ToString. A null argument
-                /// leaves that part empty, so the segment starts with the comma. The request is a
-                /// GET with no body.
+                /// Puts the whole document, as escaped JSON, into the URL before the comma and the
+                /// auth string. A null argument sends JSON null. The request is a GET with no body.
                 /// </summary>
                 public static async Task<db.bankBillDocument> haveThat(db.bankBillDocument id, string authString)
                 {
-                    string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/haveThat/" + id?.ToString()+","+ authString;
+                    string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/haveThat/" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(id))+","+ authString;
                     try
                     {
                         HttpClient httpClient = new HttpClient();

@@ -17,12 +17,15 @@ public partial class routes
             .list("all", "load.allAsync")
             .list("take100", "load.take100Async")
             .list("take", "load.take")
+            // As load.byManOrderId of the documents reads the bill's key, so does this one.
+            .list("all/byManOrder", op.where("Id"))
             .post("new", "add.initAsync")
             .put("modify")
             .delete("delete/byId");
 
         t.of<bankBillDocument>("accounting/bankBillDocument", typeof(accountingFunc.bankBillDocument))
             .one("byId", "load.byIdAsync")
+            .one("haveThat", op.by(0, haveThat))
             .list("all", "load.allAsync")
             .list("take100", "load.take100Async")
             .list("take", "load.take")
@@ -109,9 +112,20 @@ public partial class routes
             .list("all", "load.allAsync")
             .list("take100", "load.take100Async")
             .list("take", "load.take")
-            .one("all/byContragentIdAndType", "load.byContragentIdAndType")
+            .one("byContragentIdAndType", "load.byContragentIdAndType")
             .post("new", "add.initAsync")
             .put("modify")
             .delete("delete/byId");
+    }
+
+    /// <summary>
+    /// The stored document with the same type, number, date, value, title and INN as the one sent
+    /// as JSON before the auth string, or nothing.
+    /// </summary>
+    static object haveThat(call c)
+    {
+        var d = Newtonsoft.Json.JsonConvert.DeserializeObject<bankBillDocument>(c.segment.Substring(0, c.segment.LastIndexOf(',')));
+        return c.rows().Cast<bankBillDocument>().FirstOrDefault(w => d != null && w.type == d.type && w.number == d.number && w.dtDoc == d.dtDoc
+            && w.value == d.value && w.title == d.title && w.INN == d.INN);
     }
 }
