@@ -317,8 +317,9 @@ public partial class routes
             segment = Uri.UnescapeDataString(path.Substring(i + 1));
             parts = segment.Split(',');
             // A "/" inside the arguments (an address with its mask) is taken, one in the auth
-            // string or in an unknown route ("all/notSended/auth" against "all") is not.
-            if (!segment.Contains('/') || !parts[^1].Contains('/') && found.Any(x => x.op.n == parts.Length - 1))
+            // string or in an unknown route ("all/notSended/auth" against "all") is not; an
+            // escaped one (%2F) is part of an argument.
+            if (!path.Substring(i + 1).Contains('/') || !parts[^1].Contains('/') && found.Any(x => x.op.n == parts.Length - 1))
                 break;
             found = null;
         }

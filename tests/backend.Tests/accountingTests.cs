@@ -14,7 +14,7 @@ public class accountingTests : IClassFixture<apiFixture>
     public async Task Bank_bills_and_their_documents_go_through_the_API_and_the_database()
     {
         var sent = new accounting.db.bankBill { number = "BB-1", value = "100", dtAdded = DateTime.Now, dtLastUpdate = DateTime.Now };
-        sent.bankBillDocuments.Add(new accounting.db.bankBillDocument { type = "in", number = "D-1", title = "rent january", INN = "77", value = 60, dtAdded = DateTime.Now, dtDoc = new DateTime(2026, 1, 5) });
+        sent.bankBillDocuments.Add(new accounting.db.bankBillDocument { type = "in", number = "D-1", title = "rent 01/2026", INN = "77", value = 60, dtAdded = DateTime.Now, dtDoc = new DateTime(2026, 1, 5) });
         var stored = await bankBill.add.initAsync(sent);
         var put = await bankBill.api.putData.putNewAsync(new accounting.db.bankBill { number = "BB-2", value = "5", dtAdded = DateTime.Now, dtLastUpdate = DateTime.Now }, key);
         var doc = await bankBillDocument.api.putData.putNewAsync(new accounting.db.bankBillDocument { type = "out", number = "D-2", title = "power", INN = "78", value = 5, bankBillId = put.Id, dtAdded = DateTime.Now, dtDoc = DateTime.Now }, key);
@@ -27,7 +27,7 @@ public class accountingTests : IClassFixture<apiFixture>
         Assert.Equal(stored.Id, (await bankBill.api.getData.byManOrderId(stored.Id, key)).Single().Id);
         Assert.Equal("D-1", (await bankBillDocument.api.getData.byManOrderId(stored.Id, key)).Single().number);
         Assert.Equal(doc.Id, (await bankBillDocument.load.byManOrderId(put.Id)).Single().Id);
-        Assert.Equal(sent.bankBillDocuments[0].Id, (await bankBillDocument.api.getData.haveThat(new accounting.db.bankBillDocument { type = "in", number = "D-1", title = "rent january", INN = "77", value = 60, dtDoc = new DateTime(2026, 1, 5) }, key)).Id);
+        Assert.Equal(sent.bankBillDocuments[0].Id, (await bankBillDocument.api.getData.haveThat(new accounting.db.bankBillDocument { type = "in", number = "D-1", title = "rent 01/2026", INN = "77", value = 60, dtDoc = new DateTime(2026, 1, 5) }, key)).Id);
         Assert.Equal(0, (await bankBillDocument.api.getData.haveThat(new accounting.db.bankBillDocument { type = "in", number = "D-9", title = "x", INN = "77", value = 60 }, key)).Id);
         put.value = "6";
         await bankBill.api.putData.putModifyAsync(put, key);
