@@ -58,11 +58,14 @@ public class router : IDisposable
     {
         listener.Stop();
         lock (clients)
+        {
             foreach (TcpClient client in clients)
             {
                 client.LingerState = new LingerOption(true, 0);
                 client.Close();
             }
+            clients.Clear();
+        }
     }
 
     async Task accept()
