@@ -27,6 +27,8 @@ public static class ui
                 Thread.Sleep(100);
             Environment.SetEnvironmentVariable("DISPLAY", $":{display}");
         }
+        // Mono's file dialog opens on the desktop folder and stops at a message box when it is missing.
+        Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Path.GetTempPath());
         Form form = null;
         var ready = new ManualResetEventSlim();
         var thread = new Thread(() =>
