@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
@@ -17,6 +18,7 @@ public class XmppClient
     private bool _useTls;
     private Random _random = new Random();
     private bool _receiving;
+    private readonly ConcurrentDictionary<string, TaskCompletionSource<string>> _replies = new();
 
     public event Action<string>? OnMessageReceived;
     public event Action<string> OnContactAdded;
@@ -271,9 +273,15 @@ public class XmppClient
         try
         {
             var iqId = GenerateId();
+            var reply = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+            if (_receiving) _replies[iqId] = reply;
             await SendAsync($"<iq id='{iqId}' type='get'><query xmlns='jabber:iq:roster'/></iq>");
-            if (!_receiving) await ReadUntil($"id='{iqId}'");
-            return new List<string>();
+            // Ответ читает цикл приёма, если он уже запущен, иначе он читается здесь
+            var stanza = _receiving ? await reply.Task.WaitAsync(TimeSpan.FromSeconds(30))
+                : IqStanza(await ReadUntil($"id='{iqId}'", "</iq>"), iqId);
+            var doc = new XmlDocument();
+            doc.LoadXml(stanza);
+            return doc.SelectNodes("//*[local-name()='item']/@jid").Cast<XmlNode>().Select(n => n.Value).ToList();
         }
         catch (Exception ex)
         {
@@ -297,24 +305,25 @@ public class XmppClient
                 xmlBuffer.Append(buffer, 0, bytesRead);
                 var currentData = xmlBuffer.ToString();
 
-                // Обработка входящих сообщений
-                if (currentData.Contains("<message"))
+                // Обработка входящих сообщений: каждое полное сообщение в буфере, по порядку
+                while (currentData.Contains("<message"))
                 {
                     int msgStart = currentData.IndexOf("<message");
-                    if (msgStart >= 0)
-                    {
-                        int msgEnd = currentData.IndexOf("</message>");
-                        if (msgEnd > msgStart)
-                        {
-                            msgEnd += 10;
-                            var messageStanza = currentData.Substring(msgStart, msgEnd - msgStart);
-                            ProcessIncomingMessage(messageStanza);
-                            
-                            // Удаляем обработанное сообщение из буфера
-                            xmlBuffer.Remove(msgStart, msgEnd - msgStart);
-                        }
-                    }
+                    int msgEnd = currentData.IndexOf("</message>", msgStart);
+                    if (msgEnd < 0) break;
+                    msgEnd += 10;
+                    var messageStanza = currentData.Substring(msgStart, msgEnd - msgStart);
+                    ProcessIncomingMessage(messageStanza);
+
+                    // Удаляем обработанное сообщение из буфера
+                    xmlBuffer.Remove(msgStart, msgEnd - msgStart);
+                    currentData = xmlBuffer.ToString();
                 }
+
+                // Ответы на запросы списка контактов
+                foreach (var (id, reply) in _replies)
+                    if (IqStanza(currentData, id) is string stanza && _replies.TryRemove(id, out _))
+                        reply.TrySetResult(stanza);
 
                 // Очищаем буфер если он слишком большой
                 if (xmlBuffer.Length > 8192)
@@ -363,7 +372,8 @@ public class XmppClient
         return new string(buffer, 0, length);
     }
 
-    private async Task<string> ReadUntil(string marker)
+    // Читает, пока не придёт marker (и end после него, если задан)
+    private async Task<string> ReadUntil(string marker, string? end = null)
     {
         var buffer = new StringBuilder();
         var readBuffer = new char[256];
@@ -376,11 +386,21 @@ public class XmppClient
             buffer.Append(readBuffer, 0, length);
             var current = buffer.ToString();
 
-            if (current.Contains(marker))
+            if (current.Contains(marker) && (end == null || current.IndexOf(end, current.IndexOf(marker)) >= 0))
                 return current;
         }
 
         return buffer.ToString();
+    }
+
+    // Полная строфа <iq> с этим id из прочитанного, или null, если она ещё не пришла целиком
+    private static string? IqStanza(string data, string iqId)
+    {
+        int at = data.IndexOf($"id='{iqId}'");
+        int end = at < 0 ? -1 : data.IndexOf("</iq>", at);
+        if (end < 0) return null;
+        int start = data.LastIndexOf("<iq", at);
+        return data.Substring(start, end + 5 - start);
     }
 
     private string GenerateId() => $"id_{_random.Next(1000, 9999)}_{DateTime.Now.Ticks}";

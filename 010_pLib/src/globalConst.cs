@@ -216,18 +216,18 @@ namespace pLib
         }
 
         /// <summary>
-        /// The file path is built by plain concatenation with a name that begins with a backslash.
-        /// A missing file or an empty file gives 0. Otherwise the first line is parsed as an int
-        /// and widened to long. Example: a file whose first line is 42 returns 42. A non-numeric
-        /// line throws FormatException, and a value outside the int range throws OverflowException.
+        /// The file is s.ttt inside the folder, on Windows and Linux alike. A missing file or an
+        /// empty file gives 0. Otherwise the first line is parsed as an int and widened to long.
+        /// Example: a file whose first line is 42 returns 42. A non-numeric line throws
+        /// FormatException, and a value outside the int range throws OverflowException.
         /// </summary>
         public static long checkSettingsFile(string progFolder)
         {
-            string fileSetPath = @"\s.ttt";
+            string fileSetPath = "s.ttt";
             // The folder is created before the existence check, so it exists after the call even
             // when the method returns 0.
             Directory.CreateDirectory(progFolder);
-            string path = progFolder + fileSetPath;
+            string path = Path.Combine(progFolder, fileSetPath);
             if (!File.Exists(path))
                 return 0;
 

@@ -28,7 +28,7 @@ public static class Program
                 clientUserSetting.func.defaultInit(user.Id, "", "", key);
             }
             cybetix.client.db.clientUserSettings found;
-            while ((found = await clientUserSetting.api.getData.byId(user.Id, key)).Id == 0)
+            while ((found = await clientUserSetting.api.getData.byId(user.Id, key))?.Id is null or 0)
                 await Task.Delay(100);
             return await clientUserSetting.func.sendTGAuthCode(found);
         }).GetAwaiter().GetResult();

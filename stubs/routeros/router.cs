@@ -3,8 +3,9 @@
  * 003_cybetixmikrotik: TCP on 127.0.0.1, the length-prefixed word protocol that
  * cybetix.mikrotik.connect speaks (a sentence is words ended by an empty word; every reply ends
  * with a "!done" sentence), the two-step /login checked against the /user table, and per-menu
- * tables for print, add, set, remove, enable, disable and monitor, seeded from a file in the
- * form of router.rsc. A path whose menu is unknown gets "no such command prefix".
+ * tables for print, add, set, remove, enable, disable and monitor (and a package update that finds
+ * nothing new), seeded from a file in the form of router.rsc. A path whose menu is unknown gets
+ * "no such command prefix".
  */
 using System.Net;
 using System.Net.Sockets;
@@ -155,6 +156,8 @@ public class router : IDisposable
             case "monitor":
                 foreach (var r in sel == null ? rows : chosen) reply.Add(row(r));
                 break;
+            case "download" or "install" when menu == "/system/package/update":
+                break; // the packages are current: nothing to fetch or install
             case "add" when !single.Contains(menu):
                 return [["!done", "=ret=" + add(menu, words)]];
             case "set" or "sign" or "enable" or "disable" or "remove" or "export-certificate":

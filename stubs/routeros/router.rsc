@@ -13,6 +13,8 @@ set routerboard=yes model=hAP-ac2 serial-number=SN0000TEST01 current-firmware=7.
 set name=stand-in
 /system/package
 add name=routeros version=7.14.3
+/system/package/update
+set channel=stable installed-version=7.14.3 latest-version=7.14.3 status="System is already up to date"
 /ip/address
 add address=127.0.0.1/8 network=127.0.0.0 interface=ether1
 add address=10.10.0.1/24 network=10.10.0.0 interface=bridge-local

@@ -39,7 +39,7 @@ public class itLibTests : IClassFixture<apiFixture>
         await user(client.Id, "requester@ticket.example", "Requester");
         var itAdmin = await user(client.Id, "it@ticket.example", "IT admin", telegram: true, telegramId: 5551);
         var oneCAdmin = await user(client.Id, "1c@ticket.example", "1C admin");
-        var itLink = await admin(client.Id, itAdmin.Id, true, false);
+        var itLink = await admin(client.Id, itAdmin.Id, true, true);
         var oneCLink = await admin(client.Id, oneCAdmin.Id, false, true);
         var bot = new telegramLib.db.bot { name = telegramLib.globalConst.botNames[0], conId = "", conSecret = "", timeStamp = DateTime.Now };
         telegramLib.func.bot.add.init(bot);
@@ -93,8 +93,8 @@ public class itLibTests : IClassFixture<apiFixture>
         await user(client.Id, "author@comment.example", "Ticket Author");
         var writer = await user(client.Id, "writer@comment.example", "Comment Writer");
         var itAdmin = await user(client.Id, "admin@comment.example", "Admin");
-        await admin(client.Id, itAdmin.Id, true, false);
-        var t = await ticket.add.initAsync(new itLib.db.ticket { email = "author@comment.example", text = "VPN is slow", forIT = true, timeStamp = DateTime.Now });
+        await admin(client.Id, itAdmin.Id, true, true);
+        var t = await ticket.add.initAsync(new itLib.db.ticket { email = "author@comment.example", text = "VPN is slow", forIT = true, for1c = true, timeStamp = DateTime.Now });
 
         var c = await comment.add.initNewAsync(new itLib.db.comment { ticketId = t.Id, text = "Rebooted the router", email = "writer@comment.example", timeStamp = DateTime.Now }, auth);
 

@@ -111,7 +111,7 @@ public class programsTests : IClassFixture<apiFixture>
         string folder = Path.Combine(Environment.GetEnvironmentVariable("BACKEND_DB"), "prog");
 
         Assert.Equal(0, pLib.globalConst.checkSettingsFile(folder));
-        File.WriteAllLines(folder + @"\s.ttt", new[] { "42", "7" });
+        File.WriteAllLines(Path.Combine(folder, "s.ttt"), new[] { "42", "7" });
         Assert.Equal(42, pLib.globalConst.checkSettingsFile(folder));
         Assert.Empty(new pLib.model().programms.ToList());
     }

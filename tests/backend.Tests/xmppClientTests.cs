@@ -66,11 +66,14 @@ public class xmppClientTests : IClassFixture<prosodyFixture>
     {
         var alice = await connect("alice", "alice-pw");
         var bob = await connect("bob", "bob-pw");
-        var received = new TaskCompletionSource<string>();
-        bob.OnMessageReceived += m => received.TrySetResult(m);
+        var received = new ConcurrentQueue<string>();
+        var both = new TaskCompletionSource();
+        bob.OnMessageReceived += m => { received.Enqueue(m); if (received.Count == 2) both.TrySetResult(); };
 
         Assert.True(await alice.SendMessageAsync("bob@localhost", "hello bob").WaitAsync(wait));
-        Assert.Equal("alice@localhost: hello bob", await received.Task.WaitAsync(wait));
+        Assert.True(await alice.SendMessageAsync("bob@localhost", "hello again").WaitAsync(wait));
+        await both.Task.WaitAsync(wait);
+        Assert.Equal(new[] { "alice@localhost: hello bob", "alice@localhost: hello again" }, received);
         Assert.Empty(errors);
         alice.Disconnect();
         bob.Disconnect();
@@ -88,6 +91,10 @@ public class xmppClientTests : IClassFixture<prosodyFixture>
         string roster = Path.Combine(prosody.dir, "localhost", "roster", "alice.dat");
         for (var end = DateTime.Now + wait; !(File.Exists(roster) && File.ReadAllText(roster).Contains("carol@localhost")); await Task.Delay(100))
             Assert.True(DateTime.Now < end, "carol@localhost not on alice's roster");
+
+        Assert.Contains("carol@localhost", await alice.RequestRoster().WaitAsync(wait));
+        Assert.True(await alice.EnsureContactAsync("carol@localhost").WaitAsync(wait));
+        Assert.Single(added);
         Assert.Empty(errors);
         alice.Disconnect();
     }

@@ -49,7 +49,7 @@ public class dataGridViewTests
 
             grid.load.initStringList(view, new List<string> { "a", "bb", "ccc" }, new List<int>());
 
-            Assert.Equal(3, view.RowCount);
+            Assert.Equal(new[] { "a", "bb", "ccc" }, view.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
         });
     }
 }

@@ -32,7 +32,8 @@ public class dataGridView
         public static void initStringList(DataGridView outList, List<string> incData, List<int> visibleOffList)
         {
             var bindingSource = new BindingSource();
-            bindingSource.DataSource = incData;
+            // Each string as a row of its own (a bare string binds only its Length).
+            bindingSource.DataSource = incData.ConvertAll(s => new { Value = s });
             outList.DataSource = bindingSource;
             if (visibleOffList == null)
                 return;

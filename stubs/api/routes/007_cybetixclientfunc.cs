@@ -28,7 +28,7 @@ public partial class routes
             .put("modify", "modify.init");
 
         t.of<clientUserSettings>("clientUserSettings", typeof(clientFunc.clientUserSetting))
-            .one("", "load.byIdAsync")
+            .oneOrNull("", "load.byIdAsync")
             .one("byTGCode", "load.bytgCode")
             .list("all", "load.allAsync")
             .post("new", "add.initAsync")

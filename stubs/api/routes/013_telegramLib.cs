@@ -39,7 +39,7 @@ public partial class routes
         t.of<botUser>("telegram/botUser", typeof(telegramFunc.botUser))
             .one("byId", "load.byIdAsync")
             .list("byBotId", "load.byBotIdAsync")
-            .one("byTGMUserIdAndBotId", "load.byTGMUserIdAndBotIdAsync")
+            .oneOrNull("byTGMUserIdAndBotId", "load.byTGMUserIdAndBotIdAsync")
             .list("all", "load.all")
             .list("all/allByTGMUserId", "load.byTGMUserId")
             .post("new", "add.initAsync")

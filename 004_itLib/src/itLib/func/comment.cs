@@ -273,14 +273,13 @@ public class comment
             }
 
             // Admin lists are merged per flag, so a ticket with both forIT and for1c collects the
-            // IT list and the 1C list. Union removes duplicates by clientAdmin's Equals, which is
-            // reference equality unless that type overrides it.
+            // IT list and the 1C list, each admin once by its Id.
             if(tempTicket.forIT == true)
             {
                 var admins = await itLib.func.clientAdmin.api.getData.allFirstLineITByClientId(tClientId, authStr);
                 if (admins != null)
                 {
-                    tCAL = tCAL.Union(admins).ToList();
+                    tCAL = tCAL.UnionBy(admins, a => a.Id).ToList();
                 }
             }
             if (tempTicket.for1c == true)
@@ -288,7 +287,7 @@ public class comment
                 var admins = await itLib.func.clientAdmin.api.getData.allFirstLine1cByClientId(tClientId, authStr);
                 if (admins != null)
                 {
-                    tCAL = tCAL.Union(admins).ToList();
+                    tCAL = tCAL.UnionBy(admins, a => a.Id).ToList();
                 }
             }
             // Fallback: with no flag set, or with the flagged lists null or empty, every

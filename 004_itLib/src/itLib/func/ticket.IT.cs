@@ -600,18 +600,18 @@ namespace itLib.func
                 }
 
 
-                // IT and 1C first-line lists are merged with Union. Entries that compare equal
-                // under db.clientAdmin's equality appear only once.
+                // IT and 1C first-line lists are merged by the admin's Id, so an admin on both
+                // lists appears only once.
                 List<db.clientAdmin> tCAL = new List<db.clientAdmin>();
                 if (forIT == true)
                 {
                     var tTCAL = await clientAdmin.api.getData.allFirstLineITByClientId(tClientId, authStr);
-                    if (tTCAL != null) { tCAL = tCAL.Union(tTCAL).ToList(); }
+                    if (tTCAL != null) { tCAL = tCAL.UnionBy(tTCAL, a => a.Id).ToList(); }
                 }
                 if (for1c == true)
                 {
                     var tTCAL = await clientAdmin.api.getData.allFirstLine1cByClientId(tClientId, authStr);
-                    if (tTCAL != null) { tCAL = tCAL.Union(tTCAL).ToList(); }
+                    if (tTCAL != null) { tCAL = tCAL.UnionBy(tTCAL, a => a.Id).ToList(); }
                 }
                 // When neither flag is set, or both lookups found nobody, the general first-line
                 // list for the client is used instead.
