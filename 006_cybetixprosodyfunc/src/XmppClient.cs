@@ -277,8 +277,7 @@ public class XmppClient
             if (_receiving) _replies[iqId] = reply;
             await SendAsync($"<iq id='{iqId}' type='get'><query xmlns='jabber:iq:roster'/></iq>");
             // Ответ читает цикл приёма, если он уже запущен, иначе он читается здесь
-            var stanza = _receiving ? await reply.Task.WaitAsync(TimeSpan.FromSeconds(30))
-                : IqStanza(await ReadUntil($"id='{iqId}'", "</iq>"), iqId);
+            var stanza = _receiving ? await reply.Task : IqStanza(await ReadUntil($"id='{iqId}'", "</iq>"), iqId);
             var doc = new XmlDocument();
             doc.LoadXml(stanza);
             return doc.SelectNodes("//*[local-name()='item']/@jid").Cast<XmlNode>().Select(n => n.Value).ToList();
