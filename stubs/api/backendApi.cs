@@ -6,7 +6,8 @@
  * So a record put through the API half is read back through the database half and the other way
  * round (BACKEND_DB decides where the database lives). The last path segment is "args,authString";
  * the auth string is not checked. Bodies arrive as JSON (camelCase) and replies go out through
- * Newtonsoft.Json, shaped as the caller reads them: one object ({} when nothing is found) or a list.
+ * Newtonsoft.Json, shaped as the caller reads them: one object ({} when nothing is found, null where
+ * the callers test for null) or a list.
  * Start: BACKEND_DB=<folder> dotnet run --project stubs/api [http://127.0.0.1:<port>]
  */
 using System.Collections;
