@@ -13,7 +13,7 @@ public partial class object_
     {
         public static async Task<passSystemLib.db.@object?> initAsync(passSystemLib.db.@object inc)
         {
-            model db = new model{
+            using model db = new model{
                 objects = {inc },
             };
             await db.SaveChangesAsync();
