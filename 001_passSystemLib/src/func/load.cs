@@ -14,7 +14,7 @@ public partial class object_
     {
         public static async Task<List<passSystemLib.db.@object>?> allAsync()
         {
-            model db = new model();
+            using model db = new model();
             var response = await db.objects.ToListAsync();
             return response;
         }
@@ -22,7 +22,7 @@ public partial class object_
 
         public static async Task<List<passSystemLib.db.@object>?> take100Async()
         {
-            model db = new model();
+            using model db = new model();
             // Sorting highest Id first and taking 100 gives the rows with the largest Ids; a table
             // with fewer rows returns all of them.
             var response = await db.objects.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
@@ -31,14 +31,14 @@ public partial class object_
 
         public static async Task<List<passSystemLib.db.@object>?> ByClientIdAsync(long incClientId)
         {
-            model db = new model();
+            using model db = new model();
             var response = await db.objects.Where(w=>w.clientId == incClientId).OrderByDescending(ob => ob.Id).ToListAsync();
             return response;
         }
 
         public static async Task<passSystemLib.db.@object?> byIdAsync(long incId)
         {
-            model db = new model();
+            using model db = new model();
             var response = await db.objects.Where(w => w.Id == incId).FirstOrDefaultAsync();
             return response;
         }
