@@ -1,7 +1,7 @@
 /*
  * Calls the web service for site records and turns its JSON replies into db.@object values. Every
  * method builds its URL from globalConst.apiSrvCurrent(), a fixed route and the id or value joined
- * to authString by a comma. It sends one request through a fresh HttpClient and deserializes the
+ * to authString by a comma. It sends one request through a shared HttpClient and deserializes the
  * response body with Newtonsoft.Json. getData and delete catch every exception, print it and
  * return null, while putData lets exceptions reach the caller. The comboBox class reads its lists
  * through getData.
@@ -19,6 +19,8 @@ public partial class object_
 {
     public class api
     {
+        private static readonly HttpClient sharedHttpClient = new HttpClient();
+
         public class getData
         {
             public static async Task<passSystemLib.db.@object?> byId(long id, string authString)
@@ -29,8 +31,8 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/byId/" + id + "," + authString;
                 try
                 {
-                    // A new HttpClient is built on every call and is not shared between methods.
-                    var httpClient = new HttpClient();
+                    // One HttpClient is shared by every method and reused across calls.
+                    var httpClient = sharedHttpClient;
                     // The status code is never checked, so the body of an error response goes to
                     // the deserializer like a success body; if it does not parse as an object, the
                     // exception lands in the catch below.
@@ -63,7 +65,7 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/all/" + authString;
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var response = await httpClient.GetAsync(url))
                     {
                         using (HttpContent content = response.Content)
@@ -91,7 +93,7 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/take100/" + authString;
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var response = await httpClient.GetAsync(url))
                     {
                         using (HttpContent content = response.Content)
@@ -119,7 +121,7 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/byClientId/" + value + "," + authString;
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var response = await httpClient.GetAsync(url))
                     {
                         using (HttpContent content = response.Content)
@@ -145,7 +147,7 @@ public partial class object_
         {
             public static async Task<passSystemLib.db.@object?> putNewAsync(passSystemLib.db.@object inc, string authString)
             {
-                var client = new HttpClient();
+                var client = sharedHttpClient;
                 // Concatenating inc calls its ToString(), so what lands in the path depends on how
                 // the object type formats itself. The same object is also sent as the JSON body,
                 // serialized by System.Net.Http.Json, while the reply is read with Newtonsoft.
@@ -167,7 +169,7 @@ public partial class object_
 
             public static async Task<passSystemLib.db.@object?> putModifyAsync(passSystemLib.db.@object inc, string authString)
             {
-                var client = new HttpClient();
+                var client = sharedHttpClient;
                 String url = globalConst.apiSrvCurrent() + "/api/object/modify/" + inc + "," + authString;
                 // This follows putNewAsync but sends PUT to the modify route; the result is a new
                 // object parsed from the server's reply, not inc itself.
@@ -189,7 +191,7 @@ public partial class object_
         {
             public static async Task<passSystemLib.db.@object?> init(long inc, string authString)
             {
-                var client = new HttpClient();
+                var client = sharedHttpClient;
                 // The id goes into the path after "delete/byId/", so id 42 with "abc" ends in
                 // "/api/object/delete/byId/42,abc"; the reply body is parsed as an object.
                 String url = globalConst.apiSrvCurrent() + "/api/object/delete/byId/" + inc + "," + authString;
