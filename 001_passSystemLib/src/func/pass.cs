@@ -30,24 +30,21 @@ namespace passSystemLib.func
             static public async Task<string> telegramSendStringReport1(passSystemLib.db.pass tPass, string authStr)
             {
                 // The full pass-type list comes from the API. That method returns null on any
-                // request or parse failure, and that null drives the retry below.
+                // request or parse failure, and that null is handled below.
                 List<passSystemLib.db.passType>? q = await passType.api.getData.all(authStr);
 
-                // On a null list it pauses the calling thread for one second and calls itself
-                // again with the same arguments. It only returns once a list has loaded, and each
-                // failed attempt adds another one-second pause.
+                // On a null list it goes on with an empty list, so the type name line is left
+                // blank.
                 if (q == null)
                 {
-                    System.Threading.Thread.Sleep(1000);
-                    return await telegramSendStringReport1(tPass, authStr);
+                    q = new List<passSystemLib.db.passType>();
                 }
 
                 string s = "";
 
                 // Takes the name of the first pass type whose `Id` equals the pass's `passTypeId`.
-                // The null-forgiving `!` only silences the compiler warning and does not check
-                // anything at run time.
-                s += q.Where(w => w.Id == tPass.passTypeId).FirstOrDefault()!.name + "\n";
+                // With no matching type the name line is left blank.
+                s += q.Where(w => w.Id == tPass.passTypeId).FirstOrDefault()?.name + "\n";
                 s += tPass.contragent + "\n";
                 s += tPass.document + "\n";
                 // `ToShortDateString` formats the date with the current culture, so the same date
@@ -63,6 +60,8 @@ namespace passSystemLib.func
 
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
+
             /// <summary>
             /// Read calls to the pass endpoints. Each one does a GET, reads the whole body as text
             /// and parses it with Newtonsoft.Json. It logs any exception to the console and returns
@@ -79,7 +78,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         // For id 42 the request goes to apiSrvCurrent() + "/api/pass/byId/42,"
                         // followed by the auth string. The response status code is not checked, so
                         // whatever body comes back is parsed.
@@ -122,7 +121,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/" + authString))
                         {
                             using (HttpContent content = response.Content)
@@ -156,7 +155,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/notFinished/" + authString))
                         {
                             using (HttpContent content = response.Content)
@@ -189,7 +188,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/take100/" + authString))
                         {
                             using (HttpContent content = response.Content)
@@ -222,7 +221,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         // For value 7 the path ends in "/api/pass/all/byObject/7," followed by the
                         // auth string.
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/byObject/" + value.ToString() + "," + authString))
@@ -261,7 +260,7 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.pass?> putNewAsync(passSystemLib.db.pass inc, string authString)  //task
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     // The URL also carries `inc?.ToString()` before the comma and the auth string,
                     // while the full pass goes in the body.
                     string url = globalConst.apiSrvCurrent() + "/api/pass/new/" + inc?.ToString() + "," + authString;
@@ -290,7 +289,7 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.pass?> putModifyAsync(passSystemLib.db.pass inc, string authString)  //task
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = globalConst.apiSrvCurrent() + "/api/pass/modify/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage response = await client.PutAsJsonAsync(url, inc);
 
@@ -318,7 +317,7 @@ namespace passSystemLib.func
                 static public async Task<passSystemLib.db.pass?> init(long inc, string authString)  //task
                 {
 
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     // For id 42 the path ends in "/api/pass/delete/byId/42," followed by the auth
                     // string.
                     string url = globalConst.apiSrvCurrent() + "/api/pass/delete/byId/" + inc.ToString() + "," + authString;

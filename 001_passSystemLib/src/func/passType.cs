@@ -59,7 +59,7 @@ namespace passSystemLib.func
 
                 /// <summary>
                 /// Fetches every pass type. `pass.func.telegramSendStringReport1` relies on this
-                /// call, and a null from it makes that method retry.
+                /// call, and on a null from it that method goes on with an empty list.
                 /// </summary>
                 static public async Task<List<passSystemLib.db.passType>?> all(string authString)  //task
                 {
