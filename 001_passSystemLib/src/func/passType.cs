@@ -18,6 +18,8 @@ namespace passSystemLib.func
 {
     public class passType
     {
+        private static readonly HttpClient sharedClient = new HttpClient();
+
         public class api
         {
             public class getData
@@ -31,7 +33,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         // For id 3 the path ends in "/api/passType/byId/3," followed by the auth
                         // string. The status code is not checked before the body is parsed.
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/byId/" + id.ToString() + "," + authString))
@@ -66,7 +68,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/all/" + authString))
                         {
                             using (HttpContent content = response.Content)
@@ -99,7 +101,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/take100/" + authString))
                         {
                             using (HttpContent content = response.Content)
@@ -132,7 +134,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         // For client 5 the path ends in "/api/passType/all/clientId/5," followed
                         // by the auth string.
                         using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/all/clientId/" + value.ToString() + "," + authString))
@@ -168,7 +170,7 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.passType?> putNewAsync(passSystemLib.db.passType inc, string authString)  //task
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     // The URL puts `inc?.ToString()` and the auth string into the path, and the
                     // body carries the full pass type.
                     string url = globalConst.apiSrvCurrent() + "/api/passType/new/" + inc?.ToString() + "," + authString;
@@ -194,7 +196,7 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.passType?> putModifyAsync(passSystemLib.db.passType inc, string authString)  //task
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = globalConst.apiSrvCurrent() + "/api/passType/modify/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage response = await client.PutAsJsonAsync(url, inc);
 
@@ -222,7 +224,7 @@ namespace passSystemLib.func
                 static public async Task<passSystemLib.db.passType?> init(long inc, string authString)  //task
                 {
 
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = globalConst.apiSrvCurrent() + "/api/passType/delete/byId/" + inc.ToString() + "," + authString;
 
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
@@ -261,7 +263,7 @@ namespace passSystemLib.func
             /// </summary>
             static public async Task<passSystemLib.db.passType> initAsync(passSystemLib.db.passType inc)
             {
-                passSystemLib.model mdl = new model();
+                using passSystemLib.model mdl = new model();
                 mdl.passTypes.Add(inc);
                 await mdl.SaveChangesAsync();
 
@@ -276,7 +278,7 @@ namespace passSystemLib.func
             /// </summary>
             static public async Task<List<passSystemLib.db.passType>> allAsync()
             {
-                passSystemLib.model mdl = new model();
+                using passSystemLib.model mdl = new model();
                 return await mdl.passTypes.ToListAsync();
             }
 
@@ -286,20 +288,20 @@ namespace passSystemLib.func
             /// </summary>
             static public async Task<List<passSystemLib.db.passType>> allAsync(long incClientId)
             {
-                passSystemLib.model mdl = new model();
+                using passSystemLib.model mdl = new model();
                 return await mdl.passTypes.Where(w => w.clientId == incClientId).ToListAsync();
             }
 
             static public async Task<List<passSystemLib.db.passType>> take100Async()
             {
-                passSystemLib.model mdl = new model();
+                using passSystemLib.model mdl = new model();
                 // The 100 rows with the largest `Id`, highest first.
                 return await mdl.passTypes.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
             }
 
             static public async Task<passSystemLib.db.passType?> byIdAsync(long incId)
             {
-                passSystemLib.model mdl = new model();
+                using passSystemLib.model mdl = new model();
                 // The pass type with that `Id`, or null if there is none.
                 return await mdl.passTypes.Where(w => w.Id == incId).FirstOrDefaultAsync();
             }
