@@ -14,9 +14,11 @@ namespace passSystemLib.func
         {
             public static async Task<passSystemLib.db.secureSetting> initAsync(passSystemLib.db.secureSetting inc)
             {
-                model o = new model();
-                o.secureSettings.Add(inc);
-                await o.SaveChangesAsync();
+                using (model o = new model())
+                {
+                    o.secureSettings.Add(inc);
+                    await o.SaveChangesAsync();
+                }
                 return inc;
             }
         }
