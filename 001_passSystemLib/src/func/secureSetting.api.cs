@@ -30,7 +30,7 @@ namespace passSystemLib.func
 
                     try
                     {
-                        HttpClient _http = new HttpClient();
+                        using HttpClient _http = new HttpClient();
 
                         using (HttpResponseMessage response = await _http.GetAsync(query))
                         using (HttpContent cont = response.Content)
@@ -65,7 +65,7 @@ namespace passSystemLib.func
 
                     try
                     {
-                        HttpClient _http = new HttpClient();
+                        using HttpClient _http = new HttpClient();
 
                         using (HttpResponseMessage response = await _http.GetAsync(query))
                         using (HttpContent cont = response.Content)
@@ -95,7 +95,7 @@ namespace passSystemLib.func
             {
                 public static async Task<passSystemLib.db.secureSetting> putNewAsync(passSystemLib.db.secureSetting inc, string authString)
                 {
-                    HttpClient cl = new HttpClient();
+                    using HttpClient cl = new HttpClient();
                     // inc?.ToString() adds the text of inc to the path. secureSetting does not
                     // override ToString, so this is its full type name
                     // passSystemLib.db.secureSetting, or nothing when inc is null. The record
@@ -103,7 +103,7 @@ namespace passSystemLib.func
                     var query = globalConst.apiSrvCurrent() + "/api/secureSetting/new/"+ inc?.ToString() + "," + authString;
                     // Unlike the getData methods there is no try/catch here, so network and JSON
                     // errors reach the caller as exceptions.
-                    var responseMessage = await cl.PostAsJsonAsync(query, inc);
+                    using var responseMessage = await cl.PostAsJsonAsync(query, inc);
 
                     using (HttpContent cont = responseMessage.Content)
                     {
@@ -122,7 +122,7 @@ namespace passSystemLib.func
 
                 public static async Task<passSystemLib.db.secureSetting> putModifyAsync(passSystemLib.db.secureSetting inc, string authString)
                 {
-                    HttpClient cl = new HttpClient();
+                    using HttpClient cl = new HttpClient();
                     // Same URL shape as putNewAsync, but under /modify/ and sent with PUT.
                     var query = globalConst.apiSrvCurrent() + "/api/secureSetting/modify/"+ inc?.ToString() + "," + authString;
                     var responseMessage = await cl.PutAsJsonAsync(query, inc);
