@@ -20,7 +20,7 @@ namespace passSystemLib.func
             /// </summary>
             static List<passSystemLib.db.secureSetting> all()
             {
-                model o = new model();
+                using (model o = new model())
                 return o.secureSettings.ToList();
             }
 
@@ -34,7 +34,7 @@ namespace passSystemLib.func
 
             public static passSystemLib.db.secureSetting byId(Int64 incId)
             {
-                model o = new model();
+                using (model o = new model())
                 // FirstOrDefault returns null when no row has this Id.
                 return o.secureSettings.Where(w => w.Id == incId).FirstOrDefault();
             }
