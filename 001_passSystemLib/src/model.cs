@@ -178,14 +178,14 @@ public class model : DbContext
             .HasColumnName("trigActivated")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<pass>()
             .Property(x => x.trigFinished)
             .HasColumnName("trigFinished")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         // Required through RelationshipsMapping in the same way as objectId.
         modelBuilder.Entity<pass>()
@@ -307,35 +307,35 @@ public class model : DbContext
             .HasColumnName("passSystemPassActivateAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemPassCloseAllow)
             .HasColumnName("passSystemPassCloseAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemDeleteAllow)
             .HasColumnName("passSystemDeleteAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemPassModifyAllow)
             .HasColumnName("passSystemPassModifyAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemPassModifyOptionalAllow)
             .HasColumnName("passSystemPassModifyOptionalAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemPassModifyOptionalTimeAllow)
@@ -349,42 +349,42 @@ public class model : DbContext
             .HasColumnName("passSystemViewListAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemViewListExportAllAllow)
             .HasColumnName("passSystemViewListExportAllAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemAddNewPassAllow)
             .HasColumnName("passSystemAddNewPassAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemAddNewPassTodayAllow)
             .HasColumnName("passSystemAddNewPassTodayAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemReportAllow)
             .HasColumnName("passSystemReportAllow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         modelBuilder.Entity<secureSetting>()
             .Property(x => x.passSystemReport1Allow)
             .HasColumnName("passSystemReport1Allow")
             .IsRequired()
             .ValueGeneratedNever()
-            .HasDefaultValueSql("false");
+            .HasDefaultValueSql("0");
 
         // With Id as the key, there is at most one settings row per Id value.
         modelBuilder.Entity<secureSetting>()
