@@ -129,7 +129,7 @@ namespace cybetix.programs
 			modelBuilder.Entity<programmToClient>().Property(x => x.onlyAdmin).HasColumnName("onlyAdmin").HasColumnType("bit").ValueGeneratedNever();
 			// No column type is given, so the provider picks one for bool; the constructor also
 			// sets false.
-			modelBuilder.Entity<programmToClient>().Property(x => x.ifVPNAllow).HasColumnName("ifVPNAllow").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+			modelBuilder.Entity<programmToClient>().Property(x => x.ifVPNAllow).HasColumnName("ifVPNAllow").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
 			modelBuilder.Entity<programmToClient>().HasKey(["Id"]);
 		}
 
@@ -192,7 +192,7 @@ namespace cybetix.programs
 			modelBuilder.Entity<ftpRoute>().Property(x => x.port).HasColumnName("port").IsRequired().ValueGeneratedNever();
 			modelBuilder.Entity<ftpRoute>().Property(x => x.login).HasColumnName("login").IsRequired().ValueGeneratedNever();
 			modelBuilder.Entity<ftpRoute>().Property(x => x.password).HasColumnName("password").IsRequired().ValueGeneratedNever();
-			modelBuilder.Entity<ftpRoute>().Property(x => x.backUp).HasColumnName("backUp").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+			modelBuilder.Entity<ftpRoute>().Property(x => x.backUp).HasColumnName("backUp").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
 			modelBuilder.Entity<ftpRoute>().HasKey(["Id"]);
 		}
 
