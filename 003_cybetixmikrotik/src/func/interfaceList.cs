@@ -43,9 +43,9 @@ namespace cybetix.mikrotik.func
             etherDisabled = "";
             etherComment = "";
 
-            // Every word is tested against all eight keywords, and nothing stops at the first
-            // match. If a keyword appears twice, the later value wins.
-            for (int q = 0; q < lineWords.Length; q++)
+            // Every word that has a word after it is tested against all eight keywords, and
+            // nothing stops at the first match. If a keyword appears twice, the later value wins.
+            for (int q = 0; q < lineWords.Length - 1; q++)
             {
                 if (lineWords[q] == "name")
                 {
@@ -293,13 +293,13 @@ namespace cybetix.mikrotik.func
             /// </summary>
             public static void init(db.interfaceList inc)
             {
-                model db = new model();
+                using model db = new model();
                 db.interfaceLists.Add(inc);
                 db.SaveChanges();
             }
             public static async Task initAsync(db.interfaceList inc)
             {
-                model db = new model();
+                using model db = new model();
                 // Clearing the device navigation before Add keeps EF Core from marking a
                 // referenced device object as a new entity. SaveChangesAsync then inserts only
                 // this record.
