@@ -154,4 +154,14 @@ public class routerTests : IClassFixture<apiFixture>, IDisposable
         Assert.Equal(("ether1", "02:00:00:00:00:01", "yes", "1000M-full", "yes", "yes", "no", "uplink"),
             (name, mac, autoNegotiation, advertise, fullDuplex, running, disabled, comment));
     }
+
+    [Fact]
+    public void portFill_leaves_a_field_empty_when_its_keyword_ends_the_line()
+    {
+        string[] line = { "name", "ether2", "comment" };
+        interfaceList.portFill(line, out string name, out _, out _, out _, out _, out _, out _, out string comment);
+        Assert.Equal(("ether2", ""), (name, comment));
+        wireguard.portFill(line, out name, out _, out _, out _, out _, out _, out _, out comment);
+        Assert.Equal(("ether2", ""), (name, comment));
+    }
 }

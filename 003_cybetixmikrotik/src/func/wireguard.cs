@@ -43,7 +43,7 @@ namespace cybetix.mikrotik.func
             etherDisabled = "";
             etherComment = "";
 
-            for (int q = 0; q < lineWords.Length; q++)
+            for (int q = 0; q < lineWords.Length - 1; q++)
             {
                 if (lineWords[q] == "name")
                 {
@@ -84,6 +84,8 @@ namespace cybetix.mikrotik.func
         {
             public class getData
             {
+                private static readonly HttpClient sharedClient = new HttpClient();
+
                 /// <summary>
                 /// Fetches every WireGuard record and deserializes the body with Newtonsoft without
                 /// reading the status code. Any exception, such as a non-JSON body, is written to
@@ -94,7 +96,7 @@ namespace cybetix.mikrotik.func
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/mikrotik/wireguard/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -122,7 +124,7 @@ namespace cybetix.mikrotik.func
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/wireguard/byDeviceId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -151,7 +153,7 @@ namespace cybetix.mikrotik.func
                     try
                     {
 
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -182,7 +184,7 @@ namespace cybetix.mikrotik.func
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/mikrotik/wireguard/byEtherNameAndDeviceId/" + deviceId.ToString() + "," + etherName + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -210,10 +212,10 @@ namespace cybetix.mikrotik.func
                 /// </summary>
                 public static async Task<db.wireguard?> putNewAsync(db.wireguard inc, string authString)
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
 
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/mikrotik/wireguard/new/" + inc?.ToString() + "," + authString;
-                    var response = await client.PostAsJsonAsync(baseUrl, inc);
+                    using var response = await client.PostAsJsonAsync(baseUrl, inc);
                     using (HttpContent content = response.Content)
                     {
                         string data = await content.ReadAsStringAsync();
@@ -229,10 +231,10 @@ namespace cybetix.mikrotik.func
                 /// </summary>
                 public static async Task<db.wireguard?> putModifyAsync(db.wireguard inc, string authString)
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
 
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/mikrotik/wireguard/modify/" + inc?.ToString() + "," + authString;
-                    var response = await client.PutAsJsonAsync(baseUrl, inc);
+                    using var response = await client.PutAsJsonAsync(baseUrl, inc);
                     using (HttpContent content = response.Content)
                     {
                         string data = await content.ReadAsStringAsync();
