@@ -178,9 +178,9 @@ namespace itLib.func
         /// </summary>
         public async static Task<db.backUpSrv> putNewAsync(db.backUpSrv inc, string authString)
         {
-          HttpClient client = new();
+          using HttpClient client = new();
           string url = globalConst.apiSrvCurrent() + $"/api/backUpSrv/new/{inc},{authString}";
-          var requestPostsResponse = await client.PostAsJsonAsync(url, inc);
+          using var requestPostsResponse = await client.PostAsJsonAsync(url, inc);
 
           using (HttpContent content = requestPostsResponse.Content)
           {
@@ -200,11 +200,11 @@ namespace itLib.func
         /// </summary>
         public async static Task<db.backUpSrv> putModifyAsync(db.backUpSrv inc, string authString)
         {
-          HttpClient client = new();
+          using HttpClient client = new();
 
           string url = globalConst.apiSrvCurrent() + $"/api/backUpSrv/modify/{inc},{authString}";
 
-          var requestPostsResponse = await client.PutAsJsonAsync(url, inc);
+          using var requestPostsResponse = await client.PutAsJsonAsync(url, inc);
 
           using (HttpContent content = requestPostsResponse.Content)
           {
@@ -227,7 +227,7 @@ namespace itLib.func
         /// </summary>
         public async static Task<db.backUpSrv> init(Int64 inc, string authString)
         {
-          HttpClient client = new();
+          using HttpClient client = new();
 
           string url = globalConst.apiSrvCurrent() + $"/api/backUpSrv/delete/byId/{inc},{authString}";
 
