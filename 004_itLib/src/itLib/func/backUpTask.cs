@@ -211,9 +211,9 @@ namespace itLib.func
         /// </summary>
         public async static Task<db.backUpTask> putNewAsync(db.backUpTask inc, string authString)
         {
-          HttpClient client = new();
+          using HttpClient client = new();
           string url = globalConst.apiSrvCurrent() + $"/api/backUpTask/new/{inc},{authString}";
-          var requestPostsResponse = await client.PostAsJsonAsync(url, inc);
+          using var requestPostsResponse = await client.PostAsJsonAsync(url, inc);
 
           using (HttpContent content = requestPostsResponse.Content)
           {
@@ -233,11 +233,11 @@ namespace itLib.func
         /// </summary>
         public async static Task<db.backUpTask> putModifyAsync(db.backUpTask inc, string authString)
         {
-          HttpClient client = new();
+          using HttpClient client = new();
 
           string url = globalConst.apiSrvCurrent() + $"/api/backUpTask/modify/{inc},{authString}";
 
-          var requestPostsResponse = await client.PutAsJsonAsync(url, inc);
+          using var requestPostsResponse = await client.PutAsJsonAsync(url, inc);
 
           using (HttpContent content = requestPostsResponse.Content)
           {
@@ -260,7 +260,7 @@ namespace itLib.func
         /// </summary>
         public async static Task<db.backUpTask> init(Int64 inc, string authString)
         {
-          HttpClient client = new();
+          using HttpClient client = new();
 
           string url = globalConst.apiSrvCurrent() + $"/api/backUpTask/delete/byId/{inc},{authString}";
 
