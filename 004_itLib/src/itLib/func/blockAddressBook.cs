@@ -61,7 +61,7 @@ public class blockAddressBook
         /// </summary>
         public static async Task initAsync(itLib.db.blockAddressBook Inc)
         {
-            var cnt = new model();
+            await using var cnt = new model();
             // Remove attaches Inc to this fresh context as Deleted, so only its key has to match a
             // stored row.
             cnt.blockAddressBooks.Remove(Inc);
@@ -73,7 +73,7 @@ public class blockAddressBook
         /// </summary>
         public static void init(itLib.db.blockAddressBook Inc)
         {
-            var cnt = new model();
+            using var cnt = new model();
             cnt.blockAddressBooks.Remove(Inc);
             cnt.SaveChanges();
         }
@@ -83,12 +83,14 @@ public class blockAddressBook
     {
         public static bool byId(long inc)
         {
-            return new model().blockAddressBooks.Any(e => e.Id == inc);
+            using var cnt = new model();
+            return cnt.blockAddressBooks.Any(e => e.Id == inc);
         }
 
         public static bool byHost(string inc)
         {
-            return new model().blockAddressBooks.Any(e => e.address == inc);
+            using var cnt = new model();
+            return cnt.blockAddressBooks.Any(e => e.address == inc);
         }
     }
 
@@ -98,7 +100,8 @@ public class blockAddressBook
         {
             // The collection initializer calls Add on the set, which marks inc as Added before
             // SaveChanges inserts it.
-            new model { blockAddressBooks = { inc } }.SaveChanges();
+            using var cnt = new model { blockAddressBooks = { inc } };
+            cnt.SaveChanges();
             return inc;
         }
     }
