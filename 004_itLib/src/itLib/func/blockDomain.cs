@@ -61,7 +61,7 @@ public class blockDomain
         /// </summary>
         public static async Task initAsync(itLib.db.blockDomain Inc)
         {
-            var cnt = new model();
+            await using var cnt = new model();
             // The entity only needs its key set, because Remove attaches it as Deleted.
             cnt.blockDomains.Remove(Inc);
             await cnt.SaveChangesAsync();
@@ -72,7 +72,7 @@ public class blockDomain
         /// </summary>
         public static void init(itLib.db.blockDomain Inc)
         {
-            var cnt = new model();
+            using var cnt = new model();
             cnt.blockDomains.Remove(Inc);
             cnt.SaveChanges();
         }
@@ -82,12 +82,14 @@ public class blockDomain
     {
         public static bool byId(long inc)
         {
-            return new model().blockDomains.Any(e => e.Id == inc);
+            using var cnt = new model();
+            return cnt.blockDomains.Any(e => e.Id == inc);
         }
 
         public static bool byHost(string inc)
         {
-            return new model().blockDomains.Any(e => e.address == inc);
+            using var cnt = new model();
+            return cnt.blockDomains.Any(e => e.address == inc);
         }
     }
 
@@ -96,7 +98,8 @@ public class blockDomain
         public static itLib.db.blockDomain init(itLib.db.blockDomain inc)
         {
             // Adding through the initializer marks inc as Added, and SaveChanges inserts it.
-            new model { blockDomains = { inc } }.SaveChanges();
+            using var cnt = new model { blockDomains = { inc } };
+            cnt.SaveChanges();
             return inc;
         }
     }
