@@ -34,6 +34,8 @@ public class clientAdmin
     /// </summary>
     public class api
     {
+        private static readonly HttpClient sharedHttpClient = new HttpClient();
+
         public class getData
         {
             /// <summary>
@@ -48,7 +50,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/" + Id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -87,7 +89,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/all/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -121,7 +123,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/all/it/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -155,7 +157,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/it/all/firstLine/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -185,7 +187,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/1c/all/firstLine/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -219,7 +221,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/all/firstLine/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -253,7 +255,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientUserId/it/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -286,7 +288,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientUserId/multyVPN/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -320,7 +322,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientUserId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
@@ -352,13 +354,13 @@ public class clientAdmin
         {
             public static async Task<db.clientAdmin> putNewAsync(db.clientAdmin inc, string authString)
             {
-                HttpClient httpClient = new HttpClient();
+                HttpClient httpClient = sharedHttpClient;
                 // The record's ToString text goes into the path ahead of the comma and auth
                 // string, and the record itself travels as the JSON body.
                 string requestUri = globalConst.apiSrvCurrent() + "/api/clientAdmin/new/" + inc?.ToString() + "," + authString;
                 // PostAsJsonAsync serialises the body with System.Text.Json, while the reply is
                 // parsed with Newtonsoft below; the record comes back as the server returns it.
-                HttpResponseMessage res = await httpClient.PostAsJsonAsync(requestUri, inc);
+                using HttpResponseMessage res = await httpClient.PostAsJsonAsync(requestUri, inc);
                 using (HttpContent content = res.Content)
                 {
                     string data = await content.ReadAsStringAsync();
@@ -372,12 +374,12 @@ public class clientAdmin
             
             public static async Task<db.clientAdmin> putModifyAsync(db.clientAdmin inc, string authString)
             {
-                HttpClient httpClient = new HttpClient();
+                HttpClient httpClient = sharedHttpClient;
                 // The URL has the same shape as in putNewAsync, differing only in the "modify"
                 // route.
                 string requestUri = globalConst.apiSrvCurrent() + "/api/clientAdmin/modify/" + inc?.ToString() + "," + authString;
                 // Modification uses PUT where creation uses POST.
-                HttpResponseMessage res = await httpClient.PutAsJsonAsync(requestUri, inc);
+                using HttpResponseMessage res = await httpClient.PutAsJsonAsync(requestUri, inc);
                 using (HttpContent content = res.Content)
                 {
                     string data = await content.ReadAsStringAsync();
@@ -399,7 +401,7 @@ public class clientAdmin
             /// </summary>
             public static async Task<db.clientAdmin> init(long inc, string authString)
             {
-                HttpClient httpClient = new HttpClient();
+                HttpClient httpClient = sharedHttpClient;
                 string requestUri = globalConst.apiSrvCurrent() + "/api/clientAdmin/delete/byId/" + inc.ToString() + "," + authString;
                 try
                 {
@@ -461,10 +463,14 @@ public class clientAdmin
             var q = await api.getData.allFirstLineITByClientId(id: incClientId, authString: cybetix.auth.currentUserWebApiAuthString);
             if (q == null)
             {
-                // A null list means the request failed, so the method waits one second and calls
-                // itself again; it returns only after a list arrives.
-                Thread.Sleep(1000);
-                return await ITAdminCheck(incClientUserId, incClientId);
+                // A null list means the request failed, so the method waits one second and asks
+                // once more; if that also fails it returns false.
+                await Task.Delay(1000);
+                q = await api.getData.allFirstLineITByClientId(id: incClientId, authString: cybetix.auth.currentUserWebApiAuthString);
+                if (q == null)
+                {
+                    return false;
+                }
             }
             foreach (var by in q)
             {
@@ -485,8 +491,12 @@ public class clientAdmin
             var q = await api.getData.allFirstLineITByClientId(id: incClientId, authString: cybetix.auth.currentUserWebApiAuthString);
             if (q == null)
             {
-                Thread.Sleep(1000);
-                return await ITAdmin2Check(incClientUserId, incClientId);
+                await Task.Delay(1000);
+                q = await api.getData.allFirstLineITByClientId(id: incClientId, authString: cybetix.auth.currentUserWebApiAuthString);
+                if (q == null)
+                {
+                    return false;
+                }
             }
             foreach (var by in q)
             {
@@ -510,10 +520,14 @@ public class clientAdmin
             var q = await api.getData.allITByClientId(id: incClientId, authString: authStr);
             if (q == null)
             {
-                Thread.Sleep(1000);
-                // It retries in the same way as ITAdminCheck, so a lasting failure keeps the call
-                // from returning.
-                return await universalAdminCheckIT1(incClientUserId, incClientId, authStr);
+                await Task.Delay(1000);
+                // It retries once in the same way as ITAdminCheck, so a lasting failure gives
+                // false.
+                q = await api.getData.allITByClientId(id: incClientId, authString: authStr);
+                if (q == null)
+                {
+                    return false;
+                }
             }
             foreach (var by in q)
             {
@@ -534,8 +548,12 @@ public class clientAdmin
             var q = await api.getData.allITByClientId(id: incClientId, authString: authStr);
             if (q == null)
             {
-                Thread.Sleep(1000);
-                return await universalAdminCheckIT2(incClientUserId, incClientId, authStr);
+                await Task.Delay(1000);
+                q = await api.getData.allITByClientId(id: incClientId, authString: authStr);
+                if (q == null)
+                {
+                    return false;
+                }
             }
             foreach (var by in q)
             {
