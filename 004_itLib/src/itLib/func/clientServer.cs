@@ -53,7 +53,7 @@ namespace itLib.func
                     string sql = apiSrvCurrent() + "/api/clientServer/byId/" + id + "," + authString;
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (var response = await httpClient.GetAsync(sql))
                         using (var content = response.Content)
                         {
@@ -117,7 +117,7 @@ namespace itLib.func
                     string sql = apiSrvCurrent() + "/api/clientServer/all/" + authString;
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (var response = await httpClient.GetAsync(sql))
                         using (var content = response.Content)
                         {
@@ -183,10 +183,10 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.clientServer> putNewAsync(itLib.db.clientServer inc, string authString)
                 {
-                    var httpClient = new HttpClient();
+                    using var httpClient = new HttpClient();
                     string sql = apiSrvCurrent() + "/api/clientServer/new/" + inc?.ToString() + "," + authString;
                     //---------------
-                    var response = await httpClient.PostAsJsonAsync(sql, inc);
+                    using var response = await httpClient.PostAsJsonAsync(sql, inc);
                     using (var content = response.Content)
                     {
                         //------------
@@ -206,10 +206,10 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.clientServer> putModifyAsync(itLib.db.clientServer inc, string authString)
                 {
-                    var httpClient = new HttpClient();
+                    using var httpClient = new HttpClient();
                     string sql = apiSrvCurrent() + "/api/clientServer/modify/" + inc?.ToString() + "," + authString;
                     //---------------
-                    var response = await httpClient.PutAsJsonAsync(sql, inc);
+                    using var response = await httpClient.PutAsJsonAsync(sql, inc);
                     using (var content = response.Content)
                     {
                         //------------
@@ -268,7 +268,7 @@ namespace itLib.func
             /// </summary>
             public static async Task<itLib.db.clientServer> initAsync(itLib.db.clientServer inc)
             {
-                model2 db = new();
+                using model2 db = new();
                 //----------
                 db.clientServers.Add(inc);
                 await db.SaveChangesAsync();
