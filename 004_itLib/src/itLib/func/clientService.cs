@@ -51,7 +51,7 @@ namespace itLib.func
                     string sql = apiSrvCurrent() + "/api/clientService/byId/" + id + "," + authString;
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (var response = await httpClient.GetAsync(sql))
                         using (var content = response.Content)
                         {
@@ -84,7 +84,7 @@ namespace itLib.func
                     string sql = apiSrvCurrent() + "/api/clientService/byClientId/" + id + "," + authString;
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (var response = await httpClient.GetAsync(sql))
                         using (var content = response.Content)
                         {
@@ -114,7 +114,7 @@ namespace itLib.func
                     string sql = apiSrvCurrent() + "/api/clientService/all/" + authString;
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (var response = await httpClient.GetAsync(sql))
                         using (var content = response.Content)
                         {
@@ -144,7 +144,7 @@ namespace itLib.func
                     string sql = apiSrvCurrent() + "/api/clientService/take100/" + authString;
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (var response = await httpClient.GetAsync(sql))
                         using (var content = response.Content)
                         {
