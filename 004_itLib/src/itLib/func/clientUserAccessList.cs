@@ -1,7 +1,7 @@
 /*
  * Reads, creates and updates client user access entries through the web service, and also reads
  * and writes the same entries directly in the local database. The nested api classes build URLs
- * from globalConst.apiSrvCurrent(), send them with a fresh HttpClient, and turn the JSON reply
+ * from globalConst.apiSrvCurrent(), send them with a shared HttpClient, and turn the JSON reply
  * into entries with Newtonsoft.Json. func uses the read calls to decide whether a client user
  * appears in a client's access lists, and to narrow the client list to those the user may manage.
  * modify, del, add and load go straight through Entity Framework Core contexts instead of the
@@ -29,6 +29,7 @@ namespace itLib.func
         /// </summary>
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
             /// <summary>
             /// Every method here follows the same steps: build the URL, GET it, read the body as a
             /// string, and deserialize it. On any exception it writes the exception to the console
@@ -47,7 +48,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/" + Id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         // The reply status is not inspected, so the result depends only on whether
                         // the body parses as the expected JSON.
                         using (HttpResponseMessage res = await client.GetAsync(uri))
@@ -86,7 +87,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/all/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -117,7 +118,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/all/it/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -147,7 +148,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/all/" + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -178,7 +179,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/it/all/firstLine/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -208,7 +209,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/1c/all/firstLine/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -238,7 +239,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/all/firstLine/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -269,7 +270,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientUserId/it/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -299,7 +300,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientUserId/multyVPN/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -328,7 +329,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientUserId/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -362,11 +363,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.clientUserAccessList?> putNewAsync(db.clientUserAccessList inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/new/" + inc + "," + authString;
                     // PostAsJsonAsync uses System.Text.Json for the body, while the reply is read
                     // with Newtonsoft.Json.
-                    HttpResponseMessage httpResponse = await client.PostAsJsonAsync(uri, inc);
+                    using HttpResponseMessage httpResponse = await client.PostAsJsonAsync(uri, inc);
                     using (HttpContent content = httpResponse.Content)
                     {
                         var data = await content.ReadAsStringAsync();
@@ -384,9 +385,9 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.clientUserAccessList?> putModifyAsync(db.clientUserAccessList inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/modify/" + inc + "," + authString;
-                    HttpResponseMessage httpResponse = await client.PutAsJsonAsync(uri, inc);
+                    using HttpResponseMessage httpResponse = await client.PutAsJsonAsync(uri, inc);
                     using (HttpContent content = httpResponse.Content)
                     {
                         var data = await content.ReadAsStringAsync();
@@ -412,8 +413,8 @@ namespace itLib.func
             {
                 List<cybetix.client.db.client> toReturn = new List<cybetix.client.db.client>();
                 var ds = await cybetix.client.func.client.api.getData.all(authStr);
-                // Clients are checked one after another, so each client costs one request and a
-                // full retry loop if that request fails.
+                // Clients are checked one after another, so each client costs one request, and a
+                // failed request leaves that client out.
                 foreach (var tClient in ds)
                 {
                     // Passes the caller's auth string through, so the check runs with the same
@@ -434,13 +435,11 @@ namespace itLib.func
             {
                 // can user just manage our it?
                 var d = await clientUserAccessList.api.getData.allFirstLineITByClientId(incClientId, cybetix.auth.currentUserWebApiAuthString);
-                // A null reply means the request or parsing failed. The method then blocks the
-                // thread for one second and calls itself again, and it keeps doing so until a list
-                // comes back.
+                // A null reply means the request or parsing failed, and the method then returns
+                // false.
                 if (d == null)
                 {
-                    System.Threading.Thread.Sleep(1000);
-                    return await ITAdminCheck(incClientUserId, incClientId);
+                    return false;
                 }
                 // A linear scan on clientUserId. An empty list gives false.
                 foreach (var dx in d)
@@ -460,12 +459,10 @@ namespace itLib.func
             {
                 // can user just manage our it?
                 var d = await clientUserAccessList.api.getData.allITByClientId(incClientId, authStr);
-                // Same blocking one-second wait and repeated call as ITAdminCheck. A request that
-                // always fails never returns.
+                // As in ITAdminCheck, a failed request gives false.
                 if (d == null)
                 {
-                    System.Threading.Thread.Sleep(1000);
-                    return await universalAdminCheck(incClientUserId, incClientId, authStr);
+                    return false;
                 }
                 foreach (var dx in d)
                 {
@@ -526,7 +523,7 @@ namespace itLib.func
             {
                 // Gets its context from itLib.db.func.load. A null context gives false, and
                 // nothing is saved in that case.
-                var m = itLib.db.func.load.context();
+                using var m = itLib.db.func.load.context();
                 if (m == null) { return false; }
                 // Attaches the entry and marks the whole row as modified. EF Core then writes
                 // every mapped column from this object, so the entry's key must match an existing
@@ -544,7 +541,7 @@ namespace itLib.func
         {
             public static async Task initAsync(db.clientUserAccessList Inc)
             {
-                model m = new model();
+                using model m = new model();
                 // Only the key is needed to locate the row. The other values of the object do not
                 // matter for the delete.
                 m.clientUserAccessLists.Remove(Inc);
@@ -552,7 +549,7 @@ namespace itLib.func
             }
             public static void init(db.clientUserAccessList Inc)
             {
-                model m = new model();
+                using model m = new model();
                 m.clientUserAccessLists.Remove(Inc);
                 m.SaveChanges();
             }
@@ -564,7 +561,7 @@ namespace itLib.func
         {
             public static db.clientUserAccessList init(db.clientUserAccessList inc)
             {
-                var m = new model();
+                using var m = new model();
                 m.clientUserAccessLists.Add(inc);
                 m.SaveChanges();
                 // This is the instance that was saved, so any key the store generates has been
@@ -573,7 +570,7 @@ namespace itLib.func
             }
             public static async Task<db.clientUserAccessList> initAsync(db.clientUserAccessList inc)
             {
-                var m = new model();
+                using var m = new model();
                 m.clientUserAccessLists.Add(inc);
                 await m.SaveChangesAsync();
                 return inc;
@@ -589,7 +586,7 @@ namespace itLib.func
             /// </summary>
             private static db.clientUserAccessList? byId(long incId)
             {
-                var m = new model();
+                using var m = new model();
                 return m.clientUserAccessLists.Where(w => w.Id == incId).FirstOrDefault();
             }
             public static async Task<db.clientUserAccessList?> byIdAsync(long incId)
@@ -600,13 +597,13 @@ namespace itLib.func
             }
             public static async Task<List<db.clientUserAccessList>> allByClientUserIdAsync(long incClientUserId)
             {
-                var m = new model();
+                using var m = new model();
                 // Returns an empty list when the client user has no entries.
                 return await m.clientUserAccessLists.Where(w => w.clientUserId == incClientUserId).ToListAsync();
             }
             public static async Task<List<db.clientUserAccessList>> all()
             {
-                var m = new model();
+                using var m = new model();
                 return await m.clientUserAccessLists.ToListAsync();
             }
         }
