@@ -51,7 +51,7 @@ namespace itLib.func
                     string q = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/byId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient client_ = new HttpClient();
+                        using HttpClient client_ = new HttpClient();
                         using (HttpResponseMessage response_ = await client_.GetAsync(q))
                         {
                             using (HttpContent content_ = response_.Content)
@@ -85,7 +85,7 @@ namespace itLib.func
                     string q = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/byClientId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient client_ = new HttpClient();
+                        using HttpClient client_ = new HttpClient();
                         using (HttpResponseMessage response_ = await client_.GetAsync(q))
                         {
                             using (HttpContent content_ = response_.Content)
@@ -113,7 +113,7 @@ namespace itLib.func
                     string q = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/byClientUserId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient client_ = new HttpClient();
+                        using HttpClient client_ = new HttpClient();
                         using (HttpResponseMessage response_ = await client_.GetAsync(q))
                         {
                             using (HttpContent content_ = response_.Content)
@@ -141,7 +141,7 @@ namespace itLib.func
                     string q = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/all/" + authString;
                     try
                     {
-                        HttpClient client_ = new HttpClient();
+                        using HttpClient client_ = new HttpClient();
                         using (HttpResponseMessage response_ = await client_.GetAsync(q))
                         {
                             using (HttpContent content_ = response_.Content)
@@ -169,7 +169,7 @@ namespace itLib.func
                     string q = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/take100/" + authString;
                     try
                     {
-                        HttpClient client_ = new HttpClient();
+                        using HttpClient client_ = new HttpClient();
                         using (HttpResponseMessage response_ = await client_.GetAsync(q))
                         {
                             using (HttpContent content_ = response_.Content)
@@ -198,7 +198,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.clientWorkPlace> putNewAsync(itLib.db.clientWorkPlace inc, string authString)
                 {
-                    HttpClient client_ = new HttpClient();
+                    using HttpClient client_ = new HttpClient();
                     string postpath = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/new/" + inc?.ToString() + "," + authString;
                     // PostAsJsonAsync serializes the body with System.Text.Json, while the reply
                     // is read with Newtonsoft.Json, so both must agree on the entity's property
@@ -219,7 +219,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.clientWorkPlace> putModifyAsync(itLib.db.clientWorkPlace inc, string authString)
                 {
-                    HttpClient client_ = new HttpClient();
+                    using HttpClient client_ = new HttpClient();
                     string postpath = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/modify/" + inc?.ToString() + "," + authString;
                     var response_ = await client_.PutAsJsonAsync(postpath , inc);
                     using (HttpContent content_ = response_.Content)
@@ -240,7 +240,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.clientWorkPlace> init(long inc, string authString)
                 {
-                    HttpClient client_ = new HttpClient();
+                    using HttpClient client_ = new HttpClient();
                     string postpath = globalConst.apiSrvCurrent() + "/api/clientWorkPlace/delete/byId/" + inc.ToString() + "," + authString;
                     try
                     {
