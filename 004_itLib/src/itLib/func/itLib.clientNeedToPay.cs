@@ -41,12 +41,14 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientNeedToPay/byId/" + id.ToString() + "," + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var httpClient = new HttpClient();
+                        using var res = await httpClient.GetAsync(q);
+                        if (!res.IsSuccessStatusCode) return null;
                         using HttpContent content = res.Content;
 
                         var s = await content.ReadAsStringAsync();
 
-                        // The body is parsed whatever the HTTP status; a body that is not valid
+                        // The body is parsed only after a success status; a body that is not valid
                         // JSON throws into the catch below, which turns it into a null result.
                         if (s != null) return JsonConvert.DeserializeObject<global::itLib.db.clientNeedToPay>(s);
                     }
@@ -68,7 +70,8 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientNeedToPay/byClientId/" + id.ToString() + "," + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var httpClient = new HttpClient();
+                        using var res = await httpClient.GetAsync(q);
                         using HttpContent content = res.Content;
                         var s = await content.ReadAsStringAsync();
 
@@ -91,7 +94,8 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientNeedToPay/all/" + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var httpClient = new HttpClient();
+                        using var res = await httpClient.GetAsync(q);
                         using HttpContent content = res.Content;
 
                         var s = await content.ReadAsStringAsync();
@@ -114,7 +118,8 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientNeedToPay/take100/" + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var httpClient = new HttpClient();
+                        using var res = await httpClient.GetAsync(q);
                         using HttpContent content = res.Content;
 
                         var s = await content.ReadAsStringAsync();
@@ -141,9 +146,9 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<global::itLib.db.clientNeedToPay?> putNewAsync(global::itLib.db.clientNeedToPay inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     String q = globalConst.apiSrvCurrent() + "/api/clientNeedToPay/new/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage response = await httpClient.PostAsJsonAsync(
+                    using HttpResponseMessage response = await httpClient.PostAsJsonAsync(
             requestUri: q,
             value: inc);
                     using HttpContent content = response.Content;
@@ -160,9 +165,9 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<global::itLib.db.clientNeedToPay?> putModifyAsync(global::itLib.db.clientNeedToPay inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     String q = globalConst.apiSrvCurrent() + "/api/clientNeedToPay/modify/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage response = await httpClient.PutAsJsonAsync(
+                    using HttpResponseMessage response = await httpClient.PutAsJsonAsync(
             requestUri: q,
             value: inc);
                     using HttpContent content = response.Content;
@@ -185,12 +190,13 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<global::itLib.db.clientNeedToPay?> init(long inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     String q = globalConst.apiSrvCurrent() + "/api/clientNeedToPay/delete/byId/" + inc.ToString() + "," + authString;
 
                     try
                     {
                         using HttpResponseMessage response = await httpClient.DeleteAsync(q);
+                        if (!response.IsSuccessStatusCode) return null;
                         using HttpContent content = response.Content;
 
                         string? s = await content.ReadAsStringAsync();
@@ -218,7 +224,7 @@ namespace itLib.func
             /// </summary>
             public static async Task<global::itLib.db.clientNeedToPay> initAsync(global::itLib.db.clientNeedToPay inc)
             {
-                global::itLib.model2 db = new global::itLib.model2();
+                using global::itLib.model2 db = new global::itLib.model2();
                 db.clientNeedToPays.Add(inc);
                 await db.SaveChangesAsync();
                 return inc;
@@ -231,7 +237,7 @@ namespace itLib.func
         {
             private static List<global::itLib.db.clientNeedToPay> all()
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return db.clientNeedToPays.ToList();
             }
 
@@ -247,7 +253,7 @@ namespace itLib.func
             /// </summary>
             public async static Task<List<global::itLib.db.clientNeedToPay>> take100Async()
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return await db.clientNeedToPays.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
             }
             /// <summary>
@@ -255,7 +261,7 @@ namespace itLib.func
             /// </summary>
             public async static Task<List<global::itLib.db.clientNeedToPay>> byClientId(long clientId)
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return await db.clientNeedToPays.Where(w => w.clientId == clientId).ToListAsync();
             }
 
@@ -265,7 +271,7 @@ namespace itLib.func
             /// </summary>
             public static global::itLib.db.clientNeedToPay? byId(Int64 incId)
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return db.clientNeedToPays.Where(w => w.Id == incId).FirstOrDefault();
             }
             public async static Task<global::itLib.db.clientNeedToPay?> byIdAsync(Int64 incId)
