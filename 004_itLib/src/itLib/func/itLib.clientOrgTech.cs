@@ -33,6 +33,8 @@ namespace itLib.func
             #region getData
             public class getData
             {
+                private static readonly HttpClient client = new HttpClient();
+
                 /// <summary>
                 /// For id 7 and authString "abc" the request goes to base +
                 /// "/api/clientOrgTech/byId/7,abc". The reply body is parsed into one equipment
@@ -43,7 +45,7 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientOrgTech/byId/" + id.ToString() + "," + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var res = await client.GetAsync(q);
                         using HttpContent content = res.Content;
 
                         var s = await content.ReadAsStringAsync();
@@ -66,7 +68,7 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientOrgTech/byClientId/" + id.ToString() + "," + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var res = await client.GetAsync(q);
                         using HttpContent content = res.Content;
                         var s = await content.ReadAsStringAsync();
 
@@ -89,7 +91,7 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientOrgTech/all/" + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var res = await client.GetAsync(q);
                         using HttpContent content = res.Content;
 
                         var s = await content.ReadAsStringAsync();
@@ -112,7 +114,7 @@ namespace itLib.func
                     String q = globalConst.apiSrvCurrent() + "/api/clientOrgTech/take100/" + authString;
                     try
                     {
-                        using var res = await new HttpClient().GetAsync(q);
+                        using var res = await client.GetAsync(q);
                         using HttpContent content = res.Content;
 
                         var s = await content.ReadAsStringAsync();
@@ -138,9 +140,9 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<global::itLib.db.clientOrgTech?> putNewAsync(global::itLib.db.clientOrgTech inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     String q = globalConst.apiSrvCurrent() + "/api/clientOrgTech/new/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage response = await httpClient.PostAsJsonAsync(
+                    using HttpResponseMessage response = await httpClient.PostAsJsonAsync(
             requestUri: q,
             value: inc);
                     using HttpContent content = response.Content;
@@ -157,9 +159,9 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<global::itLib.db.clientOrgTech?> putModifyAsync(global::itLib.db.clientOrgTech inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     String q = globalConst.apiSrvCurrent() + "/api/clientOrgTech/modify/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage response = await httpClient.PutAsJsonAsync(
+                    using HttpResponseMessage response = await httpClient.PutAsJsonAsync(
             requestUri: q,
             value: inc);
                     using HttpContent content = response.Content;
@@ -182,7 +184,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<global::itLib.db.clientOrgTech?> init(long inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     String q = globalConst.apiSrvCurrent() + "/api/clientOrgTech/delete/byId/" + inc.ToString() + "," + authString;
 
                     try
@@ -214,7 +216,7 @@ namespace itLib.func
             /// </summary>
             public static async Task<global::itLib.db.clientOrgTech> initAsync(global::itLib.db.clientOrgTech inc)
             {
-                global::itLib.model2 db = new global::itLib.model2();
+                using global::itLib.model2 db = new global::itLib.model2();
                 db.clientOrgTeches.Add(inc);
                 await db.SaveChangesAsync();
                 return inc;
@@ -227,7 +229,7 @@ namespace itLib.func
         {
             private static List<global::itLib.db.clientOrgTech> all()
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return db.clientOrgTeches.ToList();
             }
 
@@ -244,7 +246,7 @@ namespace itLib.func
             /// </summary>
             public async static Task<List<global::itLib.db.clientOrgTech>> take100Async()
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return await db.clientOrgTeches.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
             }
             /// <summary>
@@ -252,7 +254,7 @@ namespace itLib.func
             /// </summary>
             public async static Task<List<global::itLib.db.clientOrgTech>> byClientId(long clientId)
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return await db.clientOrgTeches.Where(w => w.clientId == clientId).ToListAsync();
             }
 
@@ -261,7 +263,7 @@ namespace itLib.func
             /// </summary>
             public static global::itLib.db.clientOrgTech? byId(Int64 incId)
             {
-                global::itLib.model2 db = new model2();
+                using global::itLib.model2 db = new model2();
                 return db.clientOrgTeches.Where(w => w.Id == incId).FirstOrDefault();
             }
             public async static Task<global::itLib.db.clientOrgTech?> byIdAsync(Int64 incId)
