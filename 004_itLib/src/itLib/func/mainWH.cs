@@ -35,7 +35,7 @@ public class mainWH
                 string queryString = globalConst.apiSrvCurrent() + "/api/mainWH/byId/" + id.ToString() + "," + authString;
                 try
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     using (HttpResponseMessage response = await client.GetAsync(queryString))
                     using (HttpContent content = response.Content)
                     {
@@ -60,7 +60,7 @@ public class mainWH
                 string queryString = globalConst.apiSrvCurrent() + "/api/mainWH/all/" + authString;
                 try
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     using (HttpResponseMessage response = await client.GetAsync(queryString))
                     using (HttpContent content = response.Content)
                     {
@@ -90,7 +90,7 @@ public class mainWH
                 string queryString = globalConst.apiSrvCurrent() + "/api/mainWH/all/byParam/" + id.ToString() + "," + type + "," + authString;
                 try
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     using (HttpResponseMessage response = await client.GetAsync(queryString))
                     using (HttpContent content = response.Content)
                     {
@@ -119,7 +119,7 @@ public class mainWH
                 string queryString = globalConst.apiSrvCurrent() + "/api/mainWH/take100/" + authString;
                 try
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     using (HttpResponseMessage response = await client.GetAsync(queryString))
                     using (HttpContent content = response.Content)
                     {
@@ -151,9 +151,9 @@ public class mainWH
             /// </summary>
             public static async Task<itInventWH.db.mainWH?> putNewAsync(itInventWH.db.mainWH inc, string authString)
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string queryString = globalConst.apiSrvCurrent() + "/api/mainWH/new/" + inc?.ToString() + "," + authString;
-                var response = await httpClient.PostAsJsonAsync(queryString, inc);
+                using var response = await httpClient.PostAsJsonAsync(queryString, inc);
                 using (HttpContent content = response.Content)
                 {
                     string mycontent = await content.ReadAsStringAsync();
@@ -172,9 +172,9 @@ public class mainWH
             /// </summary>
             public static async Task<itInventWH.db.mainWH?> putModifyAsync(itInventWH.db.mainWH inc, string authString)
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string queryString = globalConst.apiSrvCurrent() + "/api/mainWH/modify/" + inc?.ToString() + "," + authString;
-                var response = await httpClient.PutAsJsonAsync(queryString, inc);
+                using var response = await httpClient.PutAsJsonAsync(queryString, inc);
                 using (HttpContent content = response.Content)
                 {
                     string mycontent = await content.ReadAsStringAsync();
@@ -195,7 +195,7 @@ public class mainWH
             /// </summary>
             public static async Task<itInventWH.db.mainWH?> init(Int64 inc, string authString)
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string queryString = globalConst.apiSrvCurrent() + "/api/mainWH/delete/byId/" + inc.ToString() + "," + authString;
                 try
                 {
@@ -230,7 +230,7 @@ public class mainWH
         public static async Task<itInventWH.db.mainWH?> initAsync(itInventWH.db.mainWH inc)
         {
 
-            var db = new itInventWH.model();
+            using var db = new itInventWH.model();
             db.mainWHs.Add(inc);
             await db.SaveChangesAsync();
             return inc;
@@ -244,7 +244,7 @@ public class mainWH
         /// </summary>
         private static List<itInventWH.db.mainWH>? all()
         {
-            itInventWH.model dbContext = new itInventWH.model();
+            using itInventWH.model dbContext = new itInventWH.model();
             return dbContext.mainWHs.ToList();
         }
 
@@ -254,7 +254,7 @@ public class mainWH
         /// </summary>
         public static async Task<List<itInventWH.db.mainWH>?> allByParam(Int64 itemId, string itemType)
         {
-            itInventWH.model dbContext = new itInventWH.model();
+            using itInventWH.model dbContext = new itInventWH.model();
             return await dbContext.mainWHs.Where(w => w.itemType == itemType && w.itemId == itemId).ToListAsync();
         }
 
@@ -271,7 +271,7 @@ public class mainWH
         /// </summary>
         public static async Task<List<itInventWH.db.mainWH>?> take100Async()
         {
-            var dbContext = new itInventWH.model();
+            using var dbContext = new itInventWH.model();
             return await dbContext.mainWHs.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
 
         }
@@ -281,7 +281,7 @@ public class mainWH
         /// </summary>
         public static itInventWH.db.mainWH? byId(Int64 incId)
         {
-            itInventWH.model dbContext = new itInventWH.model();
+            using itInventWH.model dbContext = new itInventWH.model();
             return dbContext.mainWHs.Where(w => w.Id == incId).FirstOrDefault();
         }
 
