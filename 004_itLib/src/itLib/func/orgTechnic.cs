@@ -20,11 +20,12 @@ namespace itLib.func
         {
         }
         /// <summary>
-        /// HTTP route; every method here creates its own HttpClient and puts the caller's auth
+        /// HTTP route; every method here uses one shared HttpClient and puts the caller's auth
         /// string in the last path segment rather than in a header.
         /// </summary>
         public class api
         {
+            private static readonly HttpClient sharedHttpClient = new HttpClient();
             public api()
             {
             }
@@ -43,7 +44,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/byId/" + Convert.ToString(id) + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         // The status code is never inspected; whatever body comes back is parsed,
                         // and a body that is not valid JSON for the type throws into the catch
                         // below.
@@ -77,7 +78,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
@@ -108,7 +109,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/take100/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
@@ -139,7 +140,7 @@ namespace itLib.func
             {
                 public static async Task<itInvent.db.orgTechnic?> putNewAsync(itInvent.db.orgTechnic inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/new/" + inc + "," + authString;
                     // The body is serialized by System.Text.Json via PostAsJsonAsync while the
                     // reply is parsed with Newtonsoft, so a property has to map the same way under
@@ -167,7 +168,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itInvent.db.orgTechnic?> putModifyAsync(itInvent.db.orgTechnic inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/modify/" + inc + "," + authString;
                     HttpResponseMessage response = await httpClient.PutAsJsonAsync(apiQuery, inc);
                     using (HttpContent content = response.Content)
@@ -193,7 +194,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itInvent.db.orgTechnic?> init(long inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/delete/byId/" + Convert.ToString(inc) + "," + authString;
                     try
                     {
