@@ -21,6 +21,7 @@ namespace itLib.func
             public api()
             {
             }
+            private static readonly HttpClient sharedHttpClient = new HttpClient();
             /// <summary>
             /// Each read logs any exception to the console and returns null, so null covers both a
             /// failed request and a reply that parses to null.
@@ -34,7 +35,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/byId/" + Convert.ToString(id) + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         // The HTTP status is not checked; the body is parsed whatever it holds,
                         // and JSON that does not parse lands in the catch.
                         using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
@@ -67,7 +68,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
@@ -98,7 +99,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/take100/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedHttpClient;
                         using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
@@ -129,7 +130,7 @@ namespace itLib.func
             {
                 public static async Task<itInvent.db.orgTechnicPart?> putNewAsync(itInvent.db.orgTechnicPart inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/new/" + inc + "," + authString;
                     // The request body is written by System.Text.Json while the reply is read by
                     // Newtonsoft, so the part type has to map the same way under both.
@@ -152,7 +153,7 @@ namespace itLib.func
                 }
                 public static async Task<itInvent.db.orgTechnicPart?> putModifyAsync(itInvent.db.orgTechnicPart inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/modify/" + inc + "," + authString;
                     // Same as putNewAsync but with HTTP PUT on the modify path.
                     HttpResponseMessage response = await httpClient.PutAsJsonAsync(apiQuery, inc);
@@ -179,7 +180,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itInvent.db.orgTechnicPart?> init(long inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/delete/byId/" + Convert.ToString(inc) + "," + authString;
                     try
                     {
@@ -213,7 +214,7 @@ namespace itLib.func
             /// </summary>
             public static async Task<itInvent.db.orgTechnicPart?> initAsync(itInvent.db.orgTechnicPart inc)
             {
-                var db = new itInvent.model();
+                using var db = new itInvent.model();
                 // Add tracks the whole reachable object graph, so an equipment object still linked
                 // here would also be marked as new and inserted. Clearing the navigation first
                 // means only the part row is written, and it leaves the caller's object without
@@ -233,7 +234,7 @@ namespace itLib.func
             /// </summary>
             private static List<itInvent.db.orgTechnicPart> all()
             {
-                var db = new itInvent.model();
+                using var db = new itInvent.model();
                 var query = db.orgTechnicParts.ToList();
                 return query;
             }
@@ -243,14 +244,14 @@ namespace itLib.func
             }
             public static async Task<List<itInvent.db.orgTechnicPart>> take100Async()
             {
-                var db = new itInvent.model();
+                using var db = new itInvent.model();
                 // Highest 100 Ids first; with Ids 1 to 40 all 40 come back, ordered 40 down to 1.
                 var query = await db.orgTechnicParts.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
                 return query;
             }
             public static itInvent.db.orgTechnicPart? byId(long incId)
             {
-                var db = new itInvent.model();
+                using var db = new itInvent.model();
                 // Null when no part has that Id.
                 var query = db.orgTechnicParts.Where(w => w.Id == incId).FirstOrDefault();
                 return query;
