@@ -52,7 +52,7 @@ namespace itLib.func
                         // GetAsync does not throw on an error status code, so an error response
                         // body is still read. If that body is not a ticket list, the parse throws
                         // and the catch below returns null.
-                        var u = new HttpClient();
+                        using var u = new HttpClient();
                         using (var r = await u.GetAsync(t))
                         {
                             using (var c = r.Content)
@@ -89,7 +89,7 @@ namespace itLib.func
                     var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/notClosed/" + authString;
                     try
                     {
-                        var u = new HttpClient();
+                        using var u = new HttpClient();
                         using (var r = await u.GetAsync(t))
                         {
                             using (var c = r.Content)
@@ -120,7 +120,7 @@ namespace itLib.func
                     var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/closed/" + authString;
                     try
                     {
-                        var u = new HttpClient();
+                        using var u = new HttpClient();
                         using (var r = await u.GetAsync(t))
                         {
                             using (var c = r.Content)
@@ -151,7 +151,7 @@ namespace itLib.func
                     var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byUser/notClosed/" + incMail + "," + authString;
                     try
                     {
-                        var u = new HttpClient();
+                        using var u = new HttpClient();
                         using (var r = await u.GetAsync(t))
                         {
                             using (var c = r.Content)
@@ -182,7 +182,7 @@ namespace itLib.func
                     var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byUser/closed/" + incMail + "," + authString;
                     try
                     {
-                        var u = new HttpClient();
+                        using var u = new HttpClient();
                         using (var r = await u.GetAsync(t))
                         {
                             using (var c = r.Content)
@@ -213,7 +213,7 @@ namespace itLib.func
                     var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/" + id.ToString() + "," + authString;
                     try
                     {
-                        var u = new HttpClient();
+                        using var u = new HttpClient();
                         using (var r = await u.GetAsync(t))
                         {
                             using (var c = r.Content)
@@ -247,7 +247,7 @@ namespace itLib.func
                     var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byDate/closed/" + incDate.ToString("O") + "," + authString;
                     try
                     {
-                        var u = new HttpClient();
+                        using var u = new HttpClient();
                         using (var r = await u.GetAsync(t))
                         {
                             using (var c = r.Content)
@@ -284,14 +284,14 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.ticket?> putNew(db.ticket inc, string authString)
                 {
-                    var u = new HttpClient();
+                    using var u = new HttpClient();
                     // The ticket's ToString() text is placed in the path ahead of the auth string,
                     // and the same ticket is also sent as the JSON body.
                     var m = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/new/" + inc?.ToString()+","+authString;
                     // The body is written with System.Text.Json, while the reply is read with
                     // Newtonsoft.Json below. The db.ticket shape must therefore survive both
                     // serializers.
-                    var r = await u.PostAsJsonAsync(m, inc);
+                    using var r = await u.PostAsJsonAsync(m, inc);
                     using (var z = r.Content)
                     {
                         var d = await z.ReadAsStringAsync();
@@ -309,9 +309,9 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.ticket?> putModifyAsync(db.ticket inc, string authString)
                 {
-                    var u = new HttpClient();
+                    using var u = new HttpClient();
                     var m = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/modify/" + inc?.ToString()+","+authString;
-                    var r = await u.PutAsJsonAsync(m, inc);
+                    using var r = await u.PutAsJsonAsync(m, inc);
                     using (var z = r.Content)
                     {
                         var d = await z.ReadAsStringAsync();
@@ -340,7 +340,7 @@ namespace itLib.func
                     // The requester is looked up by the lower-cased ticket email. That user's Id
                     // then drives both the settings lookup and the closer recorded below.
                     var tCU = await cybetix.client.func.clientUser.api.getData.byEmail(currentPickedTicket.email.ToLower(), authStr);
-                    var tCUS = await cybetix.client.func.clientUserSetting.api.getData.byId(tCU.Id, authStr);
+                    var tCUS = tCU == null ? null : await cybetix.client.func.clientUserSetting.api.getData.byId(tCU.Id, authStr);
                     // With no settings record, the closing email is skipped, but the ticket is
                     // still marked finished further down.
                     if (tCUS != null)
@@ -377,7 +377,7 @@ namespace itLib.func
                     currentPickedTicket.finished = true;
                     // The closer is recorded as the user found by the ticket's email, not as
                     // whoever called this method.
-                    currentPickedTicket.finishedByUserId = tCU.Id;
+                    currentPickedTicket.finishedByUserId = tCU?.Id ?? 0;
                     currentPickedTicket.finishedTimeStamp = DateTime.Now;
                     // The reply from putModifyAsync is not used, so the caller keeps its local
                     // object rather than the server's version.
@@ -406,7 +406,7 @@ namespace itLib.func
             /// </summary>
             static Boolean init(db.ticket Inc)
             {
-                var c = db.func.load.context();
+                using var c = db.func.load.context();
                 if (c == null) { return false; }
                 c.Entry(Inc).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
                 c.SaveChanges();
@@ -555,12 +555,11 @@ namespace itLib.func
             public static async Task<db.ticket> initNew(db.ticket inc, List<db.ticketFile>? incFiles, Boolean forIT, Boolean for1c, Boolean sendUser, string authStr)
             {
                 db.ticket tTicket = await ticket.api.putData.putNew(inc,authStr);
-                // A reply with Id 0 is treated as a failed insert, and the whole call is repeated
-                // with the same arguments. There is no cap on the number of tries, and files are
-                // stored only after a nonzero Id comes back.
-                if (tTicket.Id == 0)
+                // A missing reply or one with Id 0 is treated as a failed insert, and the ticket is
+                // returned as it was passed in. Files are stored only after a nonzero Id comes back.
+                if (tTicket == null || tTicket.Id == 0)
                 {
-                    return await initNew(inc, incFiles, forIT, for1c, sendUser,authStr);
+                    return inc;
                 }
                 if (incFiles != null)
                 {
@@ -710,7 +709,8 @@ namespace itLib.func
             /// </summary>
             static db.ticket? byId(long incId)
             {
-                var t = new model().tickets.Where(w => w.Id == incId).FirstOrDefault();
+                using var m = new model();
+                var t = m.tickets.Where(w => w.Id == incId).FirstOrDefault();
                 return t;
             }
             public static async Task<db.ticket?> byIdAsync(long incId)
@@ -734,7 +734,8 @@ namespace itLib.func
             /// </summary>
             static List<db.ticket>? all(Boolean incFinished, string userMail)
             {
-                var t = new model().tickets.Where(w => w.finished == incFinished && w.email == userMail).OrderByDescending(OD => OD.Id).ToList();
+                using var m = new model();
+                var t = m.tickets.Where(w => w.finished == incFinished && w.email == userMail).OrderByDescending(OD => OD.Id).ToList();
                 return t;
             }
             /// <summary>
@@ -756,7 +757,8 @@ namespace itLib.func
             /// </summary>
             static List<db.ticket>? all(Boolean incFinished)
             {
-                var t = new model().tickets.Where(w => w.finished == incFinished).OrderByDescending(OD => OD.Id).ToList();
+                using var m = new model();
+                var t = m.tickets.Where(w => w.finished == incFinished).OrderByDescending(OD => OD.Id).ToList();
                 return t;
             }
             public static async Task<List<db.ticket>?> allNotFinishedAsync()
@@ -776,7 +778,8 @@ namespace itLib.func
             /// </summary>
             public static async Task<List<db.ticket>?> allFinishedByDateAsync(DateTime incDate)
             {
-                var t = await new model().tickets.Where(w => w.finished == true && w.finishedTimeStamp.Value.Date == incDate.Date).OrderByDescending(OD => OD.Id).ToListAsync();
+                using var m = new model();
+                var t = await m.tickets.Where(w => w.finished == true && w.finishedTimeStamp.Value.Date == incDate.Date).OrderByDescending(OD => OD.Id).ToListAsync();
                 return t;
             }
         }
@@ -804,11 +807,10 @@ namespace itLib.func
                         else if (!finishedTickets) { t = await ticket.api.getData.allByUserNotClosed(incClientUserEmail, authStr); }
                     }
                     // Each getData call already logged its failure and returned null. This call
-                    // therefore repeats itself at once with the same arguments, with no delay,
-                    // until a list comes back.
+                    // therefore returns an empty list in that case.
                     if (t == null)                      //added for autoLauch when IT is not avelable
                     {                                   //for User mode
-                        var tt = await allTicket(finishedTickets,incClientId, incClientUserEmail, incClientUserId,authStr);
+                        var tt = new List<db.ticket>();
                         return tt;
                     }
                     return t;
