@@ -123,6 +123,11 @@ public class itLibTests : IClassFixture<apiFixture>
         Assert.Equal("log2.txt", (await ticketFile.load.byIdAsync(f.Id)).name);
         ticketFile.del.init(f);
         Assert.Empty(await ticketFile.load.byTicketIdAsync(t.Id));
+
+        // A file that still carries its ticket is stored without inserting the ticket again.
+        ticketFile.add.init(new itLib.db.ticketFile { ticketId = t.Id, ticket = t, name = "a.txt", data = new byte[] { 4 }, timeStamp = DateTime.Now });
+        ticketFile.add.init(new itLib.db.ticketFile { ticketId = t.Id, ticket = t, name = "b.txt", data = new byte[] { 5 }, timeStamp = DateTime.Now }, out _);
+        Assert.Equal(new[] { "a.txt", "b.txt" }, (await ticketFile.load.byTicketIdAsync(t.Id)).Select(x => x.name).OrderBy(x => x));
     }
 
     [Fact]

@@ -27,6 +27,8 @@ namespace itLib.func
     {
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
+
             public class getData
             {
                 /// <summary>
@@ -40,7 +42,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/ticket/file/byTicketId/{id},{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -71,7 +73,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/ticket/file/byId/{id},{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        HttpClient httpClient = sharedClient;
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -101,7 +103,7 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.ticketFile> putNew(itLib.db.ticketFile inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedClient;
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticket/file/new/{inc?.ToString()},{authString}";
                     HttpResponseMessage res = await httpClient.PostAsJsonAsync(url, inc);
                     using (HttpContent content = res.Content)
@@ -146,12 +148,13 @@ namespace itLib.func
         public class add
         {
             /// <summary>
-            /// Saves through a new context. Unlike initAsync, this overload does not clear
-            /// inc.ticket, so any ticket object attached to inc goes into the same Add call.
+            /// Saves through a new context. Like initAsync, this overload clears inc.ticket, so
+            /// only the attachment row goes into the Add call.
             /// </summary>
             public static void init(itLib.db.ticketFile inc)
             {
                 model db = itLib.db.func.load.context();
+                inc.ticket = null;
                 db.ticketFiles.Add(inc);
                 db.SaveChanges();
             }
@@ -169,12 +172,13 @@ namespace itLib.func
             }
 
             /// <summary>
-            /// Does the same as init but hands inc back through the out parameter. It does not
-            /// clear inc.ticket either.
+            /// Does the same as init but hands inc back through the out parameter. It clears
+            /// inc.ticket as well.
             /// </summary>
             public static void init(itLib.db.ticketFile inc, out itLib.db.ticketFile outSample)
             {
                 model db = itLib.db.func.load.context();
+                inc.ticket = null;
                 db.ticketFiles.Add(inc);
                 db.SaveChanges();
                 outSample = inc;
