@@ -38,7 +38,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticketToClientAdmin/byId/{id},{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -67,7 +67,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticketToClientAdmin/all/{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -94,7 +94,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticketToClientAdmin/take100/{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -121,7 +121,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticketToClientAdmin/all/byTicketId/{value},{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -149,7 +149,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticketToClientAdmin/all/byClientAdminAndClosed/{value},{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -176,7 +176,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticketToClientAdmin/all/byClientAdminAndNotClosed/{value},{authString}";
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -205,9 +205,9 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.ticketToClientAdmin> putNew(itLib.db.ticketToClientAdmin inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticketToClientAdmin/new/{inc?.ToString()},{authString}";
-                    HttpResponseMessage res = await httpClient.PostAsJsonAsync(url, inc);
+                    using HttpResponseMessage res = await httpClient.PostAsJsonAsync(url, inc);
                     using (HttpContent content = res.Content)
                     {
                         string data = await content.ReadAsStringAsync();
