@@ -31,6 +31,7 @@ namespace itLib
       try
       {
         var response = request.GetResponse();
+        response.Close();
         result = apiProdSrv02;
       }
       catch (WebException ex)
@@ -41,6 +42,7 @@ namespace itLib
         try
         {
           var responce = request2.GetResponse();
+          responce.Close();
           result = apiProdSrv01;
 
         }
