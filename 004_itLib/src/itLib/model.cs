@@ -126,11 +126,11 @@ using itLib.db;
             modelBuilder.Entity<clientAdmin>().Property( x => x.clientUserId ).HasColumnName( "clientUserId" ).IsRequired().ValueGeneratedNever();
             // Each flag has a database default, which EF Core uses on insert only when the
             // property holds its CLR default. An explicitly set value is written as is.
-            modelBuilder.Entity<clientAdmin>().Property( x => x.firstLine ).HasColumnName( "firstLine" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "false" );
-            modelBuilder.Entity<clientAdmin>().Property( x => x.forIT ).HasColumnName( "forIT" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "false" );
-            modelBuilder.Entity<clientAdmin>().Property( x => x.forIT2 ).HasColumnName( "forIT2" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "false" );
-            modelBuilder.Entity<clientAdmin>().Property( x => x.for1c ).HasColumnName( "for1c" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "false" );
-            modelBuilder.Entity<clientAdmin>().Property( x => x.forVPNMultyUse ).HasColumnName( "forVPNMultyUse" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "false" );
+            modelBuilder.Entity<clientAdmin>().Property( x => x.firstLine ).HasColumnName( "firstLine" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "0" );
+            modelBuilder.Entity<clientAdmin>().Property( x => x.forIT ).HasColumnName( "forIT" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "0" );
+            modelBuilder.Entity<clientAdmin>().Property( x => x.forIT2 ).HasColumnName( "forIT2" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "0" );
+            modelBuilder.Entity<clientAdmin>().Property( x => x.for1c ).HasColumnName( "for1c" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "0" );
+            modelBuilder.Entity<clientAdmin>().Property( x => x.forVPNMultyUse ).HasColumnName( "forVPNMultyUse" ).IsRequired().ValueGeneratedNever().HasDefaultValueSql( "0" );
 
             modelBuilder.Entity<clientAdmin>().HasKey( x => new { x.Id } );
         }
