@@ -18,7 +18,7 @@ public class globalConst
         req.Method = "HEAD";
         try
         {
-            req.GetResponse();
+            req.GetResponse().Dispose();
             asw = apiProdSrv02;
         }
         catch (WebException ex)
@@ -28,7 +28,7 @@ public class globalConst
             req.Method = "HEAD";
             try
             {
-                req.GetResponse();
+                req.GetResponse().Dispose();
                 asw = apiProdSrv01;
             }
             catch (WebException)
