@@ -9,6 +9,8 @@ public class messUser
 {
     public class api
     {
+        private static readonly HttpClient sharedHttpClient = new HttpClient();
+
         public class getData
         {
             public static async Task<db.messUser?> byId(long id, string authString)
@@ -18,7 +20,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -48,7 +50,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -77,7 +79,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -106,7 +108,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -135,7 +137,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -164,7 +166,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -194,7 +196,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -224,7 +226,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -254,7 +256,7 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = new HttpClient();
+                    var httpClient = sharedHttpClient;
                     using (var res = await httpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
@@ -282,10 +284,10 @@ public class messUser
         {
             public static async Task<db.messUser?> putNewAsync(db.messUser inc, string authString)
             {
-                HttpClient httpClient = new HttpClient();
+                HttpClient httpClient = sharedHttpClient;
                 var urlString = globalConst.apiSrvCurrent() + "/api/messUser/new/" + inc?.ToString() + "," + authString;
                 
-                HttpResponseMessage response = await httpClient.PostAsJsonAsync<db.messUser?>(urlString, inc);
+                using HttpResponseMessage response = await httpClient.PostAsJsonAsync<db.messUser?>(urlString, inc);
                 using (HttpContent content = response.Content)
                 {
                     var data = await content.ReadAsStringAsync();
@@ -301,10 +303,10 @@ public class messUser
             
             public static async Task<db.messUser?> putModifyAsync(db.messUser inc,  string authString)
             {
-                HttpClient httpClient = new HttpClient();
+                HttpClient httpClient = sharedHttpClient;
                 var urlString = globalConst.apiSrvCurrent() + "/api/messUser/modify/" + inc?.ToString() + "," + authString;
                 
-                HttpResponseMessage response = await httpClient.PutAsJsonAsync<db.messUser?>(urlString, inc);
+                using HttpResponseMessage response = await httpClient.PutAsJsonAsync<db.messUser?>(urlString, inc);
                 using (HttpContent content = response.Content)
                 {
                     var data = await content.ReadAsStringAsync();
@@ -323,7 +325,7 @@ public class messUser
         {
             public static async Task<db.messUser?> init(long inc, string authString)
             {
-                var httpClient = new HttpClient();
+                var httpClient = sharedHttpClient;
                 var calledUrl = globalConst.apiSrvCurrent() + "/api/messUser/delete/byId/" + 
                                 inc.ToString() + "," + authString;
                 
@@ -357,7 +359,7 @@ public class messUser
     {
         public static async Task<db.messUser?> initAsync(db.messUser inc)
         {
-            var context = new model();
+            using var context = new model();
 
             context.messUsers.Add(inc);
             await context.SaveChangesAsync();
