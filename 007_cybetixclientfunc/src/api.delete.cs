@@ -24,7 +24,7 @@ namespace cybetix.client.func
 				{
 					//Инициализация строки
 					string INC = $"{await pLib.globalConst.apiSrvCurrent(true) }/api/client/workGroup/byId/{inc},{authString}";
-					HttpClient client = new HttpClient();
+					using HttpClient client = new HttpClient();
 
 					try
 					{
