@@ -22,6 +22,7 @@ namespace cybetix.client.func
 		{
 			public class getData
 			{
+				private static readonly HttpClient sharedClient = new HttpClient();
 
 				//GET
 				public static async Task<db.workGroup?> byId(long id, string authString)
@@ -31,7 +32,7 @@ namespace cybetix.client.func
 					// The id and the auth token share the last path segment, joined by a comma.
 					try
 					{
-						HttpClient client = new HttpClient();
+						HttpClient client = sharedClient;
 
 						using (HttpResponseMessage res = await client.GetAsync(INC))
 						using (HttpContent content = res.Content)
@@ -69,7 +70,7 @@ namespace cybetix.client.func
 					// the body is read as a JSON array.
 					try
 					{
-						HttpClient client = new HttpClient();
+						HttpClient client = sharedClient;
 
 						using (HttpResponseMessage res = await client.GetAsync(INC))
 						using (HttpContent content = res.Content)
@@ -102,7 +103,7 @@ namespace cybetix.client.func
 					string INC = $"{await pLib.globalConst.apiSrvCurrent(true) }/api/client/workGroup/all/byClientUserId/{id},{authString}";
 					try
 					{
-						HttpClient client = new HttpClient();
+						HttpClient client = sharedClient;
 
 						using (HttpResponseMessage res = await client.GetAsync(INC))
 						using (HttpContent content = res.Content)
@@ -137,7 +138,7 @@ namespace cybetix.client.func
 					// Lists the groups for one client id; a failure yields null as above.
 					try
 					{
-						HttpClient client = new HttpClient();
+						HttpClient client = sharedClient;
 
 						using (HttpResponseMessage res = await client.GetAsync(INC))
 						using (HttpContent content = res.Content)
