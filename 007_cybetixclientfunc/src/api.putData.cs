@@ -27,7 +27,7 @@ namespace cybetix.client.func
 					
 					//Инициализация строки
 					string INC = $"{await pLib.globalConst.apiSrvCurrent(true) }/api/client/workGroup/new/{inc},{authString}";
-					HttpClient client = new HttpClient();
+					using HttpClient client = new HttpClient();
 					//отправляем данные
 					HttpResponseMessage res = await client.PostAsJsonAsync(INC, inc);
 					//проверs ответ сервера res.Content != null
@@ -52,7 +52,7 @@ namespace cybetix.client.func
 				{
 					//Инициализация строки
 					string INC = $"{await pLib.globalConst.apiSrvCurrent(true) }/api/client/workGroup/modify/{inc},{authString}";
-					HttpClient client = new HttpClient();
+					using HttpClient client = new HttpClient();
 					//отправляем данные
 					HttpResponseMessage res = await client.PutAsJsonAsync(INC, inc);
 					//проверs ответ сервера res.Content != null
