@@ -27,6 +27,7 @@ namespace cybetix.client.func {
         #region Class api
         public class api
         {
+            private static readonly HttpClient sharedHttp = new();
             #region Class getData
             public class getData
             {
@@ -37,7 +38,7 @@ namespace cybetix.client.func {
                 public static async Task<List<db.client>> all(string authString) {
                     string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/all/" + authString;
                     try {
-                        HttpClient httpClient = new();
+                        HttpClient httpClient = sharedHttp;
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         await Task.Delay(300);
                         using HttpContent content = res.Content;
@@ -58,9 +59,9 @@ namespace cybetix.client.func {
                 /// </summary>
                 public static async Task<db.client> byName(string name, string authString) {
                     string url;
-                    url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/byName/" + name + "," + authString;
+                    url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/byName/" + Uri.EscapeDataString(name) + "," + authString;
                     try {
-                        HttpClient httpClient = new();
+                        HttpClient httpClient = sharedHttp;
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         await Task.Delay(300);
                         using HttpContent content = res.Content;
@@ -84,7 +85,7 @@ namespace cybetix.client.func {
                     string url;
                     url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/" + Id.ToString() + "," + authString;
                     try {
-                        HttpClient httpClient = new();
+                        HttpClient httpClient = sharedHttp;
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         await Task.Delay(300);
                         using HttpContent content = res.Content;
@@ -113,8 +114,14 @@ namespace cybetix.client.func {
                 public static async void putNew(db.client inc, string authString) {
                     HttpClient client = new();
                     string url;
-                    url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/" + inc?.ToString() + "," + authString;
-                    _ = client.PostAsJsonAsync(url, inc);
+                    try {
+                        url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/" + inc?.ToString() + "," + authString;
+                        using HttpResponseMessage res = await client.PostAsJsonAsync(url, inc);
+                        res.EnsureSuccessStatusCode();
+                    } catch (Exception ex) {
+                        Console.WriteLine("Exception Hit------------");
+                        Console.WriteLine(ex);
+                    }
                 }
                 #endregion
             }
