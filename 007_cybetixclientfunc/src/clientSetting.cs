@@ -57,8 +57,9 @@ namespace cybetix.client.func {
                     string url;
                     url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientSettings/" + Id.ToString() + "," + authString;
                     try {
-                        HttpClient httpClient = new();
+                        using HttpClient httpClient = new();
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        if (!res.IsSuccessStatusCode) return null;
                         using HttpContent content = res.Content;
                         var data = await content.ReadAsStringAsync();
                         if (data != null) {
@@ -83,16 +84,26 @@ namespace cybetix.client.func {
                 /// Добавление настроек о новом пользователе API
                 /// </summary>
                 public static async void putNew(db.clientSetting inc, string authString) {
-                    HttpClient client = new();
-                    string url;
-                    url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientSettings/" + inc?.ToString() + "," + authString;
-                    _ = client.PostAsJsonAsync(url, inc);
+                    try {
+                        using HttpClient client = new();
+                        string url;
+                        url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientSettings/" + inc?.ToString() + "," + authString;
+                        using HttpResponseMessage res = await client.PostAsJsonAsync(url, inc);
+                    } catch (Exception ex) {
+                        Console.WriteLine("Exception Hit------------");
+                        Console.WriteLine(ex);
+                    }
                 }
                 public static async void putModify(db.clientSetting inc, string authString) {
-                    HttpClient client = new();
-                    string url;
-                    url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientSettings/modify/" + inc?.ToString() + "," + authString;
-                    _ = client.PutAsJsonAsync(url, inc);
+                    try {
+                        using HttpClient client = new();
+                        string url;
+                        url = await pLib.globalConst.apiSrvCurrent(true) + "/api/clientSettings/modify/" + inc?.ToString() + "," + authString;
+                        using HttpResponseMessage res = await client.PutAsJsonAsync(url, inc);
+                    } catch (Exception ex) {
+                        Console.WriteLine("Exception Hit------------");
+                        Console.WriteLine(ex);
+                    }
                 }
                 #endregion
             }
@@ -110,7 +121,7 @@ namespace cybetix.client.func {
             /// Сохранить данные
             /// </summary>
             public static void init(db.clientSetting inc) {
-                clientModel db = new clientModel();
+                using clientModel db = new clientModel();
                 db.clientSettings.Add(inc);
                 db.SaveChanges();
             }
@@ -118,7 +129,7 @@ namespace cybetix.client.func {
             /// Сохранить данные
             /// </summary>
             public static async Task<db.clientSetting> initAsync(db.clientSetting inc) {
-                var db = new clientModel();
+                using var db = new clientModel();
                 db.clientSettings.Add(inc);
                 await db.SaveChangesAsync();
                 return inc;
@@ -137,7 +148,7 @@ namespace cybetix.client.func {
             /// <returns></returns>
             public static void init(db.clientSetting Inc) {
                 var inc = Inc;
-                clientModel db = new clientModel();
+                using clientModel db = new clientModel();
                 db.Entry(inc).State = EntityState.Modified;
                 db.SaveChanges();
                 return;
@@ -157,10 +168,10 @@ namespace cybetix.client.func {
             /// Загрузка всех настроек клиента 
             /// </summary>
             public static List<db.clientSetting> all(long incClinetId) {
-                var h = new clientModel();
+                using var h = new clientModel();
                 if (h == null) return null;
 
-                var lcU = new clientModel();
+                using var lcU = new clientModel();
                 if (lcU == null) return null;
 
                 List<db.clientUser> fundLcU = lcU.clientUsers.Where(w => w.clientId == incClinetId).ToList();
@@ -169,7 +180,7 @@ namespace cybetix.client.func {
 
                 foreach (var c in fundLcU) {
                     var n = h.clientSettings.Where(w => w.Id == c.Id).FirstOrDefault();
-                    inc.Add(n);
+                    if (n != null) inc.Add(n);
                 }
 
                 return inc;
@@ -180,7 +191,7 @@ namespace cybetix.client.func {
             /// </summary>
             /// <param name="incId"> ID </param>
             public static db.clientSetting byId(long incId) {
-                var h = new clientModel();
+                using var h = new clientModel();
                 if (h == null) return null;
 
                 var d = from w in h.clientSettings where w.Id == incId select w;
@@ -247,6 +258,7 @@ namespace cybetix.client.func {
                         ComboboxItem a = new ComboboxItem();
                         a.ID = c.Id;
                         var cDS = cD.Where(w => w.Id == c.Id).FirstOrDefault();
+                        if (cDS == null) continue;
                         a.Value = cDS.name;
                         if (inc.Where(w => w.Value == cDS.name).FirstOrDefault() == null) {
                             inc.Add(a);
