@@ -45,7 +45,7 @@ namespace cybetix.client.func
                     string requestUri = srvAdr + "/api/clientUserDevice/byId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient client = new();
+                        using HttpClient client = new();
                         using (HttpResponseMessage res = await client.GetAsync(requestUri))
                         {
                             using (HttpContent content = res.Content)
@@ -79,7 +79,7 @@ namespace cybetix.client.func
                     string requestUri = srvAdr + "/api/clientUserDevice/byCUIdandGUID/" + cuId.ToString() + "," + guid + "," + authString;
                     try
                     {
-                        HttpClient client = new();
+                        using HttpClient client = new();
                         using (HttpResponseMessage res = await client.GetAsync(requestUri))
                         {
                             using (HttpContent content = res.Content)
@@ -109,7 +109,7 @@ namespace cybetix.client.func
                     string requestUri = srvAdr + "/api/clientUserDevice/byCUIdandGUIDIP/" + cuId.ToString() + "," + guid + "," + ipstring + "," + authString;
                     try
                     {
-                        HttpClient client = new();
+                        using HttpClient client = new();
                         using (HttpResponseMessage res = await client.GetAsync(requestUri))
                         {
                             using (HttpContent content = res.Content)
@@ -139,7 +139,7 @@ namespace cybetix.client.func
                     string requestUri = srvAdr + "/api/clientUserDevice/all/" + authString;
                     try
                     {
-                        HttpClient client = new();
+                        using HttpClient client = new();
                         using (HttpResponseMessage res = await client.GetAsync(requestUri))
                         {
                             using (HttpContent content = res.Content)
@@ -168,7 +168,7 @@ namespace cybetix.client.func
                     string requestUri = srvAdr + "/api/clientUserDevice/take100/" + authString;
                     try
                     {
-                        HttpClient client = new();
+                        using HttpClient client = new();
                         using (HttpResponseMessage res = await client.GetAsync(requestUri))
                         {
                             using (HttpContent content = res.Content)
@@ -198,7 +198,7 @@ namespace cybetix.client.func
                     string requestUri = srvAdr + "/api/clientUserDevice/all/byClientUser/" + value.ToString() + "," + authString;
                     try
                     {
-                        HttpClient client = new();
+                        using HttpClient client = new();
                         using (HttpResponseMessage res = await client.GetAsync(requestUri))
                         {
                             using (HttpContent content = res.Content)
@@ -228,7 +228,7 @@ namespace cybetix.client.func
                 /// </summary>
                 public static async Task<cybetix.client.db.clientUserDevice> putNewAsync(cybetix.client.db.clientUserDevice inc, string authString)
                 {
-                    HttpClient client = new();
+                    using HttpClient client = new();
                     string srvAdr = await pLib.globalConst.apiSrvCurrent(true);
 
                     // The route embeds whatever inc.ToString() returns; for a null inc that
@@ -237,7 +237,7 @@ namespace cybetix.client.func
                     // PostAsJsonAsync serializes with System.Text.Json while the reply is parsed
                     // with Newtonsoft.Json, so the device's property names must map the same way
                     // under both.
-                    HttpResponseMessage result = await client.PostAsJsonAsync(requestURI, inc);
+                    using HttpResponseMessage result = await client.PostAsJsonAsync(requestURI, inc);
 
                     using (HttpContent content = result.Content)
                     {
@@ -255,11 +255,11 @@ namespace cybetix.client.func
                 /// </summary>
                 public static async Task<cybetix.client.db.clientUserDevice> putModifyAsync(cybetix.client.db.clientUserDevice inc, string authString)
                 {
-                    HttpClient client = new();
+                    using HttpClient client = new();
                     string srvAdr = await pLib.globalConst.apiSrvCurrent(true);
 
                     string requestURI = srvAdr + "/api/clientUserDevice/modify/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage result = await client.PutAsJsonAsync(requestURI, inc);
+                    using HttpResponseMessage result = await client.PutAsJsonAsync(requestURI, inc);
 
                     using (HttpContent content = result.Content)
                     {
@@ -280,7 +280,7 @@ namespace cybetix.client.func
                 /// </summary>
                 public static async Task<cybetix.client.db.clientUserDevice> init(long inc, string authString)
                 {
-                    HttpClient client = new();
+                    using HttpClient client = new();
                     string srvAdr = await pLib.globalConst.apiSrvCurrent(true);
 
                     // For key 7, the route ends in "/delete/byId/7," followed by the auth string.
@@ -316,8 +316,8 @@ namespace cybetix.client.func
         {
             /// <summary>
             /// Refreshes dtLastOnline on this machine's record and saves it with PUT. It returns
-            /// only once the lookup yields a record with a non-zero Id. Each miss blocks the
-            /// calling thread for one second and then calls update again, so with no reachable
+            /// only once the lookup yields a record with a non-zero Id. Each miss waits one
+            /// second without blocking the thread and then repeats the lookup, so with no reachable
             /// server or no registered device it keeps retrying every second.
             /// </summary>
             public static async Task<cybetix.client.db.clientUserDevice> update(long incClienUsertId, string authStr)
@@ -325,15 +325,10 @@ namespace cybetix.client.func
                 cybetix.client.db.clientUserDevice tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClienUsertId, tools.pcguid.init.SimpleUid, authStr);
                 // null here means the request threw or the body was empty; an object with Id 0 is
                 // handled the same way below.
-                if (tItem == null)
+                while (tItem == null || tItem.Id == 0)
                 {
-                    System.Threading.Thread.Sleep(1000);
-                    return await update(incClienUsertId, authStr);
-                }
-                else if (tItem.Id == 0)
-                {
-                    System.Threading.Thread.Sleep(1000);
-                    return await update(incClienUsertId, authStr);
+                    await Task.Delay(1000);
+                    tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClienUsertId, tools.pcguid.init.SimpleUid, authStr);
                 }
 
                 // DateTime.Now is local time, not UTC.
@@ -364,6 +359,10 @@ namespace cybetix.client.func
 
                 // Unlike update, this lookup is not retried; its result is used as returned.
                 cybetix.client.db.clientUserDevice tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClienUsertId, tools.pcguid.init.SimpleUid, authStr);
+                if (tItem == null)
+                {
+                    return null;
+                }
 
                 // Id 0 is taken as no record yet, so every field of a new device is set here
                 // before posting.
@@ -381,6 +380,10 @@ namespace cybetix.client.func
                     tItem.vpnWGprKey = "";
 
                     tItem = await clientUserDevice.api.putData.putNewAsync(tItem, authStr);
+                    if (tItem == null)
+                    {
+                        return null;
+                    }
 
                     // Every address of the local host name is listed, but only IPv4 ones are sent.
                     // A host with one IPv4 and one IPv6 address makes one
@@ -404,6 +407,10 @@ namespace cybetix.client.func
                 tItem.dtLastOnline = DateTime.Now;
 
                 tItem = await clientUserDevice.api.putData.putModifyAsync(tItem, authStr);
+                if (tItem == null)
+                {
+                    return null;
+                }
 
                 // The same IPv4 registration runs on every call, so
                 // clientUserDeviceIP.func.initNew also receives addresses that were sent before.
