@@ -15,6 +15,7 @@ namespace cybetix.client.func
     {
         public class api
         {
+            private static readonly HttpClient sharedHttpClient = new HttpClient();
             public class getData
             {
                 public static async Task<db.clientUserDeviceIP> byId(long id, string authString)
@@ -23,7 +24,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/byId/{id},{authString}";
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedHttpClient;
                         using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
@@ -44,7 +45,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/byCUDIdandIP/{cudId},{ip},{authString}";
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedHttpClient;
                         using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
@@ -65,7 +66,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/all/{authString}";
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedHttpClient;
                         using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
@@ -86,7 +87,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/take100/{authString}";
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedHttpClient;
                         using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
@@ -108,7 +109,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/all/byClientUser/{value},{authString}";
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedHttpClient;
                         using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
@@ -129,7 +130,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/all/byDevice/{value},{authString}";
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedHttpClient;
                         using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
@@ -149,7 +150,7 @@ namespace cybetix.client.func
             {
                 public static async Task<db.clientUserDeviceIP?> putNewAsync(db.clientUserDeviceIP inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedHttpClient;
                     string srv = await pLib.globalConst.apiSrvCurrent(true);
                     var url = $"{srv}/api/clientUserDeviceIP/new/{inc?.ToString()},{authString}";
                     var response = await client.PostAsJsonAsync(url, inc);
@@ -163,7 +164,7 @@ namespace cybetix.client.func
                 }
                 public static async Task<db.clientUserDeviceIP?> putModifyAsync(db.clientUserDeviceIP inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedHttpClient;
                     string srv = await pLib.globalConst.apiSrvCurrent(true);
                     var url = $"{srv}/api/clientUserDeviceIP/modify/{inc?.ToString()},{authString}";
                     var response = await client.PutAsJsonAsync(url, inc);
@@ -180,7 +181,7 @@ namespace cybetix.client.func
             {
                 public static async Task<db.clientUserDeviceIP> init(long inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedHttpClient;
                     string srv = await pLib.globalConst.apiSrvCurrent(true);
                     string url = $"{srv}/api/clientUserDeviceIP/delete/byId/{inc},{authString}";
                     try
@@ -206,6 +207,7 @@ namespace cybetix.client.func
             public static async Task<db.clientUserDeviceIP> initNew(long incCUDId, string IP, string authString)
             {
                 db.clientUserDeviceIP differenceCUDIP = await clientUserDeviceIP.api.getData.byCUDIdandIP(incCUDId, IP, authString);
+                differenceCUDIP ??= new db.clientUserDeviceIP();
                 if (differenceCUDIP.Id == 0)
                 {
                     differenceCUDIP.clientUserDeviceId = incCUDId;
