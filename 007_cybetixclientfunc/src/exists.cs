@@ -17,10 +17,13 @@ namespace cybetix.client.func
 			public static bool byGUID(long incGUID, string name)
 			{
 
-				if (new clientModel().workGroups.Where(w => w.clientId == incGUID && w.name == name).ToList().Count == 0)
-				{ return false; }
-				else
-				{ return true; }
+				using (var db = new clientModel())
+				{
+					if (db.workGroups.Where(w => w.clientId == incGUID && w.name == name).ToList().Count == 0)
+					{ return false; }
+					else
+					{ return true; }
+				}
 			}
 		}
 
