@@ -22,7 +22,8 @@ namespace cybetix.client.func
 
 			private static List<db.workGroup>? all()
 			{
-				return new clientModel().workGroups.ToList();
+				using var context = new clientModel();
+				return context.workGroups.ToList();
 			}
 
 			public static async Task<List<db.workGroup>?> allAsync()
@@ -33,7 +34,8 @@ namespace cybetix.client.func
 
 			public static List<db.workGroup>? all(long incClientId)
 			{
-				return new clientModel().workGroups.Where(w => w.clientId == incClientId).ToList();
+				using var context = new clientModel();
+				return context.workGroups.Where(w => w.clientId == incClientId).ToList();
 			}
 
 			/// <summary>
@@ -72,7 +74,8 @@ namespace cybetix.client.func
 			public static db.workGroup byId(long incId)
 			{
 				// FirstOrDefault gives null when no group has this id.
-				return new clientModel().workGroups.Where(w => w.Id == incId).FirstOrDefault();
+				using var context = new clientModel();
+				return context.workGroups.Where(w => w.Id == incId).FirstOrDefault();
 			}
 
 			public static async Task<db.workGroup?> byIdAsync(long incId)
@@ -82,7 +85,8 @@ namespace cybetix.client.func
 
 			public static db.workGroup? byGUID(long incGUID, string name)
 			{
-				return new clientModel().workGroups.Where(w => w.clientId == incGUID && w.name == name).FirstOrDefault();
+				using var context = new clientModel();
+				return context.workGroups.Where(w => w.clientId == incGUID && w.name == name).FirstOrDefault();
 			}
 
 			#endregion
