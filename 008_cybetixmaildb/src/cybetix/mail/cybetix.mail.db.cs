@@ -394,29 +394,29 @@ namespace cybetix.mail {
 				.Property(x => x.sendByITSystem)
 				.HasColumnName("sendByITSystem")
 				.HasColumnType("bit")
-				.ValueGeneratedNever().HasDefaultValueSql("false");
+				.ValueGeneratedNever().HasDefaultValueSql("0");
 			modelBuilder.Entity<msgQuery>()
 				.Property(x => x.sendByRegisterSystem)
 				.HasColumnName("sendByRegisterSystem")
 				.HasColumnType("bit")
-				.ValueGeneratedNever().HasDefaultValueSql("false");
+				.ValueGeneratedNever().HasDefaultValueSql("0");
 			modelBuilder.Entity<msgQuery>()
 				.Property(x => x.sendByMailListSystem)
 				.HasColumnName("sendByMailListSystem")
 				.HasColumnType("bit")
-				.ValueGeneratedNever().HasDefaultValueSql("false");
+				.ValueGeneratedNever().HasDefaultValueSql("0");
 			// No column type is given here, so the SQL Server provider chooses it from the
 			// property's CLR type.
 			modelBuilder.Entity<msgQuery>()
 				.Property(x => x.sendByAutoReportSystem)
 				.HasColumnName("sendByAutoReportSystem")
 				.IsRequired()
-				.ValueGeneratedNever().HasDefaultValueSql("false");
+				.ValueGeneratedNever().HasDefaultValueSql("0");
 			modelBuilder.Entity<msgQuery>()
 				.Property(x => x.sendByHZAutoReportSystem)
 				.HasColumnName("sendByHZAutoReportSystem")
 				.IsRequired()
-				.ValueGeneratedNever().HasDefaultValueSql("false");
+				.ValueGeneratedNever().HasDefaultValueSql("0");
 			// Neither type nor requiredness is set, so both follow from the CLR type of
 			// sendFromSystem.
 			modelBuilder.Entity<msgQuery>()
