@@ -108,7 +108,7 @@ namespace cybetix.mikrotik
             modelBuilder.Entity<device>().Property(x => x.apiPort).HasColumnName(@"apiPort").IsRequired(true).ValueGeneratedNever();
             // HasDefaultValueSql text goes into the column definition as written, and the device
             // constructor sets the same values in C#.
-            modelBuilder.Entity<device>().Property(x => x.enabled).HasColumnName(@"enabled").HasDefaultValueSql(@"true").IsRequired(true).ValueGeneratedNever();
+            modelBuilder.Entity<device>().Property(x => x.enabled).HasColumnName(@"enabled").HasDefaultValueSql(@"1").IsRequired(true).ValueGeneratedNever();
             modelBuilder.Entity<device>().Property(x => x.dtAdded).HasColumnName(@"dtAdded").IsRequired(true).ValueGeneratedNever();
             modelBuilder.Entity<device>().Property(x => x.dtLastModify).HasColumnName(@"dtLastModify").IsRequired(true).ValueGeneratedNever();
             modelBuilder.Entity<device>().Property(x => x.note).HasColumnName(@"note").IsRequired(true).ValueGeneratedNever();
@@ -116,7 +116,7 @@ namespace cybetix.mikrotik
             modelBuilder.Entity<device>().Property(x => x.boardName).HasColumnName(@"boardName").IsRequired(true).ValueGeneratedNever();
             modelBuilder.Entity<device>().Property(x => x.cpu).HasColumnName(@"cpu").HasDefaultValueSql(@"''").IsRequired(true).ValueGeneratedNever();
             modelBuilder.Entity<device>().Property(x => x.version).HasColumnName(@"version").HasDefaultValueSql(@"''").IsRequired(true).ValueGeneratedNever();
-            modelBuilder.Entity<device>().Property(x => x.router).HasColumnName(@"router").HasDefaultValueSql(@"false").IsRequired(true).ValueGeneratedNever();
+            modelBuilder.Entity<device>().Property(x => x.router).HasColumnName(@"router").HasDefaultValueSql(@"0").IsRequired(true).ValueGeneratedNever();
 
             modelBuilder.Entity<device>().HasKey(new string[] { "Id" });
         }
@@ -139,7 +139,7 @@ namespace cybetix.mikrotik
 
             modelBuilder.Entity<interfaceList>().Property(x => x.deviceId).HasColumnName(@"deviceId").ValueGeneratedNever();
             // Watching is on by default, both here and in the interfaceList constructor.
-            modelBuilder.Entity<interfaceList>().Property(x => x.linkDownWatch).HasColumnName(@"linkDownWatch").HasDefaultValueSql(@"true").IsRequired(true).ValueGeneratedNever();
+            modelBuilder.Entity<interfaceList>().Property(x => x.linkDownWatch).HasColumnName(@"linkDownWatch").HasDefaultValueSql(@"1").IsRequired(true).ValueGeneratedNever();
 
             modelBuilder.Entity<interfaceList>().HasKey(new string[] { "Id" });
         }
