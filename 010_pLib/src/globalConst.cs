@@ -123,6 +123,11 @@ namespace pLib
                         error = true;
                         Console.WriteLine("Request error: " + e.Message);
                     }
+                    catch (TaskCanceledException e)
+                    {
+                        error = true;
+                        Console.WriteLine("Request error: " + e.Message);
+                    }
                     // The first auth server is probed only after the second one failed. If it
                     // fails too, ret stays empty.
                     if (error)
@@ -144,6 +149,11 @@ namespace pLib
                             }
                         }
                         catch (HttpRequestException e)
+                        {
+                            error = true;
+                            Console.WriteLine("Request error: " + e.Message);
+                        }
+                        catch (TaskCanceledException e)
                         {
                             error = true;
                             Console.WriteLine("Request error: " + e.Message);
@@ -184,6 +194,10 @@ namespace pLib
                 {
                     error = true;
                 }
+                catch (TaskCanceledException)
+                {
+                    error = true;
+                }
                 if (error)
                 {
                     // The flag is reset so that after this block it reflects only the outcome of
@@ -204,6 +218,10 @@ namespace pLib
                         }
                     }
                     catch (HttpRequestException)
+                    {
+                        error = true;
+                    }
+                    catch (TaskCanceledException)
                     {
                         error = true;
                     }
