@@ -108,7 +108,7 @@ namespace pLib
               modelBuilder.Entity<programmToClient>().Property(x => x.onlyAdmin).HasColumnName(@"onlyAdmin").HasColumnType("bit").ValueGeneratedNever();
               // No column type is given, so the provider picks the one for bool. EF uses the store
               // default for inserts where the property still holds its CLR default of false.
-              modelBuilder.Entity<programmToClient>().Property(x => x.ifVPNAllow).HasColumnName(@"ifVPNAllow").IsRequired().ValueGeneratedNever().HasDefaultValueSql(@"false");
+              modelBuilder.Entity<programmToClient>().Property(x => x.ifVPNAllow).HasColumnName(@"ifVPNAllow").IsRequired().ValueGeneratedNever().HasDefaultValueSql(@"0");
               modelBuilder.Entity<programmToClient>().HasKey(@"Id");
         }
         private void versionMapping(ModelBuilder modelBuilder)
