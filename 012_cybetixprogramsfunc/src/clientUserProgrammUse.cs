@@ -38,9 +38,10 @@ namespace cybetix.programs.func
                     // the caller only sees null and the details go to the console.
                     try
                     {
-                        var client = new HttpClient();
+                        using var client = new HttpClient();
                         using (HttpResponseMessage response = await client.GetAsync(apiLink))
                         {
+                            response.EnsureSuccessStatusCode();
                             using (HttpContent content = response.Content)
                             {
                                 string result = await content.ReadAsStringAsync();
@@ -74,7 +75,7 @@ namespace cybetix.programs.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        using var client = new HttpClient();
                         using (HttpResponseMessage response = await client.GetAsync(apiLink))
                         {
                             using (HttpContent content = response.Content)
@@ -108,7 +109,7 @@ namespace cybetix.programs.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        using var client = new HttpClient();
                         using (HttpResponseMessage response = await client.GetAsync(apiLink))
                         {
                             using (HttpContent content = response.Content)
@@ -141,7 +142,7 @@ namespace cybetix.programs.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        using var client = new HttpClient();
                         using (HttpResponseMessage response = await client.GetAsync(apiLink))
                         {
                             using (HttpContent content = response.Content)
@@ -173,7 +174,7 @@ namespace cybetix.programs.func
                 /// </summary>
                 public static async Task<cybetix.programs.db.clientUserProgrammUse?> putNewAsync(cybetix.programs.db.clientUserProgrammUse inc,string authString)
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     string link = await apiSrvCurrent();
                     // The body is written by System.Text.Json through PostAsJsonAsync, while the
                     // reply is read with Newtonsoft.Json, so naming attributes for one library do
@@ -197,7 +198,7 @@ namespace cybetix.programs.func
                 /// </summary>
                 public static async Task<cybetix.programs.db.clientUserProgrammUse?> putModifyAsync(cybetix.programs.db.clientUserProgrammUse inc,string authString)
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     string apiLink = "";
                     apiLink = await apiSrvCurrent() + "/api/programm/clientUserProgrammUse/modify/" + inc + "," + authString;
                     var response = await client.PutAsJsonAsync(apiLink, inc);
