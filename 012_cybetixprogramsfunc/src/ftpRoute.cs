@@ -32,7 +32,7 @@ namespace cybetix.programs.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        using var client = new HttpClient();
                         using (HttpResponseMessage response = await client.GetAsync(apiLink))
                         {
                             using (HttpContent content = response.Content)
@@ -92,14 +92,22 @@ namespace cybetix.programs.func
             public class putData
             {
                 /// <summary>
-                /// Returns void and does not await the post, so callers get no reply, status or
-                /// exception from it.
+                /// Returns void, so callers get no reply, status or exception from the post; a
+                /// failure is only written to the console.
                 /// </summary>
                 public static async void putNew(cybetix.programs.db.ftpRoute inc,string authString)
                 {
-                    var client = new HttpClient();
-                    string link = await apiSrvCurrent();
-                    var response = client.PostAsJsonAsync(link + "/api/ftpRoute/" + inc + "," + authString, inc);
+                    try
+                    {
+                        using var client = new HttpClient();
+                        string link = await apiSrvCurrent();
+                        using var response = await client.PostAsJsonAsync(link + "/api/ftpRoute/" + inc + "," + authString, inc);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("Exception Hit------------");
+                        Console.WriteLine(ex);
+                    }
                 }
                 /// <summary>
                 /// Sends the route with PUT to the modify path and returns the reply parsed as a
@@ -107,7 +115,7 @@ namespace cybetix.programs.func
                 /// </summary>
                 public static async Task<cybetix.programs.db.ftpRoute?> putModifyAsync(cybetix.programs.db.ftpRoute inc, string authString)
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     string apiLink = "";
                     apiLink = await apiSrvCurrent() + "/api/ftpRoute/modify/" + inc + "," + authString;
                     var response = await client.PutAsJsonAsync(apiLink, inc);
@@ -132,7 +140,7 @@ namespace cybetix.programs.func
             /// </summary>
             public static async Task<cybetix.programs.db.ftpRoute> initNew(cybetix.programs.db.ftpRoute inc)
             {
-                model userManager = new model() { ftpRoutes = { inc } };
+                using model userManager = new model() { ftpRoutes = { inc } };
                 await userManager.SaveChangesAsync();
                 return inc;
             }
@@ -143,7 +151,8 @@ namespace cybetix.programs.func
             {
                 // First throws InvalidOperationException when no route has this Id, whereas the
                 // clientUserProgrammUse loader uses Find, which returns null.
-                return new model().ftpRoutes.Where(w => w.Id == inc).First();
+                using var userManager = new model();
+                return userManager.ftpRoutes.Where(w => w.Id == inc).First();
             }
             public static async Task<cybetix.programs.db.ftpRoute> byIdAsync(long inc)
             {
@@ -168,7 +177,7 @@ namespace cybetix.programs.func
         /// </summary>
         public static async Task Add(cybetix.programs.db.ftpRoute inc)
         {
-            model userManager = new model() { ftpRoutes = { inc } };
+            using model userManager = new model() { ftpRoutes = { inc } };
             await userManager.SaveChangesAsync();
         }
     }
