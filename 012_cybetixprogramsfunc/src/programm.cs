@@ -36,7 +36,7 @@ namespace cybetix.programs.func
                 /// <summary>
                 /// Requests one program by key. The key and auth string share one path segment, so
                 /// progId 7 with auth "x" gives {apiSrv}/api/programm/7,x. The result is null when
-                /// the request or parsing throws.
+                /// the server answers with an error status, or the request or parsing throws.
                 /// </summary>
                 public static async Task<db.programm?> byId(long progId, string authString)
                 {
@@ -44,13 +44,13 @@ namespace cybetix.programs.func
                     string uri = $"{apiSrv}/api/programm/{progId},{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
                                 var data = await content.ReadAsStringAsync();
-                                if (data != null)
+                                if (res.IsSuccessStatusCode && data != null)
                                 {
                                     // An empty body makes DeserializeObject return null. A body
                                     // that is not valid JSON for db.programm throws and ends in
@@ -80,10 +80,10 @@ namespace cybetix.programs.func
                 public static async Task<db.programm?> byName(string name, string authString)
                 {
                     string apiSrv = await globalConst.apiSrvCurrent();
-                    string uri = $"{apiSrv}/api/programm/byName/{name},{authString}";
+                    string uri = $"{apiSrv}/api/programm/byName/{Uri.EscapeDataString(name)},{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -114,10 +114,10 @@ namespace cybetix.programs.func
                 public static async Task<db.programm?> byName(string name)
                 {
                     string apiSrv = await globalConst.apiSrvCurrent();
-                    string uri = $"{apiSrv}/api/programm/byName/{name}";
+                    string uri = $"{apiSrv}/api/programm/byName/{Uri.EscapeDataString(name)}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -153,7 +153,7 @@ namespace cybetix.programs.func
                     var uri = $"{apiSrv}/api/programm/{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -186,10 +186,18 @@ namespace cybetix.programs.func
             {
                 public static async void putNew(db.programm inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
-                    string apiSrv = await globalConst.apiSrvCurrent();
-                    string myHttpWebRequest = $"{apiSrv}/api/programm/{inc},{authString}";
-                    var r = client.PostAsJsonAsync(myHttpWebRequest, inc);
+                    try
+                    {
+                        using HttpClient client = new HttpClient();
+                        string apiSrv = await globalConst.apiSrvCurrent();
+                        string myHttpWebRequest = $"{apiSrv}/api/programm/{inc},{authString}";
+                        using var r = await client.PostAsJsonAsync(myHttpWebRequest, inc);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("Exception Hit------------");
+                        Console.WriteLine(ex);
+                    }
                 }
                 /// <summary>
                 /// Sends inc with PUT to the modify endpoint and returns the record parsed from the
@@ -198,7 +206,7 @@ namespace cybetix.programs.func
                 /// </summary>
                 public static async Task<db.programm?> putModifyAsync(db.programm inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string apiSrv = await globalConst.apiSrvCurrent();
                     string myHttpWebRequest = $"{apiSrv}/api/programm/modify/{inc},{authString}";
                     var res = await client.PutAsJsonAsync(myHttpWebRequest, inc);

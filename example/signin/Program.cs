@@ -4,7 +4,7 @@ string email = args.Length > 0 ? args[0] : "user@company.example";
 string password = args.Length > 1 ? args[1] : "secret";
 string key = pLib.globalConst.apiKeyForDockerBot;
 
-if ((await cybetix.programs.func.programm.api.getData.byId(2, key)).Id == 0)
+if ((await cybetix.programs.func.programm.api.getData.byId(2, key))?.Id is null or 0)
     await cybetix.programs.func.programm.Add(new cybetix.programs.db.programm { Id = 2, name = "Example program", folder = "example", process = "example" });
 
 var user = await cybetix.client.func.clientUser.api.getData.byEmail(email, key);

@@ -21,6 +21,7 @@ public class programsTests : IClassFixture<apiFixture>
         var alpha = await programm.load.byNameAsync("Alpha");
 
         Assert.Equal("Zeta", (await programm.api.getData.byId(zeta.Id, key)).name);
+        Assert.Null(await programm.api.getData.byId(-1, key));
         Assert.Equal(zeta.Id, (await programm.api.getData.byName("Zeta")).Id);
         Assert.Equal("alpha", (await programm.load.byIdAsync(alpha.Id)).folder);
         Assert.Equal(2, (await programm.api.getData.all(key)).Count(p => p.Id == alpha.Id || p.Id == zeta.Id));

@@ -20,7 +20,7 @@ public class signInTests : IClassFixture<apiFixture>
 
     private static async Task program2()
     {
-        if ((await cybetix.programs.func.programm.api.getData.byId(2, "auth")).Id == 0)
+        if ((await cybetix.programs.func.programm.api.getData.byId(2, "auth"))?.Id is null or 0)
             await cybetix.programs.func.programm.Add(new cybetix.programs.db.programm { Id = 2, name = "Program 2", folder = "p2", process = "p2" });
     }
 
