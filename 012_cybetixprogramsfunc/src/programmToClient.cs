@@ -58,7 +58,7 @@ namespace cybetix.programs.func
                     var uri = $"{apiSrv}/api/programmToClient/all/{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -95,7 +95,7 @@ namespace cybetix.programs.func
                     var uri = $"{apiSrv}/api/programmToClient/byProgIdAndClientId/{progId},{clientId},{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -129,7 +129,7 @@ namespace cybetix.programs.func
                     var uri = $"{apiSrv}/api/programmToClient/byClientId/{clientId},{onlyadmin},{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -163,7 +163,7 @@ namespace cybetix.programs.func
                     var uri = $"{apiSrv}/api/programmToClient/{Id},{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        using var httpClient = new HttpClient();
                         using (HttpResponseMessage res = await httpClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
@@ -197,7 +197,7 @@ namespace cybetix.programs.func
                 /// </summary>
                 public static async Task<db.programmToClient?> putNewAsync(db.programmToClient inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string apiSrv = await globalConst.apiSrvCurrent();
                     var uri = $"{apiSrv}/api/programmToClient/new/{inc},{authString}";
                     var res = await client.PostAsJsonAsync(uri, inc);
@@ -213,10 +213,18 @@ namespace cybetix.programs.func
                 }
                 public static async void putNew(db.programmToClient incOrderConsists, string authString)
                 {
-                    HttpClient client = new HttpClient();
-                    string apiSrv = await globalConst.apiSrvCurrent();
-                    string myHttpWebRequest = $"{apiSrv}/api/programmToClient/{incOrderConsists},{authString}";
-                    var r = client.PostAsJsonAsync(myHttpWebRequest, incOrderConsists);
+                    try
+                    {
+                        using HttpClient client = new HttpClient();
+                        string apiSrv = await globalConst.apiSrvCurrent();
+                        string myHttpWebRequest = $"{apiSrv}/api/programmToClient/{incOrderConsists},{authString}";
+                        using var r = await client.PostAsJsonAsync(myHttpWebRequest, incOrderConsists);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("Exception Hit------------");
+                        Console.WriteLine(ex);
+                    }
                 }
                 /// <summary>
                 /// Sends inc with PUT to the modify endpoint and returns the parsed response, or
@@ -224,7 +232,7 @@ namespace cybetix.programs.func
                 /// </summary>
                 public static async Task<db.programmToClient?> putModifyAsync(db.programmToClient inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string apiSrv = await globalConst.apiSrvCurrent();
                     string myHttpWebRequest = $"{apiSrv}/api/programmToClient/modify/{inc},{authString}";
                     var res = await client.PutAsJsonAsync(myHttpWebRequest, inc);
@@ -249,7 +257,7 @@ namespace cybetix.programs.func
                 /// </summary>
                 public static async Task<db.programmToClient?> init(long inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string apiSrv = await globalConst.apiSrvCurrent();
                     string myHttpWebRequest = $"{apiSrv}/api/programmToClient/delete/byId/{inc},{authString}";
                     try
