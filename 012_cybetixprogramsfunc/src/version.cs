@@ -27,7 +27,7 @@ namespace cybetix.programs.func
         {
             public static async  Task<cybetix.programs.db.version> initNew(cybetix.programs.db.version inc)
             {
-                model mmod = new model();
+                using model mmod = new model();
                 // Clearing the navigation means Add tracks only the version row itself, so the
                 // link to its program rests on whatever programmId value inc already carries.
                 inc.programm = null ;
@@ -50,7 +50,7 @@ namespace cybetix.programs.func
             {
                 public static async    Task<List<cybetix.programs.db.version>> byProgId(long Id, string authString)
                 {
-                    var ret = new HttpClient();
+                    using var ret = new HttpClient();
                     // For example, with Id 7 and authString "k" the URL ends in
                     // "/api/version/byProgId/7,k"; the authorization string is appended as-is
                     // after the comma.
@@ -82,7 +82,7 @@ namespace cybetix.programs.func
                 }
                 public static async    Task<cybetix.programs.db.version> byProgIdLast(long Id, string authString)
                 {
-                    var ret = new HttpClient();
+                    using var ret = new HttpClient();
                     // Same request pattern as byProgId, but the body is read as a single version
                     // object rather than a list.
                     string uri = await globalConst.apiSrvCurrent() + "/api/version/byProgIdLast/" + Id.ToString() + "," + authString;
@@ -106,7 +106,7 @@ namespace cybetix.programs.func
                 }
                 public static async    Task<List<cybetix.programs.db.version>> byProgIdTake25(long Id, string authString)
                 {
-                    var ret = new HttpClient();
+                    using var ret = new HttpClient();
                     // Which 25 records come back is decided by the server; the local
                     // byProgIdAllVersionsTake25Async picks the highest Ids.
                     string uri = await globalConst.apiSrvCurrent() + "/api/version/byProgId/take25/" + Id.ToString() + "," + authString;
@@ -130,7 +130,7 @@ namespace cybetix.programs.func
                 }
                 public static async Task<cybetix.programs.db.version> byId(long Id, string authString)
                 {
-                    var ret = new HttpClient();
+                    using var ret = new HttpClient();
                     // This route has no name segment, so the id directly follows "/api/version/".
                     string uri = await globalConst.apiSrvCurrent() + "/api/version/" + Id.ToString() + "," + authString;
 
@@ -156,7 +156,7 @@ namespace cybetix.programs.func
             {
                 public static async Task<cybetix.programs.db.version> putNewAsync(cybetix.programs.db.version inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
 
                     // convert json body of single object 
                     var url = (await globalConst.apiSrvCurrent() + "/api/version/" + inc?.ToString() + "," + authString);
@@ -180,7 +180,7 @@ namespace cybetix.programs.func
                 public static async Task<cybetix.programs.db.version> putModifyAsync(cybetix.programs.db.version inc, string authString)
                 {
 
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
 
                     // convert json body of single object 
                     var url = await globalConst.apiSrvCurrent() + "/api/version/modify/" + inc?.ToString() + "," + authString;
@@ -210,7 +210,7 @@ namespace cybetix.programs.func
                 public static async Task<cybetix.programs.db.version> init(long inc, string authString)
                 {
                     // Create HttpCient 
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     // Create DELETE endpoint uri 
                     var uri = await globalConst.apiSrvCurrent() + "/api/version/delete/byId/" + inc.ToString() + "," + authString;
                     // Call API delete 
@@ -243,7 +243,7 @@ namespace cybetix.programs.func
             /// </summary>
             public static async Task initAsync(cybetix.programs.db.version Inc)
             {
-                model mmod = new model();
+                using model mmod = new model();
                 mmod.versions.Remove(Inc);
                 await mmod.SaveChangesAsync();
             }
@@ -254,7 +254,8 @@ namespace cybetix.programs.func
             private static cybetix.programs.db.version byId(long inc)
             {
                 // First throws InvalidOperationException when no version has this Id.
-                return new model().versions.Where(f => f.Id == inc).First();
+                using model mmod = new model();
+                return mmod.versions.Where(f => f.Id == inc).First();
             }
             public static async Task<cybetix.programs.db.version> byIdAsync(long inc)
             {
@@ -265,7 +266,7 @@ namespace cybetix.programs.func
 
             private static List<cybetix.programs.db.version> allVersionsByProgId(long incId)
             {
-                model mmod = new model();
+                using model mmod = new model();
                 // Returns an empty list when the program has no versions.
                 return mmod.versions.Where(w => w.programmId == incId).ToList();
             }
@@ -277,8 +278,9 @@ namespace cybetix.programs.func
             {
                 // Sorting by Id descending before Take keeps at most 25 records, highest Id first;
                 // fewer are returned when fewer exist.
+                using model mmod = new model();
                 return await
-                (new model().versions
+                (mmod.versions
                     .Where(w => w.programmId == inc)
                     .OrderByDescending(ob => ob.Id)
                     .Take(25))
@@ -289,9 +291,10 @@ namespace cybetix.programs.func
                 // Every version of the program is loaded, and the highest Id is then picked in
                 // memory. MaxBy returns null for an empty list, so a program with no versions
                 // gives null here, not an exception.
+                using model mmod = new model();
                 return 
                     (   await
-                        (new model().versions
+                        (mmod.versions
                         .Where(w => w.programmId == inc)
                         ).ToListAsync()
                     )
