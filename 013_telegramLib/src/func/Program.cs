@@ -49,16 +49,17 @@ namespace telegramLib.func
         {
             public api() { }
             /// <summary>
-            /// Each reader sends a GET request and parses the response body with Newtonsoft,
-            /// whatever the HTTP status is. An error body that isn't valid JSON makes the parser
-            /// throw, and the catch turns that into a logged null.
+            /// Each reader sends a GET request and parses the response body with Newtonsoft. The
+            /// single-record readers return null for a non-success status, while the list readers
+            /// parse the body whatever the HTTP status is. An error body that isn't valid JSON makes
+            /// the parser throw, and the catch turns that into a logged null.
             /// </summary>
             public class getData
             {
                 /// <summary>
-                /// Returns null in three cases: the request fails, the body does not parse, or the
-                /// server sends JSON null. Callers cannot tell these cases apart from a missing
-                /// record.
+                /// Returns null in four cases: the request fails, the server answers with a
+                /// non-success status, the body does not parse, or the server sends JSON null.
+                /// Callers cannot tell these cases apart from a missing record.
                 /// </summary>
                 public static async Task<telegramLib.db.smsPhone?> byId(long id, string authString) //from сервера
                 {
@@ -67,13 +68,15 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byId/" + id.ToString() + "," + authString;
                     try
                     {
-                        // A new HttpClient is created on every call and is never disposed here.
-                        // Only the response and its content are released by the using blocks.
-                        HttpClient? apiClient = new HttpClient();
+                        // A new HttpClient is created on every call and is disposed when the
+                        // method returns, as are the response and its content.
+                        using HttpClient? apiClient = new HttpClient();
                         // GetAsync throws HttpRequestException on network or DNS failure and
                         // TaskCanceledException on timeout. Both are caught below.
                         using (var res = await apiClient.GetAsync(url))
                         {
+                            if (!res.IsSuccessStatusCode)
+                                return null;
                             using (HttpContent? content = res.Content)
                             {
                                 var data = await content.ReadAsStringAsync();
@@ -105,9 +108,11 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byGUID/" + id + "," + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
+                            if (!res.IsSuccessStatusCode)
+                                return null;
                             using (HttpContent? content = res.Content)
                             {
                                 var data = await content.ReadAsStringAsync();
@@ -134,9 +139,11 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byName/" + id + "," + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
+                            if (!res.IsSuccessStatusCode)
+                                return null;
                             using (HttpContent? content = res.Content)
                             {
                                 var data = await content.ReadAsStringAsync();
@@ -164,7 +171,7 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/all/" + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
                             using (HttpContent? content = res.Content)
@@ -193,7 +200,7 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byClient/" + id + "," + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
                             using (HttpContent? content = res.Content)
@@ -222,7 +229,7 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/all/test/" + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
                             using (HttpContent? content = res.Content)
@@ -256,7 +263,7 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<telegramLib.db.smsPhone?> putNewAsync(telegramLib.db.smsPhone inc, string authString) //from сервера
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     // The URL includes inc's ToString() text before the auth string. If inc is
                     // null, that segment is empty and the body sent is JSON null.
                     string srvUri = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/new/" + inc?.ToString() + "," + authString;
@@ -280,7 +287,7 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<telegramLib.db.smsPhone?> putModifyAsync(telegramLib.db.smsPhone inc, string authString) //from сервера
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     // As with creation, the path carries inc's ToString() text and the auth
                     // string, joined by a comma.
                     string srvUri = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/modify/" + inc?.ToString() + "," + authString;
@@ -442,9 +449,11 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhoneUserList/byId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
+                            if (!res.IsSuccessStatusCode)
+                                return null;
                             using (HttpContent? content = res.Content)
                             {
                                 var data = await content.ReadAsStringAsync();
@@ -471,7 +480,7 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhoneUserList/bySmsPhone/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
                             using (HttpContent? content = res.Content)
@@ -500,7 +509,7 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhoneUserList/all/notSended/" + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
                             using (HttpContent? content = res.Content)
@@ -528,7 +537,7 @@ namespace telegramLib.func
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhoneUserList/all/" + authString;
                     try
                     {
-                        HttpClient? apiClient = new HttpClient();
+                        using HttpClient? apiClient = new HttpClient();
                         using (var res = await apiClient.GetAsync(url))
                         {
                             using (HttpContent? content = res.Content)
@@ -560,7 +569,7 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<telegramLib.db.smsPhoneUserList?> putNewAsync(telegramLib.db.smsPhoneUserList inc, string authString) //from сервера
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     string srvUri = globalConst.apiSrvCurrent() + "/api/telegram/smsPhoneUserList/new/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage? httpResponse = await httpClient.PostAsJsonAsync(srvUri, inc);
                     using (HttpContent? content = httpResponse.Content)
@@ -577,7 +586,7 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<telegramLib.db.smsPhoneUserList?> putModifyAsync(telegramLib.db.smsPhoneUserList inc, string authString) //from сервера
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     string srvUri = globalConst.apiSrvCurrent() + "/api/telegram/smsPhoneUserList/modify/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage? httpResponse = await httpClient.PutAsJsonAsync(srvUri, inc);
                     using (HttpContent? content = httpResponse.Content)
@@ -852,7 +861,7 @@ namespace telegramLib.func.bots
                     cancellationToken: cancellationToken);
                 // Deletes the "_" message by the id that SendMessage returned, so the chat keeps
                 // no visible reply.
-                botClient.DeleteMessage(incChatId, message.MessageId);
+                await botClient.DeleteMessage(incChatId, message.MessageId);
             }
         }
     }
