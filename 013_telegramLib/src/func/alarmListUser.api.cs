@@ -31,7 +31,7 @@ namespace telegramLib.func
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/alarmListUser/byId/{id},{authString}";
 					try
 					{
-						HttpClient httpClient = new HttpClient();
+						using HttpClient httpClient = new HttpClient();
 						using (HttpResponseMessage res = await httpClient.GetAsync(route))
 						using (HttpContent content = res.Content)
 						{
@@ -63,7 +63,7 @@ namespace telegramLib.func
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/alarmListUser/byAlarmId/{id},{authString}";
 					try
 					{
-						HttpClient httpClient = new HttpClient();
+						using HttpClient httpClient = new HttpClient();
 						using (HttpResponseMessage res = await httpClient.GetAsync(route))
 						using (HttpContent content = res.Content)
 						{
@@ -91,7 +91,7 @@ namespace telegramLib.func
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/alarmListUser/all/notSended/{authString}";
 					try
 					{
-						HttpClient httpClient = new HttpClient();
+						using HttpClient httpClient = new HttpClient();
 						using (HttpResponseMessage res = await httpClient.GetAsync(route))
 						using (HttpContent content = res.Content)
 						{
@@ -116,7 +116,7 @@ namespace telegramLib.func
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/alarmListUser/all/{authString}";
 					try
 					{
-						HttpClient httpClient = new HttpClient();
+						using HttpClient httpClient = new HttpClient();
 						using (HttpResponseMessage res = await httpClient.GetAsync(route))
 						using (HttpContent content = res.Content)
 						{
@@ -146,11 +146,11 @@ namespace telegramLib.func
 				/// </summary>
 				public static async Task<telegramLib.db.alarmListUser> putNewAsync(telegramLib.db.alarmListUser inc, string authString)
 				{
-					HttpClient httpClient = new HttpClient();
+					using HttpClient httpClient = new HttpClient();
 
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/alarmListUser/new/{inc},{authString}";
 
-					HttpResponseMessage res = await httpClient.PostAsJsonAsync<telegramLib.db.alarmListUser>(route, inc);
+					using HttpResponseMessage res = await httpClient.PostAsJsonAsync<telegramLib.db.alarmListUser>(route, inc);
 
 
 					using (HttpContent content = res.Content)
@@ -171,11 +171,11 @@ namespace telegramLib.func
 				/// </summary>
 				public static async Task<telegramLib.db.alarmListUser> putModifyAsync(telegramLib.db.alarmListUser inc, string authString)
 				{
-					HttpClient httpClient = new HttpClient();
+					using HttpClient httpClient = new HttpClient();
 
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/alarmListUser/modify/{inc},{authString}";
 
-					HttpResponseMessage res = await httpClient.PutAsJsonAsync<telegramLib.db.alarmListUser>(route, inc);
+					using HttpResponseMessage res = await httpClient.PutAsJsonAsync<telegramLib.db.alarmListUser>(route, inc);
 
 
 					using (HttpContent content = res.Content)
