@@ -51,7 +51,7 @@ namespace telegramLib.func
         {
             private static async Task<List<telegramLib.db.alarmListUser>> all()
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return await cdb.alarmListUsers.ToListAsync();
             }
             /// <summary>
@@ -65,13 +65,13 @@ namespace telegramLib.func
 
             private static telegramLib.db.alarmListUser byId(long incId)
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return cdb.alarmListUsers.Where(w => w.Id == incId).FirstOrDefault();
             }
 
             public static async Task<List<telegramLib.db.alarmListUser>> byAlarmId(long incId)
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return await cdb.alarmListUsers.Where(w => w.alarmListId == incId).ToListAsync();
             }
 
