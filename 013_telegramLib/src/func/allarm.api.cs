@@ -31,7 +31,7 @@ namespace telegramLib.func
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/allarm/byId/{id},{authString}";
 					try
 					{
-						HttpClient httpClient = new HttpClient();
+						using HttpClient httpClient = new HttpClient();
 						using (HttpResponseMessage res = await httpClient.GetAsync(route))
 						using (HttpContent content = res.Content)
 						{
@@ -60,7 +60,7 @@ namespace telegramLib.func
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/allarm/byClientUserIdAndNotSended/{id},{authString}";
 					try
 					{
-						HttpClient httpClient = new HttpClient();
+						using HttpClient httpClient = new HttpClient();
 						using (HttpResponseMessage res = await httpClient.GetAsync(route))
 						using (HttpContent content = res.Content)
 						{
@@ -89,7 +89,7 @@ namespace telegramLib.func
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/allarm/all/notSended/{authString}";
 					try
 					{
-						HttpClient httpClient = new HttpClient();
+						using HttpClient httpClient = new HttpClient();
 						using (HttpResponseMessage res = await httpClient.GetAsync(route))
 						using (HttpContent content = res.Content)
 						{
@@ -144,11 +144,11 @@ namespace telegramLib.func
 				/// </summary>
 				public static async Task<telegramLib.db.allarm> putNewAsync(telegramLib.db.allarm inc, string authString)
 				{
-					HttpClient httpClient = new HttpClient();
+					using HttpClient httpClient = new HttpClient();
 
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/allarm/new/{inc},{authString}";
 
-					HttpResponseMessage res = await httpClient.PostAsJsonAsync<telegramLib.db.allarm>(route, inc);
+					using HttpResponseMessage res = await httpClient.PostAsJsonAsync<telegramLib.db.allarm>(route, inc);
 
 
 					using (HttpContent content = res.Content)
@@ -169,11 +169,11 @@ namespace telegramLib.func
 				/// </summary>
 				public static async Task<telegramLib.db.allarm> putModifyAsync(telegramLib.db.allarm inc, string authString)
 				{
-					HttpClient httpClient = new HttpClient();
+					using HttpClient httpClient = new HttpClient();
 
 					string route = globalConst.apiSrvCurrent() + $"/api/telegram/allarm/modify/{inc},{authString}";
 
-					HttpResponseMessage res = await httpClient.PutAsJsonAsync<telegramLib.db.allarm>(route, inc);
+					using HttpResponseMessage res = await httpClient.PutAsJsonAsync<telegramLib.db.allarm>(route, inc);
 
 
 					using (HttpContent content = res.Content)
