@@ -103,7 +103,7 @@ namespace telegramLib.func
             /// </summary>
             private static List<telegramLib.db.allarm> allByChatIdAndNotInTicket(long incUserId)
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return cdb.allarms.Where(w => w.sended == false && w.userId == incUserId).ToList();
             }
             public static async Task<List<telegramLib.db.allarm>> allByChatIdAndNotInTicketAsync(long incId)
@@ -113,7 +113,7 @@ namespace telegramLib.func
 
             private static List<telegramLib.db.allarm> all()
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return cdb.allarms.ToList();
             }
 
@@ -123,7 +123,7 @@ namespace telegramLib.func
             /// </summary>
             public static async Task<List<telegramLib.db.allarm>> allNotSendedAsync()
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return await cdb.allarms.Where(w => w.sended == false).ToListAsync();
             }
             public static async Task<List<telegramLib.db.allarm>> allAsync()
@@ -133,7 +133,7 @@ namespace telegramLib.func
 
             private static telegramLib.db.allarm byId(long incId)
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return cdb.allarms.Where(w => w.Id == incId).FirstOrDefault();
             }
 
