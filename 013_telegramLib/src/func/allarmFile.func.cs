@@ -90,7 +90,7 @@ namespace telegramLib.func
             /// </summary>
             public static List<telegramLib.db.allarmFile> all()
             {
-                model cdb = new model();
+                using model cdb = new model();
                 return cdb.allarmFiles.ToList();
             }
         }
