@@ -52,12 +52,12 @@ namespace cybetix.prosody
             modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.name).HasColumnName(@"name").IsRequired().ValueGeneratedNever();
             modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.login).HasColumnName(@"login").IsRequired().ValueGeneratedNever();
             modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.sWord).HasColumnName(@"sWord").IsRequired().ValueGeneratedNever();
-            modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.registered).HasColumnName(@"registered").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.registered).HasColumnName(@"registered").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.dtAdded).HasColumnName(@"dtAdded").IsRequired().ValueGeneratedNever();
             // Only dtRegistered is optional, matching its nullable DateTime type.
             modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.dtRegistered).HasColumnName(@"dtRegistered").ValueGeneratedNever();
-            modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.disabled).HasColumnName(@"disabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.gal).HasColumnName(@"gal").IsRequired().ValueGeneratedNever().HasDefaultValueSql("true");
+            modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.disabled).HasColumnName(@"disabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<cybetix.prosody.db.messUser>().Property(x => x.gal).HasColumnName(@"gal").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
             modelBuilder.Entity<cybetix.prosody.db.messUser>().HasKey(@"Id");
         }
         private void RelationshipsMapping(ModelBuilder modelBuilder) { }

@@ -151,13 +151,13 @@ namespace accounting
             // on add. Code creating a settings row must choose the key itself, and a second row
             // with the same Id fails on the primary key.
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.Id).HasColumnName($"{nameof(db.clientUserSecuretySetting.Id)}").IsRequired().ValueGeneratedNever();
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             
             // This flag and the SMZ, Zink, SelvaNia, SLP and SVH groups get no database default.
             // Since they are NOT NULL, any row inserted outside this model must supply them
             // explicitly.
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllow)}").IsRequired().ValueGeneratedNever();
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowFullControl).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowFullControl)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowFullControl).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowFullControl)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSMZ).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSMZ)}").IsRequired().ValueGeneratedNever();
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSMZConnect).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSMZConnect)}").IsRequired().ValueGeneratedNever();
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSMZReboot).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSMZReboot)}").IsRequired().ValueGeneratedNever();
@@ -173,15 +173,15 @@ namespace accounting
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSLP).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSLP)}").IsRequired().ValueGeneratedNever();
             // These servers each have a single access flag with no Connect, Reboot or NotWorking
             // companions, unlike the grouped servers around them.
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSolbetix).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSolbetix)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSolrivio).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSolrivio)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowMiveTo).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowMiveTo)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowQuaravia).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowQuaravia)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowProject8).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowProject8)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowNorvimex).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowNorvimex)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowAntares).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowAntares)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSVH_MAIN).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSVH_MAIN)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowIPBrivivanKV).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowIPBrivivanKV)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSolbetix).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSolbetix)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSolrivio).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSolrivio)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowMiveTo).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowMiveTo)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowQuaravia).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowQuaravia)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowProject8).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowProject8)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowNorvimex).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowNorvimex)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowAntares).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowAntares)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSVH_MAIN).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSVH_MAIN)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowIPBrivivanKV).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowIPBrivivanKV)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSLPConnect).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSLPConnect)}").IsRequired().ValueGeneratedNever();
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSLPReboot).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSLPReboot)}").IsRequired().ValueGeneratedNever();
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSLPNotWorking).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSLPNotWorking)}").IsRequired().ValueGeneratedNever();
@@ -191,53 +191,53 @@ namespace accounting
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowSVHNotWorking).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowSVHNotWorking)}").IsRequired().ValueGeneratedNever();
             // The EGO and Report groups share the four-flag shape of SMZ or SVH, but every one of
             // their flags carries a database default.
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGO).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGO)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGOConnect).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGOConnect)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGOReboot).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGOReboot)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGONotWorking).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGONotWorking)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReport).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReport)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGO).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGO)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGOConnect).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGOConnect)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGOReboot).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGOReboot)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowEGONotWorking).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowEGONotWorking)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReport).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReport)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             // taxServersAllowReportName is the only settings column left without IsRequired. It
             // can hold NULL when its property type allows it, so readers must cope with a missing
             // name.
             modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReportName).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReportName)}").ValueGeneratedNever();
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReportConnect).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReportConnect)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReportReboot).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReportReboot)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReportNotWorking).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReportNotWorking)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReportConnect).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReportConnect)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReportReboot).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReportReboot)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.taxServersAllowReportNotWorking).HasColumnName($"{nameof(db.clientUserSecuretySetting.taxServersAllowReportNotWorking)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
 
             // The only contract-related permission in this row. It is kept apart from the contract
             // table and is not linked to contract.signed by the model.
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.contractAllowToChangeSigned).HasColumnName($"{nameof(db.clientUserSecuretySetting.contractAllowToChangeSigned)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.contractAllowToChangeSigned).HasColumnName($"{nameof(db.clientUserSecuretySetting.contractAllowToChangeSigned)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
 
             // accessAdminMenuAllow and the four narrower admin flags (main edit, bills to pay, tax
             // servers, SMS) are stored independently. Nothing in the model forces the narrower
             // ones off when the main flag is off.
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuMainEditAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuMainEditAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuBillToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuBillToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuTaxServersAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuTaxServersAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuSMS).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuSMS)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuMainEditAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuMainEditAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuBillToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuBillToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuTaxServersAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuTaxServersAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.accessAdminMenuSMS).HasColumnName($"{nameof(db.clientUserSecuretySetting.accessAdminMenuSMS)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
 
             // The bill-to-pay permissions split into view flags per stage (Prepare, Stage1,
             // Stage2, Payed) and action flags that move a bill one step. The database enforces no
             // combination of them.
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayAllarmInForm).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayAllarmInForm)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayReportAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayReportAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayPrintAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayPrintAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewPayedAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewPayedAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewStage2Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewStage2Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewStage1Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewStage1Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewPrepareAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewPrepareAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayAllarmInForm).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayAllarmInForm)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayReportAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayReportAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayPrintAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayPrintAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewPayedAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewPayedAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewStage2Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewStage2Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewStage1Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewStage1Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayViewPrepareAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayViewPrepareAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             // The up actions lead to Stage1, Stage2, Pay and Payed. The Dowm flags below lead back
             // to Stage2, Stage1 and Prepare.
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToStage1Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToStage1Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToStage2Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToStage2Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToPayedAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToPayedAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionDowmToStage2Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionDowmToStage2Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionDowmToStage1Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionDowmToStage1Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionDowmPrepareAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionDowmPrepareAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayCardNeedToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayCardNeedToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToStage1Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToStage1Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToStage2Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToStage2Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionUpToPayedAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionUpToPayedAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionDowmToStage2Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionDowmToStage2Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionDowmToStage1Allow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionDowmToStage1Allow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayActionDowmPrepareAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayActionDowmPrepareAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.clientUserSecuretySetting>().Property(x => x.billToPayCardNeedToPayAllow).HasColumnName($"{nameof(db.clientUserSecuretySetting.billToPayCardNeedToPayAllow)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
 
             // A single-column key on Id. Together with ValueGeneratedNever, this is the only table
             // whose key EF never expects the database to produce.
@@ -283,7 +283,7 @@ namespace accounting
              // foreign key NOT NULL, so a document cannot be saved without a bank bill.
              modelBuilder.Entity<db.bankBillDocument>().Property(x => x.bankBillId).HasColumnName($"{nameof(db.bankBillDocument.bankBillId)}").ValueGeneratedNever();
              // placedToOrder is the only document column with a database default.
-             modelBuilder.Entity<db.bankBillDocument>().Property(x => x.placedToOrder).HasColumnName($"{nameof(db.bankBillDocument.placedToOrder)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+             modelBuilder.Entity<db.bankBillDocument>().Property(x => x.placedToOrder).HasColumnName($"{nameof(db.bankBillDocument.placedToOrder)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
              modelBuilder.Entity<db.bankBillDocument>().HasKey(x => new { x.Id });
         }
         
@@ -336,7 +336,7 @@ namespace accounting
  
              // Every column in the triple is NOT NULL with a default, so a stage not yet reached
              // still holds a time and a user value. Only the flag says whether the stage happened.
-             modelBuilder.Entity<db.billToPay>().Property(x => x.acceptStage1).HasColumnName($"{nameof(db.billToPay.acceptStage1)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+             modelBuilder.Entity<db.billToPay>().Property(x => x.acceptStage1).HasColumnName($"{nameof(db.billToPay.acceptStage1)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
              // SQL Server evaluates getdate() at insert, in the server's local time. Unless code
              // sets the value, the stage time records when the row was inserted, not when the
              // stage was reached.
@@ -345,19 +345,19 @@ namespace accounting
  
              // Stage 2 repeats the stage 1 triple. The model stores it independently, so it does
              // not check that stage 1 was accepted first.
-             modelBuilder.Entity<db.billToPay>().Property(x => x.acceptStage2).HasColumnName($"{nameof(db.billToPay.acceptStage2)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+             modelBuilder.Entity<db.billToPay>().Property(x => x.acceptStage2).HasColumnName($"{nameof(db.billToPay.acceptStage2)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
              modelBuilder.Entity<db.billToPay>().Property(x => x.acceptStage2Time).HasColumnName($"{nameof(db.billToPay.acceptStage2Time)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("getdate()");
              modelBuilder.Entity<db.billToPay>().Property(x => x.acceptStage2Who).HasColumnName($"{nameof(db.billToPay.acceptStage2Who)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
  
              // Payment uses the same triple. payedTime defaults to the insert moment in the same
              // way as the stage times.
-             modelBuilder.Entity<db.billToPay>().Property(x => x.payed).HasColumnName($"{nameof(db.billToPay.payed)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+             modelBuilder.Entity<db.billToPay>().Property(x => x.payed).HasColumnName($"{nameof(db.billToPay.payed)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
              modelBuilder.Entity<db.billToPay>().Property(x => x.payedTime).HasColumnName($"{nameof(db.billToPay.payedTime)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("getdate()");
              modelBuilder.Entity<db.billToPay>().Property(x => x.payedWho).HasColumnName($"{nameof(db.billToPay.payedWho)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
  
              // Disabling uses the same triple and sits apart from the stage flags, so a disabled
              // bill keeps whatever stage values it already had.
-             modelBuilder.Entity<db.billToPay>().Property(x => x.disabled).HasColumnName($"{nameof(db.billToPay.disabled)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+             modelBuilder.Entity<db.billToPay>().Property(x => x.disabled).HasColumnName($"{nameof(db.billToPay.disabled)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
              modelBuilder.Entity<db.billToPay>().Property(x => x.disabledTime).HasColumnName($"{nameof(db.billToPay.disabledTime)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("getdate()");
              modelBuilder.Entity<db.billToPay>().Property(x => x.disabledWho).HasColumnName($"{nameof(db.billToPay.disabledWho)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
 

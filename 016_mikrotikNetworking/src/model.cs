@@ -170,9 +170,9 @@ namespace mikrotikNetworking{
             modelBuilder.Entity<db.grayList>().Property(x => x.dtLastRaitingChange).HasColumnName("dtLastRaitingChange").IsRequired().ValueGeneratedNever();
             // HasDefaultValueSql puts the expression into the column's database default, which the
             // database applies only when an insert leaves that column out.
-            modelBuilder.Entity<db.grayList>().Property(x => x.disabled).HasColumnName("disabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.grayList>().Property(x => x.disabled).HasColumnName("disabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<db.grayList>().Property(x => x.disabledCount).HasColumnName("disabledCount").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
-            modelBuilder.Entity<db.grayList>().Property(x => x.blocked).HasColumnName("blocked").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.grayList>().Property(x => x.blocked).HasColumnName("blocked").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             
 
             modelBuilder.Entity<db.grayList>().HasKey(x => new { x.Id });
@@ -214,25 +214,25 @@ namespace mikrotikNetworking{
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.vpnWGprKey).HasColumnName("vpnWGprKey").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.vpnWGpubKey).HasColumnName("vpnWGpubKey").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.vpnWGip).HasColumnName("vpnWGip").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.vpnAllTrafficAllow).HasColumnName("vpnAllTrafficAllow").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.vpnAllTraffic).HasColumnName("vpnAllTraffic").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.discord1).HasColumnName("discord1").IsRequired().ValueGeneratedNever().HasDefaultValueSql("true");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.discord2).HasColumnName("discord2").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.youtube1).HasColumnName("youtube1").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.youtube2).HasColumnName("youtube2").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.youtube3).HasColumnName("youtube3").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.meta).HasColumnName("meta").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.configUpdated).HasColumnName("configUpdated").IsRequired().ValueGeneratedNever().HasDefaultValueSql("true");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.hideRealIP).HasColumnName("hideRealIP").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.vpnAllTrafficAllow).HasColumnName("vpnAllTrafficAllow").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.vpnAllTraffic).HasColumnName("vpnAllTraffic").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.discord1).HasColumnName("discord1").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.discord2).HasColumnName("discord2").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.youtube1).HasColumnName("youtube1").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.youtube2).HasColumnName("youtube2").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.youtube3).HasColumnName("youtube3").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.meta).HasColumnName("meta").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.configUpdated).HasColumnName("configUpdated").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.hideRealIP).HasColumnName("hideRealIP").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             // serverIn defaults to 3 and serverOut to 1; refConnUserId defaults to 2.
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.serverIn).HasColumnName("serverIn").IsRequired().ValueGeneratedNever().HasDefaultValueSql("3");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.serverOut).HasColumnName("serverOut").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.clientVersion).HasColumnName("clientVersion").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.tgUserId).HasColumnName("tgUserId").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.tgUserAuth).HasColumnName("tgUserAuth").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.tgUserAuth).HasColumnName("tgUserAuth").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.allowMobileClient).HasColumnName("allowMobileClient").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.mobile).HasColumnName("mobile").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
-            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.allowUserCustomSiteList).HasColumnName("allowUserCustomSiteList").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.mobile).HasColumnName("mobile").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
+            modelBuilder.Entity<db.owConnectorUser>().Property(x => x.allowUserCustomSiteList).HasColumnName("allowUserCustomSiteList").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.welcomeCode).HasColumnName("welcomeCode").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
             modelBuilder.Entity<db.owConnectorUser>().Property(x => x.refConnUserId).HasColumnName("refConnUserId").IsRequired().ValueGeneratedNever().HasDefaultValueSql("2");
 

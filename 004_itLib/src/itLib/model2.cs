@@ -206,13 +206,13 @@ public class model2: DbContext
               // generation EF would otherwise infer from a SQL default. EF therefore inserts the
               // property's own value, and the default only shapes the column definition for
               // inserts that omit the column.
-              modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.copyToTempFolder).HasColumnName("copyToTempFolder").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.copyToTempFolder).HasColumnName("copyToTempFolder").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
-              modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.copyToFTPServer).HasColumnName("copyToFTPServer").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.copyToFTPServer).HasColumnName("copyToFTPServer").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
               modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.name).HasColumnName("name").IsRequired().ValueGeneratedNever();
       
-              modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.settingRunFromStart).HasColumnName("settingRunFromStart").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.settingRunFromStart).HasColumnName("settingRunFromStart").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
               modelBuilder.Entity<itLib.db.backUpTask>().Property(x => x.tempCopyFolder).HasColumnName("tempCopyFolder").IsRequired().ValueGeneratedNever();
       
@@ -286,7 +286,7 @@ public class model2: DbContext
               // Because ValueGeneratedNever is explicit, EF writes the CLR value of this flag on
               // every insert, including its type default, rather than leaving the column to the
               // SQL default.
-              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.disabled).HasColumnName("disabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.disabled).HasColumnName("disabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.vpnWGip).HasColumnName("vpnWGip").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
       
@@ -294,7 +294,7 @@ public class model2: DbContext
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.vpnWGprKey).HasColumnName("vpnWGprKey").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
       
-              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.reboot).HasColumnName("reboot").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.reboot).HasColumnName("reboot").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.rebootTime).HasColumnName("rebootTime").ValueGeneratedNever();
       
@@ -304,19 +304,19 @@ public class model2: DbContext
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.userPassword).HasColumnName("userPassword").ValueGeneratedNever();
       
-              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.userChangePassword).HasColumnName("userChangePassword").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.userChangePassword).HasColumnName("userChangePassword").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.adminName).HasColumnName("adminName").ValueGeneratedNever();
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.adminPassword).HasColumnName("adminPassword").ValueGeneratedNever();
       
-              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.adminChangePassword).HasColumnName("adminChangePassword").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.adminChangePassword).HasColumnName("adminChangePassword").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.vncConnectPassword).HasColumnName("vncConnectPassword").ValueGeneratedNever();
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.vncAdminPassword).HasColumnName("vncAdminPassword").ValueGeneratedNever();
       
-              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.isInDomain).HasColumnName("isInDomain").IsRequired().ValueGeneratedNever().HasDefaultValueSql("false");
+              modelBuilder.Entity<itLib.db.selfService>().Property(x => x.isInDomain).HasColumnName("isInDomain").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
               modelBuilder.Entity<itLib.db.selfService>().Property(x => x.connectedUser).HasColumnName("connectedUser").IsRequired().ValueGeneratedNever().HasDefaultValueSql("0");
       
@@ -348,7 +348,7 @@ public class model2: DbContext
       
               // The default reaches only rows inserted without this column; entities added through
               // EF send the value held by the property.
-              modelBuilder.Entity<itLib.db.backUpSrv>().Property(x => x.enabled).HasColumnName("enabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("true");
+              modelBuilder.Entity<itLib.db.backUpSrv>().Property(x => x.enabled).HasColumnName("enabled").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
 
           // Primary key 
           modelBuilder.Entity<itLib.db.backUpSrv>().HasKey(new []{"Id"});

@@ -207,7 +207,7 @@ namespace cybetix.client
             // telegramAuthCode and allowVPN are required yet carry database defaults passed as SQL
             // text. The server applies that text only when the column is omitted from the INSERT.
             modelBuilder.Entity<global::cybetix.client.db.clientUserSettings>().Property(x => x.telegramAuthCode).IsRequired(true).ValueGeneratedNever().HasDefaultValueSql("1").HasColumnName("telegramAuthCode");
-            modelBuilder.Entity<global::cybetix.client.db.clientUserSettings>().Property(x => x.allowVPN).IsRequired(true).ValueGeneratedNever().HasDefaultValueSql("false").HasColumnName("allowVPN");
+            modelBuilder.Entity<global::cybetix.client.db.clientUserSettings>().Property(x => x.allowVPN).IsRequired(true).ValueGeneratedNever().HasDefaultValueSql("0").HasColumnName("allowVPN");
             
             // Primary keys
             modelBuilder.Entity<global::cybetix.client.db.clientUserSettings>().HasKey(new string[] { "Id" });            
@@ -270,7 +270,7 @@ namespace cybetix.client
             modelBuilder.Entity<global::cybetix.client.db.clientUserDevice>().Property(x => x.dtLastOnline).IsRequired(true).ValueGeneratedNever().HasColumnName("dtLastOnline");
             // vncRunning has a database default given as SQL text, applied only when the INSERT
             // leaves the column out.
-            modelBuilder.Entity<global::cybetix.client.db.clientUserDevice>().Property(x => x.vncRunning).IsRequired(true).ValueGeneratedNever().HasDefaultValueSql("false").HasColumnName("vncRunning");
+            modelBuilder.Entity<global::cybetix.client.db.clientUserDevice>().Property(x => x.vncRunning).IsRequired(true).ValueGeneratedNever().HasDefaultValueSql("0").HasColumnName("vncRunning");
             // The three vpnWG columns are required and share the same default SQL text. A device
             // inserted without them gets that placeholder value from the server rather than real
             // key or address data.
