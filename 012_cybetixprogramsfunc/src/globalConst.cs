@@ -18,8 +18,8 @@ namespace cybetix.programs.func
         public static string currentUpdaterDownloadLink = "https://downloads.example/files/updater.zip";
 
         /// <summary>
-        /// A probe counts as failed on a non-success status or an HttpRequestException; any other
-        /// exception, such as the TaskCanceledException from a timeout, leaves this method.
+        /// A probe counts as failed on a non-success status, an HttpRequestException or the
+        /// TaskCanceledException from a timeout; any other exception leaves this method.
         /// </summary>
         public static async Task<string> apiSrvCurrent()
         {
@@ -46,6 +46,10 @@ namespace cybetix.programs.func
                 {
                     error = true;
                 }
+                catch (TaskCanceledException)
+                {
+                    error = true;
+                }
 
                 if (error)
                 {
@@ -64,6 +68,10 @@ namespace cybetix.programs.func
                         }
                     }
                     catch (HttpRequestException e)
+                    {
+                        error = true;
+                    }
+                    catch (TaskCanceledException)
                     {
                         error = true;
                     }

@@ -1,7 +1,7 @@
 /*
  * Chooses which of two production mail API servers to use by probing their health-check links.
- * apiSrvCurrent asks the second server first and tries the first only when that probe fails or
- * throws HttpRequestException. It returns the base address of whichever server answered with a
+ * apiSrvCurrent asks the second server first and tries the first only when that probe fails,
+ * throws HttpRequestException or times out. It returns the base address of whichever server answered with a
  * success status. Every method in msgQuery.api calls it before each request, so each backend call
  * costs up to two extra HTTP round trips.
  */
@@ -30,8 +30,8 @@ namespace cybetix.mail.func
 
                 try
                 {
-                    // Only HttpRequestException is caught here and in the second probe, so any
-                    // other exception from a probe, such as a timeout, reaches the caller.
+                    // HttpRequestException and a timeout are caught here and in the second probe;
+                    // any other exception from a probe reaches the caller.
                     System.Net.Http.HttpResponseMessage response = await client.GetAsync(apiProdSrvCheckLink2);
 
                     if (response.IsSuccessStatusCode)
@@ -45,6 +45,10 @@ namespace cybetix.mail.func
                     }
                 }
                 catch (HttpRequestException e)
+                {
+                    error = true;
+                }
+                catch (TaskCanceledException)
                 {
                     error = true;
                 }
@@ -69,6 +73,10 @@ namespace cybetix.mail.func
                         }
                     }
                     catch (HttpRequestException e)
+                    {
+                        error = true;
+                    }
+                    catch (TaskCanceledException)
                     {
                         error = true;
                     }
