@@ -39,6 +39,7 @@ public class globalConst
         try
         {
             var response = (HttpWebResponse)request.GetResponse();
+            response.Close();
             result = apiProdSrv01;
         }
         catch (WebException ex)
@@ -49,6 +50,7 @@ public class globalConst
             try
             {
                 var response = (HttpWebResponse)request1.GetResponse();
+                response.Close();
                 result = apiProdSrv02;
             }
             catch (WebException ex1)

@@ -19,7 +19,7 @@ namespace accounting
 
             try
             {
-                webRequest.GetResponse();
+                webRequest.GetResponse().Dispose();
                 currentApiSrvUrl = apiProdSrv01;
             }
             catch (System.Net.WebException)
@@ -31,7 +31,7 @@ namespace accounting
                 webRequest2.Method = "HEAD";
                 try
                 {
-                    webRequest2.GetResponse();
+                    webRequest2.GetResponse().Dispose();
                     currentApiSrvUrl = apiProdSrv02;
                 }
                 catch (System.Net.WebException)
