@@ -39,7 +39,7 @@ namespace telegramLib.func
             {
 				public static async Task<telegramLib.db.bot> byId(long id, string authString)
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 					// For id 42 the address ends in /api/telegram/bot/byId/42, followed by a comma
 					// and the access key.
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/bot/byId/" + id.ToString() + "," + authString;
@@ -75,7 +75,7 @@ namespace telegramLib.func
 
 				public static async Task<telegramLib.db.bot> byConId(string id, string authString)
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 					// The connection id is joined into the path as it stands, without URL
 					// escaping, so it must not contain characters such as a slash or comma that
 					// would change the path the service sees.
@@ -106,7 +106,7 @@ namespace telegramLib.func
 
 				public static async Task<telegramLib.db.bot> byName(string id, string authString)
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 					// Despite the parameter name, id here is the bot's name, placed in the path
 					// the same way.
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/bot/byName/" + id + "," + authString;
@@ -141,7 +141,7 @@ namespace telegramLib.func
 				/// </summary>
 				public static async Task<List<telegramLib.db.bot>> all(string authString)
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/bot/all/" + authString;
 					try
 					{
@@ -169,7 +169,7 @@ namespace telegramLib.func
 
 				public static async Task<List<telegramLib.db.bot>> allProd(string authString)
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 					// The prod and test variants differ from all only by the extra path segment;
 					// the service decides which bots belong to each.
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/bot/all/prod/" + authString;
@@ -199,7 +199,7 @@ namespace telegramLib.func
 
 				public static async Task<List<telegramLib.db.bot>> allTest(string authString)
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/bot/all/test/" + authString;
 					try
 					{
@@ -231,7 +231,7 @@ namespace telegramLib.func
 				public static async Task<telegramLib.db.bot> putNewAsync(telegramLib.db.bot inc, string authString)
 				{
 
-					HttpClient client = new HttpClient();
+					using HttpClient client = new HttpClient();
 					// inc?.ToString() puts whatever the record's ToString returns into the path;
 					// for a null record that part is empty, so the path ends in /new/ and then the
 					// comma and key.
@@ -239,7 +239,7 @@ namespace telegramLib.func
 
 					// The record is also sent as the JSON body; unlike getData there is no
 					// try/catch, so network errors and unparsable replies throw to the caller.
-					HttpResponseMessage response = await client.PostAsJsonAsync(uri, inc);
+					using HttpResponseMessage response = await client.PostAsJsonAsync(uri, inc);
 
 					using (HttpContent content = response.Content)
 					{
@@ -259,11 +259,11 @@ namespace telegramLib.func
 				public static async Task<telegramLib.db.bot> putModifyAsync(telegramLib.db.bot inc, string authString)
 				{
 
-					HttpClient client = new HttpClient();
+					using HttpClient client = new HttpClient();
 					var uri = globalConst.apiSrvCurrent() + "/api/telegram/bot/modify/" + inc?.ToString() + "," + authString;
 
 					// Same flow as putNewAsync, but sent with HTTP PUT to the modify path.
-					HttpResponseMessage response = await client.PutAsJsonAsync(uri, inc);
+					using HttpResponseMessage response = await client.PutAsJsonAsync(uri, inc);
 
 					using (HttpContent content = response.Content)
 					{
@@ -314,7 +314,8 @@ namespace telegramLib.func
 			/// </summary>
 			public static bool forInitNew(string incText)
 			{
-				return new model().bots.Any(e => e.name == incText);
+				using model db = new model();
+				return db.bots.Any(e => e.name == incText);
 			}
 		}
 
@@ -327,7 +328,7 @@ namespace telegramLib.func
 			public static void init(telegramLib.db.bot inc)
 			{
 
-				model db = new model();
+				using model db = new model();
 				db.bots.Add(inc);
 				db.SaveChanges();
 			}
@@ -339,7 +340,7 @@ namespace telegramLib.func
 			public static async Task<telegramLib.db.bot> initAsync(telegramLib.db.bot inc)
 			{
 
-				model db = new model();
+				using model db = new model();
 				db.bots.Add(inc);
 				await db.SaveChangesAsync();
 				return inc;
@@ -350,7 +351,7 @@ namespace telegramLib.func
 		{
 			public static void init(telegramLib.db.bot Inc)
 			{
-				model db = new model();
+				using model db = new model();
 				// Marking the detached object Modified makes SaveChanges update every mapped
 				// column from it, matched by its key; if no row has that key, EF throws a
 				// concurrency exception because no row was affected.
@@ -367,7 +368,8 @@ namespace telegramLib.func
 			/// </summary>
 			private static List<telegramLib.db.bot> all()
 			{
-				return (new model()).bots.ToList();
+				using model db = new model();
+				return db.bots.ToList();
 			}
 
 			public static async Task<List<telegramLib.db.bot>> allAsync()
@@ -384,7 +386,8 @@ namespace telegramLib.func
 			{
 				// The conditions prod == true and prod == false split the table into the
 				// production and test lists.
-				return (new model()).bots.Where(w => w.prod == true).ToList();
+				using model db = new model();
+				return db.bots.Where(w => w.prod == true).ToList();
 			}
 
 			public static async Task<List<telegramLib.db.bot>> allProdAsync()
@@ -399,7 +402,8 @@ namespace telegramLib.func
 
 			private static List<telegramLib.db.bot> allTest()
 			{
-				return (new model()).bots.Where(w => w.prod == false).ToList();
+				using model db = new model();
+				return db.bots.Where(w => w.prod == false).ToList();
 			}
 
 			public static async Task<List<telegramLib.db.bot>> allTestAsync()
@@ -416,7 +420,8 @@ namespace telegramLib.func
 			{
 				// FirstOrDefault returns null when no bot has that connection id, and one
 				// arbitrary match if several do.
-				return (new model()).bots.Where(w => w.conId == incConId).FirstOrDefault();
+				using model db = new model();
+				return db.bots.Where(w => w.conId == incConId).FirstOrDefault();
 			}
 
 			public static async Task<telegramLib.db.bot> byConIdAsync(string incId)
@@ -431,7 +436,8 @@ namespace telegramLib.func
 
 			private static telegramLib.db.bot byId(long incId)
 			{
-				return (new model()).bots.Where(w => w.Id == incId).FirstOrDefault();
+				using model db = new model();
+				return db.bots.Where(w => w.Id == incId).FirstOrDefault();
 			}
 
 			public static async Task<telegramLib.db.bot> byIdAsync(long incId)
@@ -446,7 +452,8 @@ namespace telegramLib.func
 
 			private static telegramLib.db.bot byName(string incName)
 			{
-				return (new model()).bots.Where(w => w.name == incName).FirstOrDefault();
+				using model db = new model();
+				return db.bots.Where(w => w.name == incName).FirstOrDefault();
 			}
 
 			/// <summary>
