@@ -31,11 +31,13 @@ namespace telegramLib.func
 	{
 		public class api
 		{
+			private static readonly HttpClient sharedHttpClient = new HttpClient();
+
 			public class getData
 			{
 				public static async Task<telegramLib.db.botUser> byId(long id, string authString)
 				{
-					var httpClient = new HttpClient();
+					var httpClient = sharedHttpClient;
 					// For id 7 the address ends in /api/telegram/botUser/byId/7, then a comma and
 					// the access key.
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/byId/" + id.ToString() + "," + authString;
@@ -71,7 +73,7 @@ namespace telegramLib.func
 				/// </summary>
 				public static async Task<List<telegramLib.db.botUser>> byBotId(long id, string authString)
 				{
-					var httpClient = new HttpClient();
+					var httpClient = sharedHttpClient;
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/byBotId/" + id.ToString() + "," + authString;
 					try
 					{
@@ -99,7 +101,7 @@ namespace telegramLib.func
 
 				public static async Task<telegramLib.db.botUser> byTGMUserIdAndBotId(long id, long id2, string authString)
 				{
-					var httpClient = new HttpClient();
+					var httpClient = sharedHttpClient;
 					// Both ids share one path segment, Telegram user id first and then bot id; for
 					// user 100 and bot 3 the path ends in /byTGMUserIdAndBotId/100,3, then a comma
 					// and the key.
@@ -130,7 +132,7 @@ namespace telegramLib.func
 
 				public static async Task<List<telegramLib.db.botUser>> all(string authString)
 				{
-					var httpClient = new HttpClient();
+					var httpClient = sharedHttpClient;
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/all/" + authString;
 					try
 					{
@@ -158,7 +160,7 @@ namespace telegramLib.func
 
 				public static async Task<List<telegramLib.db.botUser>> allByTGMUserId(long id, string authString)
 				{
-					var httpClient = new HttpClient();
+					var httpClient = sharedHttpClient;
 					// This lookup sits under the all/ path, unlike the other single-id lookups.
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/all/allByTGMUserId/" + id.ToString() + "," + authString;
 					try
@@ -191,14 +193,14 @@ namespace telegramLib.func
 				public static async Task<telegramLib.db.botUser> putNewAsync(telegramLib.db.botUser inc, string authString)
 				{
 
-					HttpClient client = new HttpClient();
+					HttpClient client = sharedHttpClient;
 					// inc?.ToString() places the record's ToString text in the path; a null inc
 					// leaves that part empty.
 					var uri = globalConst.apiSrvCurrent() + "/api/telegram/botUser/new/" + inc?.ToString() + "," + authString;
 
 					// There is no try/catch here, so request failures and unparsable replies reach
 					// the caller instead of becoming null.
-					HttpResponseMessage response = await client.PostAsJsonAsync(uri, inc);
+					using HttpResponseMessage response = await client.PostAsJsonAsync(uri, inc);
 
 					using (HttpContent content = response.Content)
 					{
@@ -216,11 +218,11 @@ namespace telegramLib.func
 				public static async Task<telegramLib.db.botUser> putModifyAsync(telegramLib.db.botUser inc, string authString)
 				{
 
-					HttpClient client = new HttpClient();
+					HttpClient client = sharedHttpClient;
 					var uri = globalConst.apiSrvCurrent() + "/api/telegram/botUser/modify/" + inc?.ToString() + "," + authString;
 
 					// Same as putNewAsync but sent with HTTP PUT to the modify path.
-					HttpResponseMessage response = await client.PutAsJsonAsync(uri, inc);
+					using HttpResponseMessage response = await client.PutAsJsonAsync(uri, inc);
 
 					using (HttpContent content = response.Content)
 					{
@@ -315,7 +317,8 @@ namespace telegramLib.func
 			{
 				// Matches on both tgmUserId and botId, so the same Telegram user may have one row
 				// for each bot.
-				return new model().botUsers.Any(e => e.tgmUserId == tU.tgmUserId && e.botId == tU.botId);
+				using var db = new model();
+				return db.botUsers.Any(e => e.tgmUserId == tU.tgmUserId && e.botId == tU.botId);
 			}
 		}
 
@@ -323,7 +326,7 @@ namespace telegramLib.func
 		{
 			public static async Task<telegramLib.db.botUser> initAsync(telegramLib.db.botUser inc)
 			{					
-				var db = new model();
+				using var db = new model();
 
 				// Clears the bot reference so that Add takes only this row as new; the link to the
 				// bot is then carried by botId alone.
@@ -342,7 +345,7 @@ namespace telegramLib.func
 			/// </summary>
 			internal static void init(telegramLib.db.botUser inc)
 			{
-				var db = new model();
+				using var db = new model();
 				db.botUsers.Add(inc);
 				db.SaveChanges();
 			}
@@ -352,7 +355,7 @@ namespace telegramLib.func
 		{
 			public static void init(telegramLib.db.botUser Inc)
 			{
-				model db = new model();
+				using model db = new model();
 				// Marks every mapped column of the detached object as changed, so the whole row is
 				// overwritten by key; EF throws if no row with that key exists.
 				db.Entry(Inc).State = EntityState.Modified;
@@ -366,7 +369,8 @@ namespace telegramLib.func
 			private static telegramLib.db.botUser byTGMUserIdAndBotId(long incTGMUserId, long incBotId)
 			{
 				// Returns null when the user has no row for that bot.
-				return (new model()).botUsers.Where(w => w.tgmUserId == incTGMUserId && w.botId == incBotId).FirstOrDefault();
+				using var db = new model();
+				return db.botUsers.Where(w => w.tgmUserId == incTGMUserId && w.botId == incBotId).FirstOrDefault();
 			}
 
 			public static async Task<telegramLib.db.botUser> byTGMUserIdAndBotIdAsync(long incTGMUserId, long incBotId)
@@ -381,7 +385,8 @@ namespace telegramLib.func
 
 			private static List<telegramLib.db.botUser> byBotId(long incBotId)
 			{
-				return (new model()).botUsers.Where(w => w.botId == incBotId).ToList();
+				using var db = new model();
+				return db.botUsers.Where(w => w.botId == incBotId).ToList();
 			}
 
 			/// <summary>
@@ -390,14 +395,16 @@ namespace telegramLib.func
 			/// </summary>
 			public static async Task<List<telegramLib.db.botUser>> byTGMUserId(long incTGId)
 			{
-				return await (new model()).botUsers.Where(w => w.tgmUserId == incTGId).ToListAsync();				
+				using var db = new model();
+				return await db.botUsers.Where(w => w.tgmUserId == incTGId).ToListAsync();
 
 			}
 
 			public static async Task<List<telegramLib.db.botUser>> all()
 			{
 				// Loads every row of the table into memory in one list.
-				return await (new model()).botUsers.ToListAsync<telegramLib.db.botUser>();
+				using var db = new model();
+				return await db.botUsers.ToListAsync<telegramLib.db.botUser>();
 
 			}
 
@@ -416,7 +423,8 @@ namespace telegramLib.func
 			private static telegramLib.db.botUser byId(long incId)
 			{
 				// Id is the row's own key, distinct from tgmUserId and botId.
-				return (new model()).botUsers.Where(w => w.Id == incId).FirstOrDefault();
+				using var db = new model();
+				return db.botUsers.Where(w => w.Id == incId).FirstOrDefault();
 			}
 
 			public static async Task<telegramLib.db.botUser> byIdAsync(long incId)
