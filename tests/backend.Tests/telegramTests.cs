@@ -115,6 +115,7 @@ public class telegramTests : IClassFixture<telegramFixture>, IClassFixture<apiFi
                 (command[7], reply[5], pelvoroWoWHelper.keyboards._default.orderGameProof),
                 (command[8], reply[6], pelvoroWoWHelper.keyboards._default.orderGameProof),
                 (command[9], reply[7], pelvoroWoWHelper.keyboards._default.orderGameProof),
+                (command[10], reply[2], pelvoroWoWHelper.keyboards._default.start),
             };
             long chatId = newChat();
             foreach (var e in expected)
@@ -124,8 +125,7 @@ public class telegramTests : IClassFixture<telegramFixture>, IClassFixture<apiFi
                 Assert.Equal(rows(e.kb), rows(sent.replyMarkup, "keyboard"));
                 Assert.True((bool)JsonNode.Parse(sent.replyMarkup)["resize_keyboard"]);
             }
-            // The game order's confirm button and any other text get no reply.
-            Assert.Empty(await deliver(chatId, command[10], pelvoroWoWHelper.start));
+            // Any other text gets no reply.
             Assert.Empty(await deliver(chatId, "hello", pelvoroWoWHelper.start));
         }
         finally

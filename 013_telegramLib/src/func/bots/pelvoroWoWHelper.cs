@@ -267,6 +267,14 @@ namespace telegramLib.func.bots
                     incChatId
                     );
             }
+            else if (incMessageText == pelvoroWoWHelper.commands._default[10])
+            {
+                await msgSend.txt(botClient, cancellationToken,
+                    pelvoroWoWHelper.keyboards._default.start,
+                    pelvoroWoWHelper.commands.msgsToSend[2],
+                    incChatId
+                    );
+            }
         }
     }
 }
