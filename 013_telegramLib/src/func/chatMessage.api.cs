@@ -25,6 +25,8 @@ namespace telegramLib.func
     {
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
+
             public class getData
             {
                 /// <summary>
@@ -37,14 +39,17 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         // The response and its content are disposed when the block ends, after the
-                        // body has been read into data. The status code is not consulted, so an
-                        // error reply is parsed like any other body.
+                        // body has been read into data. An error status code gives null before the
+                        // body is parsed.
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
+                            if (!res.IsSuccessStatusCode)
+                                return null;
+
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
@@ -82,7 +87,7 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
@@ -116,11 +121,14 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
+                            if (!res.IsSuccessStatusCode)
+                                return null;
+
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
@@ -148,7 +156,7 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
@@ -182,7 +190,7 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessage> putNewAsync(db.chatMessage inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
 
                     // The address carries the text of inc.ToString() before the auth string, and
                     // is empty there when inc is null. The same object also travels as the request
@@ -214,7 +222,7 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessage> putModifyAsync(db.chatMessage inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
 
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessage/modify/" + inc?.ToString() + "," + authString;// Address
 
