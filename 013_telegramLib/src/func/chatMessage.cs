@@ -83,7 +83,7 @@ namespace telegramLib.func
             /// </summary>
             public static async Task<db.chatMessage> initAsync(db.chatMessage inc)
             {
-                model db = new model();
+                using model db = new model();
 
                 inc.user = null;
 
@@ -99,7 +99,7 @@ namespace telegramLib.func
             /// </summary>
             public static void init(db.chatMessage inc)
             {
-                model db = new model();
+                using model db = new model();
 
                 //загружаем в контекст базы
                 db.chatMessages.Add(inc);
@@ -115,14 +115,14 @@ namespace telegramLib.func
             /// </summary>
             public static async Task initAsync(db.chatMessage Inc)
             {
-                model db = new model();
+                using model db = new model();
                 db.chatMessages.Remove(Inc);
                 await db.SaveChangesAsync();
             }
 
             public static void init(db.chatMessage Inc)
             {
-                model db = new model();
+                using model db = new model();
                 db.chatMessages.Remove(Inc);
                 db.SaveChanges();
             }
@@ -136,7 +136,7 @@ namespace telegramLib.func
             /// </summary>
             public static void init(db.chatMessage Inc)
             {
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return;
 
@@ -150,7 +150,7 @@ namespace telegramLib.func
 
             public static List<db.chatMessage> allByUserIdAndNotInTicket(long incUserId)
             {// получить список СООБЩЕНИЙ по признаку что не добавлено в обращение
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
@@ -162,7 +162,7 @@ namespace telegramLib.func
 
             public static async Task<List<db.chatMessage>> allByUserIdAndNotInTicketAsync(long incUserId)
             {// получить список СООБЩЕНИЙ по признаку что не добавлено в обращение
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
@@ -173,7 +173,7 @@ namespace telegramLib.func
 
             public static List<db.chatMessage> all()
             {// получить весь список
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
@@ -182,7 +182,7 @@ namespace telegramLib.func
 
             public static List<db.chatMessage> allNotInTicket()
             {// получить весь список ПО ПРИЗНАКУ ТОЛЬКО НЕ В ОБРАЩЕНИИ
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
@@ -191,7 +191,7 @@ namespace telegramLib.func
 
             public static db.chatMessage byId(long incId)
             {
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
