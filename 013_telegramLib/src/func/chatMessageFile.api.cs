@@ -23,6 +23,8 @@ namespace telegramLib.func
     {
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
+
             public class getData
             {
                 /// <summary>
@@ -37,7 +39,7 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         // The reply body is read whatever the status code is, and both the
                         // response and its content are released when the block closes.
@@ -79,7 +81,7 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
@@ -116,7 +118,7 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
@@ -148,7 +150,7 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
@@ -179,7 +181,7 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = new HttpClient();
+                        var client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
@@ -212,7 +214,7 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessageFile> putNewAsync(db.chatMessageFile inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
 
                     // The path segment is whatever inc.ToString() yields, and empty for a null
                     // inc, followed by a comma and the auth string.
@@ -221,8 +223,7 @@ namespace telegramLib.func
                     // The whole record, including the data bytes, is serialized into the POST body
                     // by System.Text.Json. The reply is then parsed by Newtonsoft, so both must
                     // agree on property names.
-                    HttpResponseMessage res = await client.PostAsJsonAsync(url, inc);
-
+                    using (HttpResponseMessage res = await client.PostAsJsonAsync(url, inc))
                     using (HttpContent content = res.Content)
                     {
                         string data = await content.ReadAsStringAsync();
@@ -242,14 +243,13 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessageFile> putModifyAsync(db.chatMessageFile inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
 
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessageFile/modify/" + inc?.ToString() + "," + authString;// Address
 
                     // The record goes as a JSON body, so a large data array makes the request
                     // correspondingly large.
-                    HttpResponseMessage res = await client.PutAsJsonAsync(url, inc);
-
+                    using (HttpResponseMessage res = await client.PutAsJsonAsync(url, inc))
                     using (HttpContent content = res.Content)
                     {
 
