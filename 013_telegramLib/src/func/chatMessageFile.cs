@@ -40,7 +40,7 @@ namespace telegramLib.func
         {
             public static void init(db.chatMessageFile inc)
             {
-                model db = new model();
+                using model db = new model();
 
                 //загружаем в контекст базы
                 db.chatMessageFiles.Add(inc);
@@ -52,7 +52,7 @@ namespace telegramLib.func
             /// </summary>
             public static void init(db.chatMessageFile inc, out db.chatMessageFile outSample)
             {
-                model db = new model();
+                using model db = new model();
 
                 //загружаем в контекст базы
                 db.chatMessageFiles.Add(inc);
@@ -67,7 +67,7 @@ namespace telegramLib.func
             /// </summary>
             public static async Task<db.chatMessageFile> initAsync(db.chatMessageFile inc)
             {
-                model db = new model();
+                using model db = new model();
 
                 inc.chatMessage = null;
 
@@ -82,14 +82,14 @@ namespace telegramLib.func
         {
             public static async Task initAsync(db.chatMessageFile Inc)
             {
-                model db = new model();
+                using model db = new model();
                 db.chatMessageFiles.Remove(Inc);
                 await db.SaveChangesAsync();
             }
 
             public static void init(db.chatMessageFile Inc)
             {
-                model db = new model();
+                using model db = new model();
                 db.chatMessageFiles.Remove(Inc);
                 db.SaveChanges();
             }
@@ -99,7 +99,7 @@ namespace telegramLib.func
         {
             public static void init(db.chatMessageFile Inc)
             {
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return;
 
@@ -114,7 +114,7 @@ namespace telegramLib.func
         {
             public static List<db.chatMessageFile> all()
             {// получить весь список
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
@@ -123,7 +123,7 @@ namespace telegramLib.func
 
             public static db.chatMessageFile byId(long incId)
             {
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
@@ -132,7 +132,7 @@ namespace telegramLib.func
 
             public static async Task<List<db.chatMessageFile>> byChatMessage(long incId)
             {
-                model db = new model();
+                using model db = new model();
                 if (db == null)
                     return null;
 
