@@ -38,8 +38,7 @@ public class globalConst
         request.Method = "HEAD";
         try
         {
-            var response = (HttpWebResponse)request.GetResponse();
-            response.Close();
+            using var response = (HttpWebResponse)request.GetResponse();
             result = apiProdSrv01;
         }
         catch (WebException ex)
@@ -49,8 +48,7 @@ public class globalConst
             request1.Method = "HEAD";
             try
             {
-                var response = (HttpWebResponse)request1.GetResponse();
-                response.Close();
+                using var response = (HttpWebResponse)request1.GetResponse();
                 result = apiProdSrv02;
             }
             catch (WebException ex1)
