@@ -107,7 +107,7 @@ public partial class mailSender : Form
         List<msgQueryFile.fileToLoad> list = new List<msgQueryFile.fileToLoad>();
         if (toSaveFTLL != null)
             list.AddRange(toSaveFTLL);
-        var openFileDialog = new OpenFileDialog
+        using var openFileDialog = new OpenFileDialog
         {
             Title = "Open File",
             Multiselect = true
@@ -153,11 +153,11 @@ public partial class mailSender : Form
     }
 
     /// <summary>
-    /// Empties the shared list in place, then clears the label.
+    /// Replaces the shared list with an empty one, then clears the label.
     /// </summary>
     private void button38_Click(object sender, EventArgs e)
     {
-        toSaveFTLL.Clear();
+        toSaveFTLL = new List<msgQueryFile.fileToLoad>();
         label12Text();
     }
 }
