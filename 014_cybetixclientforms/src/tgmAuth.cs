@@ -51,6 +51,12 @@ public partial class tgmAuth : Form
         // '\r' is the character KeyPress delivers for Enter.
         if (e.KeyChar == '\r')
         {
+            if (textBox1.Text.Trim() == "")
+            {
+                MessageBox.Show("Вы не ввели код.");
+                return;
+            }
+
             var csData = await clientUserSetting.api.getData.byTGMode(textBox1.Text);
             if (csData.Id != 0)
             {

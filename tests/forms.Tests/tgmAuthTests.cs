@@ -53,6 +53,8 @@ public class tgmAuthTests : IClassFixture<api>
 
         ui.click(ui.control<Button>(form, "button1"));
         Assert.Equal("Вы не ввели код.", ui.closeMessageBox());
+        ui.key(box, "Return");
+        Assert.Equal("Вы не ввели код.", ui.closeMessageBox());
         ui.type(box, "NOSUCH");
         ui.key(box, "Return");
         Assert.Equal("Введёный код не распознан.", ui.closeMessageBox());
