@@ -1,10 +1,10 @@
 /*
  * Gives the client two ways to reach billToPayFile records, the files attached to a bill. The api
  * classes assemble a URL from globalConst.apiSrvCurrent(), a route, an optional key and the
- * authString, then send a single request through a new HttpClient and map the JSON answer onto
+ * authString, then send a single request through one shared HttpClient and map the JSON answer onto
  * db.billToPayFile with Newtonsoft.Json. The add and load classes work against the billToPayFiles
  * set of a freshly created model context, without going through the service. Each call is
- * self-contained, with no shared client, context or cache, so nothing needs to be called first.
+ * self-contained, with no shared context or cache, so nothing needs to be called first.
  * The dataGridView classes hold captions for grid columns.
  */
 using Microsoft.EntityFrameworkCore;
@@ -28,6 +28,8 @@ public class billToPayFile
     /// </summary>
     public class api
     {
+        private static readonly HttpClient sharedClient = new HttpClient();
+
         public class getData
         {
             /// <summary>
@@ -42,7 +44,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/byId/" + id + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    var client = sharedClient;
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -72,7 +74,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/byNumber/" + id + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    var client = sharedClient;
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -102,7 +104,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/all/" + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    var client = sharedClient;
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -132,7 +134,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/take100/" + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    var client = sharedClient;
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -162,7 +164,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/take/" + takeCount + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    var client = sharedClient;
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -191,7 +193,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/all/billToPay/" + value + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    var client = sharedClient;
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -226,7 +228,7 @@ public class billToPayFile
             /// </summary>
             public static async Task<db.billToPayFile> putNewAsync(db.billToPayFile inc, string authString)
             {
-                var client = new HttpClient();
+                var client = sharedClient;
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayFile/new/{inc}," + authString;
                 var response = await client.PostAsJsonAsync(p, inc);
@@ -247,7 +249,7 @@ public class billToPayFile
             /// </summary>
             public static async Task<db.billToPayFile> putModifyAsync(db.billToPayFile inc, string authString)
             {
-                var client = new HttpClient();
+                var client = sharedClient;
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayFile/modify/{inc}," + authString;
                 var response = await client.PutAsJsonAsync(p, inc);
@@ -272,7 +274,7 @@ public class billToPayFile
             /// </summary>
             public static async Task<db.billToPayFile> init(long inc, string authString)
             {
-                var client = new HttpClient();
+                var client = sharedClient;
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayFile/delete/byId/{inc}," + authString;
 
