@@ -35,16 +35,16 @@ namespace accounting.func
             {
                 /// <summary>
                 /// Example: with id 42 and server 1 up, the path is
-                /// /api/accounting/bankBill/byId/42 followed by a comma and authString. Any reply
-                /// body goes to the deserializer, whatever the status, and one that fails to parse
-                /// ends in the catch below and yields null.
+                /// /api/accounting/bankBill/byId/42 followed by a comma and authString. An error
+                /// status yields null, and a body that fails to parse ends in the catch below and
+                /// yields null too.
                 /// </summary>
                 public static async Task<db.bankBill> byId(long id, string authString)
                 {
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/byId/" + id.ToString()+","+ authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -54,7 +54,7 @@ namespace accounting.func
                             // ReadAsStringAsync gives an empty string rather than null for an
                             // empty body, so this check passes, and Newtonsoft then returns null
                             // for the empty text.
-                            if (result != null)
+                            if (res.IsSuccessStatusCode && result != null)
                             {
                                 return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(result);
                             }
@@ -73,22 +73,22 @@ namespace accounting.func
                 }
 
                 /// <summary>
-                /// The number is placed in the path exactly as given, without escaping, in the same
+                /// The number is placed in the path escaped as URI data, in the same
                 /// comma-joined segment as authString.
                 /// </summary>
                 public static async Task<db.bankBill> byNumber(string id, string authString)
                 {
-                    string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/byNumber/" + id+","+ authString;
+                    string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/byNumber/" + Uri.EscapeDataString(id)+","+ authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
                         using (var content = res.Content)
                         {
                             result = await content.ReadAsStringAsync();
-                            if (result != null)
+                            if (res.IsSuccessStatusCode && result != null)
                             {
                                 return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(result);
                             }
@@ -112,7 +112,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -143,7 +143,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/take100/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -175,7 +175,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/take/" + takeCount.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -206,7 +206,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/all/byManOrder/" + value.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -242,7 +242,7 @@ namespace accounting.func
                 /// </summary>
                 public static async Task<db.bankBill> putNewAsync(db.bankBill inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/new/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage reasonText = null;
                     // The method returns a new object built from the server's reply, and inc
@@ -252,7 +252,7 @@ namespace accounting.func
                     using (var content = reasonText.Content)
                     {
                         string startResult = await content.ReadAsStringAsync();
-                        if (startResult != null)
+                        if (reasonText.IsSuccessStatusCode && startResult != null)
                         {
                             return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(startResult);
                         }
@@ -265,7 +265,7 @@ namespace accounting.func
                 /// </summary>
                 public static async Task<db.bankBill> putModifyAsync(db.bankBill inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/modify/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage reasonText = null;
                     reasonText = await httpClient.PutAsJsonAsync<db.bankBill>(url, inc);
@@ -273,7 +273,7 @@ namespace accounting.func
                     using (var content = reasonText.Content)
                     {
                         string startResult = await content.ReadAsStringAsync();
-                        if (startResult != null)
+                        if (reasonText.IsSuccessStatusCode && startResult != null)
                         {
                             return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(startResult);
                         }
@@ -289,7 +289,7 @@ namespace accounting.func
                 /// </summary>
                 public static async Task<db.bankBill> init(long inc, string authString)
                 {
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/delete/byId/" + inc.ToString() + "," + authString;
 
                     try
