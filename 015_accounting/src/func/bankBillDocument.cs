@@ -42,7 +42,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/byId/" + id.ToString()+","+ authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -76,7 +76,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/haveThat/" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(id))+","+ authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -106,7 +106,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -136,7 +136,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/take100/" + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -167,7 +167,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/take/" + takeCount.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -198,7 +198,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/all/byManOrder/" + value.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         using var res = await httpClient.GetAsync(url);
 
                         string result;
@@ -221,8 +221,8 @@ namespace accounting.func
                 }
             }
             /// <summary>
-            /// No try/catch here: an unreachable or empty server, or a reply that does not parse,
-            /// raises an exception in the caller.
+            /// No try/catch here: an unreachable or empty server, an error status, or a reply that
+            /// does not parse, raises an exception in the caller.
             /// </summary>
             public class putData
             {
@@ -237,6 +237,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/new/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage reasonText = null;
                     reasonText = await httpClient.PostAsJsonAsync<db.bankBillDocument>(url, inc);
+                    reasonText.EnsureSuccessStatusCode();
 
                     using (var content = reasonText.Content)
                     {
@@ -258,6 +259,7 @@ namespace accounting.func
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/modify/" + inc?.ToString() + "," + authString;
                     HttpResponseMessage reasonText = null;
                     reasonText = await httpClient.PutAsJsonAsync<db.bankBillDocument>(url, inc);
+                    reasonText.EnsureSuccessStatusCode();
 
                     using (var content = reasonText.Content)
                     {
