@@ -42,7 +42,7 @@ public class billToPayComment
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayComment/byId/" + id + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -72,7 +72,7 @@ public class billToPayComment
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayComment/byNumber/" + id + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -103,7 +103,7 @@ public class billToPayComment
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayComment/all/" + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -133,7 +133,7 @@ public class billToPayComment
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayComment/take100/" + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -163,7 +163,7 @@ public class billToPayComment
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayComment/take/" + takeCount + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -193,7 +193,7 @@ public class billToPayComment
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayComment/all/billToPay/" + value + "," + authString;
                 try
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     using (var response = await client.GetAsync(queryString))
                     {
                         using (var content = response.Content)
@@ -229,10 +229,10 @@ public class billToPayComment
             /// </summary>
             public static async Task<db.billToPayComment> putNewAsync(db.billToPayComment inc, string authString)
             {
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayComment/new/{inc}," + authString;
-                var response = await client.PostAsJsonAsync(p, inc);
+                using var response = await client.PostAsJsonAsync(p, inc);
                 using (var content = response.Content)
                 {
                     var result = await content.ReadAsStringAsync();
@@ -251,10 +251,10 @@ public class billToPayComment
             /// </summary>
             public static async Task<db.billToPayComment> putModifyAsync(db.billToPayComment inc, string authString)
             {
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayComment/modify/{inc}," + authString;
-                var response = await client.PutAsJsonAsync(p, inc);
+                using var response = await client.PutAsJsonAsync(p, inc);
                 using (var content = response.Content)
                 {
                     var result = await content.ReadAsStringAsync();
@@ -276,7 +276,7 @@ public class billToPayComment
             /// </summary>
             public static async Task<db.billToPayComment> init(long inc, string authString)
             {
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayComment/delete/byId/{inc}," + authString;
 
@@ -312,7 +312,7 @@ public class billToPayComment
     {
         public static async Task<db.billToPayComment> initAsync(db.billToPayComment inc)
         {
-            var db = new model();
+            using var db = new model();
             // Clears the navigation to the bill before Add. Add tracks the whole object graph and
             // would otherwise also try to insert the referenced bill as a new row, so the link now
             // rests on the foreign key value alone. This changes the caller's object.
@@ -333,7 +333,7 @@ public class billToPayComment
         /// </summary>
         private static List<db.billToPayComment> all()
         {
-            var db = new model();
+            using var db = new model();
             return db.billToPayComments.ToList();
         }
         
@@ -354,7 +354,7 @@ public class billToPayComment
         /// </summary>
         public static async Task<List<db.billToPayComment>> take100Async()
         {
-            var db = new model();
+            using var db = new model();
             return await db.billToPayComments.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
         }
         
@@ -364,7 +364,7 @@ public class billToPayComment
         /// </summary>
         public static async Task<List<db.billToPayComment>> take(int takeCount)
         {
-            var db = new model();
+            using var db = new model();
             return await db.billToPayComments.OrderByDescending(ob => ob.Id).Take(takeCount).ToListAsync();
         }
 
@@ -373,7 +373,7 @@ public class billToPayComment
         /// </summary>
         public static db.billToPayComment byId(long incId)
         {
-            var db = new model();
+            using var db = new model();
             return db.billToPayComments.Where(w => w.Id == incId).FirstOrDefault();
         }
         
@@ -393,7 +393,7 @@ public class billToPayComment
         /// </summary>
         public static async Task<List<db.billToPayComment>> billToPay(long billToPay)
         {
-            var db = new model();
+            using var db = new model();
             return await db.billToPayComments.Where(w => w.billToPayId == billToPay).ToListAsync();
         }
     }
