@@ -37,6 +37,8 @@ namespace accounting.func
 
         public class api
         {
+            private static readonly HttpClient sharedHttpClient = new HttpClient();
+
             public class getData
             {
                 /// <summary>
@@ -52,7 +54,7 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/byId/" + id.ToString() + "," + authString;
 
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
                         // The body is read whatever the HTTP status, so an error page goes
@@ -79,16 +81,16 @@ namespace accounting.func
 
                 }
                 /// <summary>
-                /// The name goes into the URL exactly as given, so the last segment reads
+                /// The name goes into the URL escaped, so the last segment reads
                 /// name,clientId,authString.
                 /// </summary>
                 public async static Task<accounting.db.billToPayProject> byName(string id, long clientId, string authString)
                 {
 
                     String st_apiQuery = "";
-                    st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/byName/" + id + "," + clientId.ToString() +"," + authString;
+                    st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/byName/" + Uri.EscapeDataString(id ?? "") + "," + clientId.ToString() +"," + authString;
 
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
                         using var response = await httpClient.GetAsync(st_apiQuery);
@@ -123,7 +125,7 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/all/" + authString;
 
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
                         using var response = await httpClient.GetAsync(st_apiQuery);
@@ -155,7 +157,7 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/take100/" + authString;
 
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
                         using var response = await httpClient.GetAsync(st_apiQuery);
@@ -188,7 +190,7 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/take/" + takeCount.ToString() + "," + authString;
 
-                    HttpClient httpClient = new HttpClient();
+                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
                         using var response = await httpClient.GetAsync(st_apiQuery);
@@ -223,7 +225,7 @@ namespace accounting.func
                 public async static Task<accounting.db.billToPayProject> putNewAsync(accounting.db.billToPayProject inc, string authString)
                 {
 
-                    var client = new HttpClient();
+                    var client = sharedHttpClient;
                     var apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/new/" + inc?.ToString() + "," + authString;
                     var response = await client.PostAsJsonAsync(apiQuery, inc);
                     using HttpContent content = response.Content;
@@ -244,7 +246,7 @@ namespace accounting.func
                 public async static Task<accounting.db.billToPayProject> putModifyAsync(accounting.db.billToPayProject inc, string authString)
                 {
 
-                    var client = new HttpClient();
+                    var client = sharedHttpClient;
                     var apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/modify/" + inc?.ToString() + "," + authString;
                     var response = await client.PutAsJsonAsync(apiQuery, inc);
                     using HttpContent content = response.Content;
@@ -268,7 +270,7 @@ namespace accounting.func
                 /// </summary>
                 public async static Task<accounting.db.billToPayProject> init(long inc, string authString)
                 {
-                    var client = new HttpClient();
+                    var client = sharedHttpClient;
                     var apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/delete/byId/" + inc.ToString() + "," + authString;
                     try
                     {
@@ -306,7 +308,7 @@ namespace accounting.func
             /// </summary>
             public async static Task<accounting.db.billToPayProject> initAsync(accounting.db.billToPayProject inc)
             {
-                model db = new model();
+                using model db = new model();
                 db.billToPayProjects.Add(inc);
                 await db.SaveChangesAsync();
                 return inc;
@@ -322,7 +324,7 @@ namespace accounting.func
             /// </summary>
             static List<accounting.db.billToPayProject> all()
             {
-                var db = new model();
+                using var db = new model();
                 return db.billToPayProjects.ToList();
             }
             public async static Task<List<accounting.db.billToPayProject>> allAsync()
@@ -342,7 +344,7 @@ namespace accounting.func
             /// </summary>
             public async static Task<List<accounting.db.billToPayProject>> take100Async()
             {
-                var db = new model();
+                using var db = new model();
                 var res = await
                     db.billToPayProjects
                     .OrderByDescending(ob => ob.Id)
@@ -356,7 +358,7 @@ namespace accounting.func
             /// </summary>
             public async static Task<List<accounting.db.billToPayProject>> take(int takeCount)
             {
-                var db = new model();
+                using var db = new model();
                 var res = await
                     db.billToPayProjects
                     .OrderByDescending(ob => ob.Id)
@@ -372,7 +374,7 @@ namespace accounting.func
                 public static accounting.db.billToPayProject byId(long incId)
                 {
                     accounting.db.billToPayProject ret = null;
-                    var db = new model();
+                    using var db = new model();
                     var t = db.billToPayProjects.Where(w => w.Id == incId).FirstOrDefault();
                     if (t != null)
                     {
@@ -388,7 +390,7 @@ namespace accounting.func
             public async static Task<accounting.db.billToPayProject> byName(string inc)
             {
                     accounting.db.billToPayProject ret = null;
-                    var db = new model();
+                    using var db = new model();
                     var t = await db.billToPayProjects.Where(w => w.name == inc).FirstOrDefaultAsync();
                     if (t != null)
                     {
@@ -404,7 +406,7 @@ namespace accounting.func
             public async static Task<accounting.db.billToPayProject> byName(string inc, long clientId)
             {
                 accounting.db.billToPayProject ret = null;
-                var db = new model();
+                using var db = new model();
                 var t = await db.billToPayProjects.Where(w => w.name == inc && w.clientId== clientId).FirstOrDefaultAsync();
                 if (t != null)
                 {
