@@ -1,7 +1,7 @@
 /*
  * Gives callers two routes to the per-user access records on bill-payment projects. The api
  * classes build a URL from the current service root, the route, comma-joined arguments and the
- * auth string, then send it with a fresh HttpClient and turn the JSON body back into entities with
+ * auth string, then send it with a shared HttpClient and turn the JSON body back into entities with
  * Newtonsoft. The add and load classes instead open a new model context per call and query or
  * insert rows directly. No state is shared between calls, so the methods can be called in any
  * order. Read and delete helpers swallow exceptions and return null, while putData lets them reach
@@ -25,6 +25,7 @@ namespace accounting.func
     {
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
             /// <summary>
             /// Each method here repeats one pattern: build the URL, GET it, read the body as a
             /// string and deserialize it into the return type.
@@ -40,7 +41,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
 
                         // GetAsync does not throw on an error status, so an error response body is
                         // still read and parsed. A body that is not valid JSON makes Newtonsoft
@@ -66,7 +67,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
                     }
@@ -86,7 +87,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
                     }
@@ -105,7 +106,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
@@ -124,7 +125,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
@@ -143,7 +144,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
@@ -163,7 +164,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
                     catch (Exception err)
@@ -182,7 +183,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
 
                         using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
@@ -203,7 +204,7 @@ namespace accounting.func
             {
                 public async static Task<accounting.db.billToPayProjectSecSet> putNewAsync(accounting.db.billToPayProjectSecSet inc, string authString)
                 {
-                    HttpClient cl = new HttpClient();
+                    HttpClient cl = sharedClient;
                     // The URL also embeds whatever inc.ToString() returns; when inc is null the
                     // segment is empty and the path ends in "/new/," followed by the auth string.
                     string sr = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProjectSecSet/new/" + inc?.ToString()! + "," + authString;
@@ -229,7 +230,7 @@ namespace accounting.func
                 }
                 public async static Task<accounting.db.billToPayProjectSecSet> putModifyAsync(accounting.db.billToPayProjectSecSet inc, string authString)
                 {
-                    HttpClient cl = new HttpClient();
+                    HttpClient cl = sharedClient;
                     // Builds the URL in the same form as putNewAsync, with the "modify" route.
                     string sr = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProjectSecSet/modify/" + inc?.ToString()! + "," + authString;
 
@@ -259,7 +260,7 @@ namespace accounting.func
                 public async static Task<accounting.db.billToPayProjectSecSet> init(long inc, string authString)
                 {
 
-                    HttpClient cl = new HttpClient();
+                    HttpClient cl = sharedClient;
                     string sr = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProjectSecSet/delete/byId/" + inc.ToString() + "," + authString;
                     try
                     {
