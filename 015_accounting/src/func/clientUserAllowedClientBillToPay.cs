@@ -314,7 +314,7 @@ namespace accounting.func
                 /// </summary>
                 public static async Task<accounting.db.clientUserAllowedClientBillToPay?> init(long inc, string authString)
                 {
-                    HttpClient Client = new HttpClient();
+                    using HttpClient Client = new HttpClient();
                     string deleteRals = globalConst.apiSrvCurrent() + "/api/accounting/clientUserAllowedClientBillToPay/delete/byId/" + inc + "," + authString;
                     try
                     {
@@ -351,7 +351,7 @@ namespace accounting.func
             {
                 // The collection initializer calls Add on the set, so the record is tracked as
                 // Added in this new context.
-                var resultContext = new accounting.model() { clientUserAllowedClientBillToPays = { inc } };
+                using var resultContext = new accounting.model() { clientUserAllowedClientBillToPays = { inc } };
                 // Without this save the record would stay only in the tracker and never be
                 // inserted.
                 await resultContext.SaveChangesAsync();
@@ -370,7 +370,7 @@ namespace accounting.func
             /// </summary>
             private static List<accounting.db.clientUserAllowedClientBillToPay> all()
             {
-                var resultContext = new accounting.model();
+                using var resultContext = new accounting.model();
                 return resultContext.clientUserAllowedClientBillToPays.ToList();
             }
 
@@ -379,7 +379,7 @@ namespace accounting.func
             /// </summary>
             public static async Task<List<accounting.db.clientUserAllowedClientBillToPay>> all(long clientUserId)
             {
-                var resultContext = new accounting.model();
+                using var resultContext = new accounting.model();
                 return await resultContext.clientUserAllowedClientBillToPays
                     .Where(w => w.clientUserId == clientUserId)
                     .ToListAsync();
@@ -403,7 +403,7 @@ namespace accounting.func
             /// </summary>
             public static async Task<List<accounting.db.clientUserAllowedClientBillToPay>> take100Async()
             {
-                var resultContext = new accounting.model();
+                using var resultContext = new accounting.model();
                 return await resultContext.clientUserAllowedClientBillToPays.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
             }
 
@@ -413,7 +413,7 @@ namespace accounting.func
             /// </summary>
             public static async Task<List<accounting.db.clientUserAllowedClientBillToPay>> take(int takeCount)
             {
-                var resultContext = new accounting.model();
+                using var resultContext = new accounting.model();
                 return await resultContext.clientUserAllowedClientBillToPays.OrderByDescending(ob => ob.Id).Take(takeCount).ToListAsync();
             }
 
@@ -422,7 +422,7 @@ namespace accounting.func
             /// </summary>
             public static accounting.db.clientUserAllowedClientBillToPay? byId(long incId)
             {
-                var resultRow = new accounting.model();
+                using var resultRow = new accounting.model();
                 return resultRow.clientUserAllowedClientBillToPays.Where(w => w.Id == incId).FirstOrDefault();
             }
 
@@ -432,7 +432,7 @@ namespace accounting.func
             /// </summary>
             public static async Task<accounting.db.clientUserAllowedClientBillToPay?> byValues(long clientUserId, long clientId)
             {
-                var resultRow = new accounting.model();
+                using var resultRow = new accounting.model();
                 return await resultRow.clientUserAllowedClientBillToPays
                                                                         .Where(w =>
                                                                                         w.clientUserId == clientUserId &&
