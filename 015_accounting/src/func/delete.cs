@@ -19,7 +19,7 @@ namespace accounting.func
             {
                 public static async Task<accounting.db.billToPay?> init(long inc, string authString)
                 {
-                    var client = new HttpClient();
+                    using var client = new HttpClient();
                     // The key and authString are joined by a comma in the path, so key 7 requests
                     // .../delete/byId/7,token.
                     string q = globalConst.apiSrvCurrent() + "/api/accounting/billToPay/delete/byId/" + inc + "," + authString;
