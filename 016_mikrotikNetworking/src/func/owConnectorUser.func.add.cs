@@ -21,7 +21,7 @@ public partial class owConnectorUser
 		/// <returns>Seted ItemType</returns>
 		public static db.owConnectorUser init(db.owConnectorUser inc)
 		{
-			var dbModel = new model();
+			using var dbModel = new model();
 			dbModel.owConnectorUsers.Add(inc);
 			dbModel.SaveChanges();
 
@@ -35,7 +35,7 @@ public partial class owConnectorUser
 		/// <returns>Seted ItemType</returns>
 		public static async Task<db.owConnectorUser> initAsync(db.owConnectorUser inc)
 		{
-			var dbModel = new model();
+			using var dbModel = new model();
 			dbModel.owConnectorUsers.Add(inc);
 			await dbModel.SaveChangesAsync();
 
