@@ -4,7 +4,8 @@
  * deserializes the response body with Newtonsoft.Json into one record or a list. The id or value
  * and the auth string are joined by a comma in the last path segment. Read and delete methods
  * catch any exception, write it to the console and return null; the put methods have no catch, so
- * their exceptions reach the caller. The body is deserialized whatever the status code.
+ * their exceptions reach the caller. Apart from byId and byValue, which return null on a
+ * non-success status, the body is deserialized whatever the status code.
  */
 using mikrotikNetworking.db;
 using Newtonsoft.Json;
@@ -27,11 +28,13 @@ public partial class owConnectorUser
 
 				try
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 
 					using (var res = await httpClient.GetAsync(resourceAddress))
 					using (var content = res.Content)
 					{
+						if (!res.IsSuccessStatusCode)
+							return null;
 						var data = await content.ReadAsStringAsync();
 						if (data is not null)
 						{
@@ -56,7 +59,7 @@ public partial class owConnectorUser
 
 				try
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 
 					using (var res = await httpClient.GetAsync(resourceAddress))
 					using (var content = res.Content)
@@ -85,11 +88,13 @@ public partial class owConnectorUser
 
 				try
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 
 					using (var res = await httpClient.GetAsync(resourceAddress))
 					using (var content = res.Content)
 					{
+						if (!res.IsSuccessStatusCode)
+							return null;
 						var data = await content.ReadAsStringAsync();
 						if (data is not null)
 						{
@@ -115,7 +120,7 @@ public partial class owConnectorUser
 
 				try
 				{
-					var httpClient = new HttpClient();
+					using var httpClient = new HttpClient();
 
 					using (var res = await httpClient.GetAsync(resourceAddress))
 					using (var content = res.Content)
@@ -143,14 +148,14 @@ public partial class owConnectorUser
 		{
 			public static async Task<db.owConnectorUser> putNewAsync(db.owConnectorUser inc, string authString)
 			{
-				HttpClient client = new HttpClient();
+				using HttpClient client = new HttpClient();
 
 				// {inc} puts the record's ToString() text into the path. The record is also sent
 				// as the JSON body by PostAsJsonAsync, which uses System.Text.Json, while the
 				// reply is read with Newtonsoft.
 				var resourceAddress = $"{await cybetix.mikrotik.func.globalConst.apiSrvCurrent()}/api/mikrotik/networking/owConnectorUser/new/{inc}{","}{authString}";
 
-				var res = await client.PostAsJsonAsync(resourceAddress, inc);
+				using var res = await client.PostAsJsonAsync(resourceAddress, inc);
 
 				using (var content = res.Content)
 				{
@@ -168,12 +173,12 @@ public partial class owConnectorUser
 
 			public static async Task<db.owConnectorUser> putModifyAsync(db.owConnectorUser inc, string authString)
 			{
-				HttpClient client = new HttpClient();
+				using HttpClient client = new HttpClient();
 
 				var resourceAddress = $"{await cybetix.mikrotik.func.globalConst.apiSrvCurrent()}/api/mikrotik/networking/owConnectorUser/modify/{inc}{","}{authString}";
 
 				// Same shape as putNewAsync, but sends the record with PUT to the modify route.
-				var res = await client.PutAsJsonAsync(resourceAddress, inc);
+				using var res = await client.PutAsJsonAsync(resourceAddress, inc);
 
 				using (var content = res.Content)
 				{
@@ -197,7 +202,7 @@ public partial class owConnectorUser
 			/// </summary>
 			public static async Task<db.owConnectorUser> init(long inc, string authString)
 			{
-				HttpClient client = new HttpClient();
+				using HttpClient client = new HttpClient();
 
 				string resourceAddress = $"{await cybetix.mikrotik.func.globalConst.apiSrvCurrent()}/api/mikrotik/networking/owConnectorUser/delete/byId/{inc}{","}{authString}";
 
