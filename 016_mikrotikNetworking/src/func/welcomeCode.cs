@@ -37,9 +37,9 @@ namespace mikrotikNetworking.func
             {
                 pswdGen pswdGen = new pswdGen();
                 string toPromo = pswdGen.GeneratePassword(false, false, true, false, 6);
-                // A returned record whose Id is 0 counts as no match. The candidate is then free
-                // and is returned; any other Id means the code is taken.
-                if((await api.getData.byValue(toPromo, pLib.globalConst.apiKeyForDockerBot)).Id == 0)
+                // No record, or a returned record whose Id is 0, counts as no match. The
+                // candidate is then free and is returned; any other Id means the code is taken.
+                if(((await api.getData.byValue(toPromo, pLib.globalConst.apiKeyForDockerBot))?.Id ?? 0) == 0)
                 {
                     return toPromo;
                 }
@@ -54,6 +54,7 @@ namespace mikrotikNetworking.func
         }
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
             public class getData
             {
                 /// <summary>
@@ -65,7 +66,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/byId/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         // The status code is not inspected; whatever body the server sends is
                         // passed to the deserializer.
                         using (HttpResponseMessage res = await client.GetAsync(url))
@@ -96,7 +97,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/byConnUser/" + value + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -123,7 +124,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/byValue/" + value + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -149,7 +150,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/all/" + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -178,7 +179,7 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.welcomeCode?> putNewAsync(db.welcomeCode inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/new/" + inc + "," + authString;
                     HttpResponseMessage response = await client.PostAsJsonAsync<db.welcomeCode>(url, inc);
                     using (var content = response.Content)
@@ -197,7 +198,7 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.welcomeCode?> putModifyAsync(db.welcomeCode inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/modify/" + inc + "," + authString;
                     HttpResponseMessage response = await client.PutAsJsonAsync<db.welcomeCode>(url, inc);
                     using (var content = response.Content)
@@ -220,7 +221,7 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.welcomeCode?> init(long inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/delete/byId/" + inc + "," + authString;
                     try
                     {
