@@ -28,6 +28,8 @@ namespace mikrotikNetworking.func
 
         public class api
         {
+            private static readonly HttpClient sharedClient = new HttpClient();
+
             public class getData
             {
                 /// <summary>
@@ -39,7 +41,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/byId/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         // The response status is not checked; the body is deserialized as it is,
                         // and a "null" or empty body gives null.
                         using (HttpResponseMessage res = await client.GetAsync(url))
@@ -61,16 +63,15 @@ namespace mikrotikNetworking.func
                 }
 
                 /// <summary>
-                /// Looks an entry up by its string value. The value goes into the path without
-                /// encoding, so characters that have a meaning in URLs change the route that is
-                /// requested.
+                /// Looks an entry up by its string value. The value is escaped before it goes into
+                /// the path.
                 /// </summary>
                 public static async Task<db.whiteList?> byValue(string value, string authString)
                 {
-                    string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/byValue/" + value + "," + authString;
+                    string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/byValue/" + Uri.EscapeDataString(value) + "," + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -97,7 +98,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/all/" + authString;
                     try
                     {
-                        HttpClient client = new HttpClient();
+                        HttpClient client = sharedClient;
                         using (HttpResponseMessage res = await client.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
@@ -126,7 +127,7 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.whiteList?> putNewAsync(db.whiteList inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/new/" + inc + "," + authString;
                     HttpResponseMessage response = await client.PostAsJsonAsync<db.whiteList>(url, inc);
                     using (var content = response.Content)
@@ -145,7 +146,7 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.whiteList?> putModifyAsync(db.whiteList inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/modify/" + inc + "," + authString;
                     HttpResponseMessage response = await client.PutAsJsonAsync<db.whiteList>(url, inc);
                     using (var content = response.Content)
@@ -167,7 +168,7 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.whiteList?> init(long inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/delete/byId/" + inc + "," + authString;
                     try
                     {
@@ -198,7 +199,7 @@ namespace mikrotikNetworking.func
             /// </summary>
             public static db.whiteList init(db.whiteList inc)
             {
-                model md = new model();
+                using model md = new model();
                 md.whiteLists.Add(inc);
                 md.SaveChanges();
                 return inc;
@@ -208,7 +209,7 @@ namespace mikrotikNetworking.func
             /// </summary>
             public static async Task<db.whiteList> initAsync(db.whiteList inc)
             {
-                model md = new model();
+                using model md = new model();
                 md.whiteLists.Add(inc);
                 await md.SaveChangesAsync();
                 return inc;
@@ -221,7 +222,7 @@ namespace mikrotikNetworking.func
             /// </summary>
             public static void init(db.whiteList Inc)
             {
-                model md = new model();
+                using model md = new model();
                 if (md != null)
                 {
                     // Marking the entity Modified attaches it and flags every mapped column for
@@ -240,7 +241,8 @@ namespace mikrotikNetworking.func
             /// </summary>
             public static db.whiteList byValue(string value)
             {
-                return (new model()).whiteLists.Where(w => w.value == value).FirstOrDefault();
+                using model md = new model();
+                return md.whiteLists.Where(w => w.value == value).FirstOrDefault();
             }
             /// <summary>
             /// Runs the synchronous lookup on the thread pool; unlike the welcome code loader, the
@@ -255,7 +257,8 @@ namespace mikrotikNetworking.func
             /// </summary>
             public static db.whiteList byId(long incId)
             {
-                return (new model()).whiteLists.Where(w => w.Id == incId).FirstOrDefault();
+                using model md = new model();
+                return md.whiteLists.Where(w => w.Id == incId).FirstOrDefault();
             }
             public static async Task<db.whiteList> byIdAsync(long inc)
             {
@@ -266,7 +269,8 @@ namespace mikrotikNetworking.func
             /// </summary>
             public static List<db.whiteList?> all()
             {
-                return (new model()).whiteLists.ToList();
+                using model md = new model();
+                return md.whiteLists.ToList();
             }
             /// <summary>
             /// Thread-pool wrapper around all so that callers can await it.
