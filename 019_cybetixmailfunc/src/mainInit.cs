@@ -62,14 +62,24 @@ namespace cybetix.mail.func
                     break;
                 case null:
                     tMSG.comment = "Error smth wrong with address";
+                    smtp.Dispose();
                     await msgQuery.api.putData.putModifyAsync(tMSG, authString);
                     return null;
                 default:
                     tMSG.comment = "Error No server to send Set";
+                    smtp.Dispose();
                     await msgQuery.api.putData.putModifyAsync(tMSG, authString);
                     return null;
             }
-            smtp.Authenticate(incUserProfileEmail, incUserProfilePassword);
+            try
+            {
+                smtp.Authenticate(incUserProfileEmail, incUserProfilePassword);
+            }
+            catch
+            {
+                smtp.Dispose();
+                throw;
+            }
 
             return smtp;
         }
@@ -101,9 +111,18 @@ namespace cybetix.mail.func
                     connect(imapClient, "mail.tech.example", 995);
                     break;
                 default:
+                    imapClient.Dispose();
                     return null;
             }
-            imapClient.Authenticate(incUserProfileEmail, incUserProfilePassword);
+            try
+            {
+                imapClient.Authenticate(incUserProfileEmail, incUserProfilePassword);
+            }
+            catch
+            {
+                imapClient.Dispose();
+                throw;
+            }
 
             return imapClient;
         }
