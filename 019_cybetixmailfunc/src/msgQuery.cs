@@ -24,6 +24,8 @@ namespace cybetix.mail.func
     {
         public class api
         {
+            private static readonly HttpClient sharedHttpClient = new HttpClient();
+
             public class getData
             {
                 /// <summary>
@@ -39,7 +41,7 @@ namespace cybetix.mail.func
 
                     try
                     {
-                        var httpClient = new HttpClient();
+                        var httpClient = sharedHttpClient;
                         using (var res = await httpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
@@ -67,17 +69,17 @@ namespace cybetix.mail.func
                 }
                 /// <summary>
                 /// Follows the same flow as byId, but looks the entry up by a string value that is
-                /// put into the path without escaping.
+                /// escaped into the path.
                 /// </summary>
                 public static async System.Threading.Tasks.Task<cybetix.mail.db.msgQuery?> byValue(string value, string authString)
                 {
                     string apiUrl;
                     string tst = await globalConst.apiSrvCurrent();
-                    apiUrl = $"{tst}/api/mailService/msgQuery/byValue/{value},{authString}";
+                    apiUrl = $"{tst}/api/mailService/msgQuery/byValue/{Uri.EscapeDataString(value)},{authString}";
 
                     try
                     {
-                        var httpClient = new HttpClient();
+                        var httpClient = sharedHttpClient;
                         using (var res = await httpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
@@ -114,7 +116,7 @@ namespace cybetix.mail.func
                     string apiUrl = $"{await globalConst.apiSrvCurrent()}/api/mailService/msgQuery/all/{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        var httpClient = sharedHttpClient;
                         using (var res = await httpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
@@ -150,7 +152,7 @@ namespace cybetix.mail.func
                     string apiUrl = $"{await globalConst.apiSrvCurrent()}/api/mailService/msgQuery/allNotSended/{authString}";
                     try
                     {
-                        var httpClient = new HttpClient();
+                        var httpClient = sharedHttpClient;
                         using (var res = await httpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
@@ -183,17 +185,19 @@ namespace cybetix.mail.func
                 /// <summary>
                 /// Sends the entry as the JSON body of a POST while the path also carries inc's
                 /// ToString() text and the auth string, and returns the entry the backend sends
-                /// back. There is no try/catch, so network errors and replies that fail to parse
-                /// reach the caller.
+                /// back, or null on an error status. There is no try/catch, so network errors and
+                /// replies that fail to parse reach the caller.
                 /// </summary>
                 public static async Task<cybetix.mail.db.msgQuery?> putNewAsync(cybetix.mail.db.msgQuery inc, string authString)
                 {
-                    var client = new HttpClient();
+                    var client = sharedHttpClient;
                     string apiUrl;
                     string test = await globalConst.apiSrvCurrent();
                     apiUrl = $"{test}/api/mailService/msgQuery/new/{inc?.ToString()},{authString}";
 
                     HttpResponseMessage res = await client.PostAsJsonAsync($"{apiUrl}", inc);
+                    if (!res.IsSuccessStatusCode)
+                        return null;
 
                     using (var content = res.Content)
                     {
@@ -213,12 +217,14 @@ namespace cybetix.mail.func
                 /// </summary>
                 public static async Task<cybetix.mail.db.msgQuery?> putModifyAsync(cybetix.mail.db.msgQuery inc, string authString)
                 {
-                    var client = new HttpClient();
+                    var client = sharedHttpClient;
                     string apiUrl;
                     string test = await globalConst.apiSrvCurrent();
                     apiUrl = $"{test}/api/mailService/msgQuery/modify/{inc?.ToString()},{authString}";
 
                     HttpResponseMessage res = await client.PutAsJsonAsync($"{apiUrl}", inc);
+                    if (!res.IsSuccessStatusCode)
+                        return null;
                     using (var content = res.Content)
                     {
                         var data = await content.ReadAsStringAsync();
@@ -263,7 +269,15 @@ namespace cybetix.mail.func
                     timeStamp = DateTime.Now,
                     timeStampSended = DateTime.Now
                 };
-                await msgQuery.api.putData.putNewAsync(nmsgQuery, authStr);
+                try
+                {
+                    await msgQuery.api.putData.putNewAsync(nmsgQuery, authStr);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Exception Hit------------");
+                    Console.WriteLine(e);
+                }
             }
 
             internal static void initNew(byte[] valueB, string comment, string subject, long incUserId, string incAddress, string incAddressName, List<cybetix.mail.func.msgQueryFile.fileToLoad> files, bool valueUseHTML, bool sendByITSystem)

@@ -70,6 +70,8 @@ public class mailTests : IClassFixture<mailServer>, IClassFixture<apiFixture>
 
         Assert.Equal("api subject", (await msgQuery.api.getData.byId(queued.Id, "auth")).subject);
         Assert.Equal(queued.Id, (await msgQuery.api.getData.byValue("api body", "auth")).Id);
+        var asked = await msgQuery.api.putData.putNewAsync(new cybetix.mail.db.msgQuery { subject = "question", comment = "c", address = "a@client.example", addressName = "A", valueB = cybetix.tools.transformation.GetBytes("Are you there?") }, "auth");
+        Assert.Equal(asked.Id, (await msgQuery.api.getData.byValue("Are you there?", "auth")).Id);
         Assert.Contains(await msgQuery.api.getData.all("auth"), m => m.Id == queued.Id);
         queued.sended = true;
         await msgQuery.api.putData.putModifyAsync(queued, "auth");
