@@ -18,7 +18,7 @@ namespace cybetix.mail.func
 
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+                        using System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
 
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         using HttpContent content = res.Content;
@@ -47,7 +47,7 @@ namespace cybetix.mail.func
                     try
                     {
 
-                        System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+                        using System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
 
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         using HttpContent content = res.Content;
@@ -73,7 +73,7 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent() + "/api/mailService/msgQueryFile/all/"+ authString;
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+                        using System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
 
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         using HttpContent content = res.Content;
@@ -101,7 +101,7 @@ namespace cybetix.mail.func
             {
                 public static async Task<cybetix.mail.db.msgQueryFile> putNewAsync(cybetix.mail.db.msgQueryFile inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string url = await globalConst.apiSrvCurrent() + "/api/mailService/msgQueryFile/new/" + (inc?.ToString()) + ","+ authString;
 
                     HttpResponseMessage res = await client.PostAsJsonAsync(url, inc);
@@ -115,7 +115,7 @@ namespace cybetix.mail.func
                 }
                 public static async Task<cybetix.mail.db.msgQueryFile> putModifyAsync(cybetix.mail.db.msgQueryFile inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string url =  await globalConst.apiSrvCurrent()  + "/api/mailService/msgQueryFile/modify/" + (inc?.ToString()) + ","+ authString;
 
                     HttpResponseMessage res = await client.PutAsJsonAsync(url, inc);
