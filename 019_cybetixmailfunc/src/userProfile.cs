@@ -12,6 +12,7 @@ namespace cybetix.mail.func
         public class api
         {
             public api() { }
+            private static readonly System.Net.Http.HttpClient sharedClient = new System.Net.Http.HttpClient();
             public class getData
             {
                 public static async Task<cybetix.mail.db.userProfile> byId(Int64 id, string authString)
@@ -20,9 +21,10 @@ namespace cybetix.mail.func
 
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+                        System.Net.Http.HttpClient httpClient = sharedClient;
 
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        res.EnsureSuccessStatusCode();
                         using HttpContent content = res.Content;
 
                         string data = await content.ReadAsStringAsync();
@@ -46,7 +48,7 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/all/" + authString;
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+                        System.Net.Http.HttpClient httpClient = sharedClient;
 
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         using HttpContent content = res.Content;
@@ -72,7 +74,7 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/take100/" + authString;
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+                        System.Net.Http.HttpClient httpClient = sharedClient;
 
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         using HttpContent content = res.Content;
@@ -100,7 +102,7 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent() + "/api/mailService/userProfile/all/byManOrder/" + value + "," + authString;
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient();
+                        System.Net.Http.HttpClient httpClient = sharedClient;
 
                         using HttpResponseMessage res = await httpClient.GetAsync(url);
                         using HttpContent content = res.Content;
@@ -128,7 +130,7 @@ namespace cybetix.mail.func
             {
                 public static async Task<cybetix.mail.db.userProfile> putNewAsync(cybetix.mail.db.userProfile inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/new/" + (inc?.ToString()) + "," + authString;
 
                     HttpResponseMessage res = await client.PostAsJsonAsync(url, inc);
@@ -142,7 +144,7 @@ namespace cybetix.mail.func
                 }
                 public static async Task<cybetix.mail.db.userProfile> putModifyAsync(cybetix.mail.db.userProfile inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url =  await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/modify/" + (inc?.ToString()) + "," + authString;
 
                     HttpResponseMessage res = await client.PutAsJsonAsync(url, inc);
@@ -162,7 +164,7 @@ namespace cybetix.mail.func
 
                 public static async Task<cybetix.mail.db.userProfile> init(Int64 inc, string authString)
                 {
-                    HttpClient client = new HttpClient();
+                    HttpClient client = sharedClient;
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/delete/byId/" + inc + "," + authString;
 
                     try
@@ -222,7 +224,7 @@ namespace cybetix.mail.func
             public static bool byId(Int64 incID)
             {
 
-                model ctx = new model();
+                using model ctx = new model();
                 List<db.userProfile> userProfiles = ctx.userProfiles.Where(w => w.Id == incID).ToList();
                 if (userProfiles.Count == 0)
                 {
@@ -237,7 +239,7 @@ namespace cybetix.mail.func
         {
             public static async Task<cybetix.mail.db.userProfile> initAsync(cybetix.mail.db.userProfile inc)
             {
-                model ctx = new model();
+                using model ctx = new model();
                 ctx.userProfiles.Add(inc);
                 await ctx.SaveChangesAsync();
                 return inc;
@@ -245,7 +247,7 @@ namespace cybetix.mail.func
             }
             public static void init(cybetix.mail.db.userProfile inc)
             {
-                model ctx = new model();
+                using model ctx = new model();
                 ctx.userProfiles.Add(inc);
                 ctx.SaveChanges();
 
@@ -257,13 +259,13 @@ namespace cybetix.mail.func
         {
             public static async Task initAsync(cybetix.mail.db.userProfile Inc)
             {
-                model ctx = new model();
+                using model ctx = new model();
                 ctx.userProfiles.Remove(Inc);
                 await ctx.SaveChangesAsync();
             }
             public static void init(cybetix.mail.db.userProfile Inc)
             {
-                model ctx = new model();
+                using model ctx = new model();
                 ctx.userProfiles.Remove(Inc);
                 ctx.SaveChanges();
             }
@@ -274,7 +276,7 @@ namespace cybetix.mail.func
         {
             public static void init(cybetix.mail.db.userProfile Inc)
             {
-                model ctx = new model();
+                using model ctx = new model();
                 if (ctx == null) { return; }
                 ctx.Entry(Inc).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
                 ctx.SaveChanges();
@@ -287,14 +289,14 @@ namespace cybetix.mail.func
         {
             static List<cybetix.mail.db.userProfile> all()
             {
-                model ctx = new model();
+                using model ctx = new model();
                 if (ctx == null) { return null; }
                 List<cybetix.mail.db.userProfile> outList = ctx.userProfiles.ToList();
                 return outList;
             }
             public static async Task<List<cybetix.mail.db.userProfile>> allAsync()
             {
-                model ctx = new model();
+                using model ctx = new model();
                 if (ctx == null) { return null; }
                 List<cybetix.mail.db.userProfile> outList = await ctx.userProfiles.ToListAsync();
                 return outList;
@@ -303,14 +305,14 @@ namespace cybetix.mail.func
 
             public static async Task<cybetix.mail.db.userProfile> byIdAsync(Int64 incId)
             {
-                model ctx = new model();
+                using model ctx = new model();
                 if (ctx == null) { return null; }
                 return await ctx.userProfiles.Where(w => w.Id == incId).FirstOrDefaultAsync();
             }
 
             static cybetix.mail.db.userProfile byId(Int64 incId)
             {
-                model ctx = new model();
+                using model ctx = new model();
                 if (ctx == null) { return null; }
                 return ctx.userProfiles.Where(w => w.Id == incId).FirstOrDefault();
             }
