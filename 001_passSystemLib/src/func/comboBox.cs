@@ -23,32 +23,32 @@ public partial class object_
         {
             try
             {
-                List<ComboboxItem> tmp = new();
+                List<ComboboxItem> items = new();
 
-                var Q = await api.getData.all(authString);
+                var sites = await api.getData.all(authString);
 
-                foreach (var q in Q)
+                foreach (var q in sites)
                 {
                     // Duplicate names keep the first Id seen: sites B(5), A(7), B(9) give A(7),
                     // B(5), and once the blank entry is added the list reads "", A, B.
-                    if (tmp.Where(w => w.Value == q.name).Count() == 0)
+                    if (items.Where(w => w.Value == q.name).Count() == 0)
                     {
 
-                        var I = new ComboboxItem();
-                        I.ID = q.Id;
-                        I.Value = q.name;
-                        tmp.Add(I);
+                        var item = new ComboboxItem();
+                        item.ID = q.Id;
+                        item.Value = q.name;
+                        items.Add(item);
                     }
                 }
 
 
-                tmp = tmp.OrderBy(O => O.Value).Select(s => s).ToList();
-                var def = new ComboboxItem();
-                def.ID = "0";
-                def.Value = "";
+                items = items.OrderBy(O => O.Value).Select(s => s).ToList();
+                var blank = new ComboboxItem();
+                blank.ID = "0";
+                blank.Value = "";
                 // Inserting after the sort keeps the blank entry first whatever the names are.
-                tmp.Insert(0, def);
-                return tmp;
+                items.Insert(0, blank);
+                return items;
             }
             catch (Exception)
             {
@@ -59,31 +59,31 @@ public partial class object_
         {
             try
             {
-                List<ComboboxItem> tmp = new();
+                List<ComboboxItem> items = new();
 
-                var Q = await api.getData.byClientId(clientId, authString);
+                var sites = await api.getData.byClientId(clientId, authString);
 
-                foreach (var q in Q)
+                foreach (var q in sites)
                 {
-                    if (tmp.Where(w => w.Value == q.name).Count() == 0)
+                    if (items.Where(w => w.Value == q.name).Count() == 0)
                     {
 
-                        var I = new ComboboxItem();
-                        I.ID = q.Id;
-                        I.Value = q.name;
-                        tmp.Add(I);
+                        var item = new ComboboxItem();
+                        item.ID = q.Id;
+                        item.Value = q.name;
+                        items.Add(item);
                     }
                 }
 
 
                 // This overload orders its results the same way as the one above, so both
                 // dropdowns behave alike.
-                tmp = tmp.OrderBy(O => O.Value).Select(s => s).ToList();
-                var def = new ComboboxItem();
-                def.ID = "0";
-                def.Value = "";
-                tmp.Insert(0, def);
-                return tmp;
+                items = items.OrderBy(O => O.Value).Select(s => s).ToList();
+                var blank = new ComboboxItem();
+                blank.ID = "0";
+                blank.Value = "";
+                items.Insert(0, blank);
+                return items;
             }
             catch (Exception)
             {

@@ -19,6 +19,7 @@ public partial class object_
 {
     public class api
     {
+        // One HttpClient is shared by every method and reused across calls.
         private static readonly HttpClient sharedHttpClient = new HttpClient();
 
         public class getData
@@ -31,12 +32,10 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/byId/" + id + "," + authString;
                 try
                 {
-                    // One HttpClient is shared by every method and reused across calls.
-                    var httpClient = sharedHttpClient;
                     // The status code is never checked, so the body of an error response goes to
                     // the deserializer like a success body; if it does not parse as an object, the
                     // exception lands in the catch below.
-                    using (var response = await httpClient.GetAsync(url))
+                    using (var response = await sharedHttpClient.GetAsync(url))
                     {
                         using (HttpContent content = response.Content)
                         {
@@ -65,8 +64,7 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/all/" + authString;
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var response = await httpClient.GetAsync(url))
+                    using (var response = await sharedHttpClient.GetAsync(url))
                     {
                         using (HttpContent content = response.Content)
                         {
@@ -93,8 +91,7 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/take100/" + authString;
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var response = await httpClient.GetAsync(url))
+                    using (var response = await sharedHttpClient.GetAsync(url))
                     {
                         using (HttpContent content = response.Content)
                         {
@@ -121,8 +118,7 @@ public partial class object_
                 var url = globalConst.apiSrvCurrent() + "/api/object/byClientId/" + value + "," + authString;
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var response = await httpClient.GetAsync(url))
+                    using (var response = await sharedHttpClient.GetAsync(url))
                     {
                         using (HttpContent content = response.Content)
                         {
@@ -147,14 +143,13 @@ public partial class object_
         {
             public static async Task<passSystemLib.db.@object?> putNewAsync(passSystemLib.db.@object inc, string authString)
             {
-                var client = sharedHttpClient;
                 // Concatenating inc calls its ToString(), so what lands in the path depends on how
                 // the object type formats itself. The same object is also sent as the JSON body,
                 // serialized by System.Net.Http.Json, while the reply is read with Newtonsoft.
                 String url = globalConst.apiSrvCurrent() + "/api/object/new/" + inc + "," + authString;
                 // Unlike the get and delete methods there is no try block here, so a network or
                 // JSON failure reaches the caller as an exception.
-                var response = await client.PostAsJsonAsync(url, inc);
+                var response = await sharedHttpClient.PostAsJsonAsync(url, inc);
                 using (HttpContent content = response.Content)
                 {
                     string data = await content.ReadAsStringAsync();
@@ -169,11 +164,10 @@ public partial class object_
 
             public static async Task<passSystemLib.db.@object?> putModifyAsync(passSystemLib.db.@object inc, string authString)
             {
-                var client = sharedHttpClient;
                 String url = globalConst.apiSrvCurrent() + "/api/object/modify/" + inc + "," + authString;
                 // This follows putNewAsync but sends PUT to the modify route; the result is a new
                 // object parsed from the server's reply, not inc itself.
-                var response = await client.PutAsJsonAsync(url, inc);
+                var response = await sharedHttpClient.PutAsJsonAsync(url, inc);
                 using (HttpContent content = response.Content)
                 {
                     string data = await content.ReadAsStringAsync();
@@ -191,13 +185,12 @@ public partial class object_
         {
             public static async Task<passSystemLib.db.@object?> init(long inc, string authString)
             {
-                var client = sharedHttpClient;
                 // The id goes into the path after "delete/byId/", so id 42 with "abc" ends in
                 // "/api/object/delete/byId/42,abc"; the reply body is parsed as an object.
                 String url = globalConst.apiSrvCurrent() + "/api/object/delete/byId/" + inc + "," + authString;
                 try
                 {
-                    using (var response = await client.DeleteAsync(url))
+                    using (var response = await sharedHttpClient.DeleteAsync(url))
                     {
                         using (HttpContent content = response.Content)
                         {

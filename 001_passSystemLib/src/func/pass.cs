@@ -31,20 +31,20 @@ namespace passSystemLib.func
             {
                 // The full pass-type list comes from the API. That method returns null on any
                 // request or parse failure, and that null is handled below.
-                List<passSystemLib.db.passType>? q = await passType.api.getData.all(authStr);
+                List<passSystemLib.db.passType>? passTypes = await passType.api.getData.all(authStr);
 
                 // On a null list it goes on with an empty list, so the type name line is left
                 // blank.
-                if (q == null)
+                if (passTypes == null)
                 {
-                    q = new List<passSystemLib.db.passType>();
+                    passTypes = new List<passSystemLib.db.passType>();
                 }
 
                 string s = "";
 
                 // Takes the name of the first pass type whose `Id` equals the pass's `passTypeId`.
                 // With no matching type the name line is left blank.
-                s += q.Where(w => w.Id == tPass.passTypeId).FirstOrDefault()?.name + "\n";
+                s += passTypes.Where(w => w.Id == tPass.passTypeId).FirstOrDefault()?.name + "\n";
                 s += tPass.contragent + "\n";
                 s += tPass.document + "\n";
                 // `ToShortDateString` formats the date with the current culture, so the same date
@@ -78,11 +78,10 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
                         // For id 42 the request goes to apiSrvCurrent() + "/api/pass/byId/42,"
                         // followed by the auth string. The response status code is not checked, so
                         // whatever body comes back is parsed.
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/byId/" + id.ToString() + "," + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/byId/" + id.ToString() + "," + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -121,8 +120,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/" + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/" + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -155,8 +153,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/notFinished/" + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/notFinished/" + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -188,8 +185,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/take100/" + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/take100/" + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -221,10 +217,9 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
                         // For value 7 the path ends in "/api/pass/all/byObject/7," followed by the
                         // auth string.
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/byObject/" + value.ToString() + "," + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/pass/all/byObject/" + value.ToString() + "," + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -260,14 +255,13 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.pass?> putNewAsync(passSystemLib.db.pass inc, string authString)  //task
                 {
-                    HttpClient client = sharedClient;
                     // The URL also carries `inc?.ToString()` before the comma and the auth string,
                     // while the full pass goes in the body.
                     string url = globalConst.apiSrvCurrent() + "/api/pass/new/" + inc?.ToString() + "," + authString;
                     // `PostAsJsonAsync` writes the body with System.Text.Json, but the reply is
                     // read with Newtonsoft. Both libraries must therefore agree on the pass's
                     // field names.
-                    HttpResponseMessage response = await client.PostAsJsonAsync(url, inc);
+                    HttpResponseMessage response = await sharedClient.PostAsJsonAsync(url, inc);
 
                     using (var content = response.Content)
                     {
@@ -289,9 +283,8 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.pass?> putModifyAsync(passSystemLib.db.pass inc, string authString)  //task
                 {
-                    HttpClient client = sharedClient;
                     string url = globalConst.apiSrvCurrent() + "/api/pass/modify/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage response = await client.PutAsJsonAsync(url, inc);
+                    HttpResponseMessage response = await sharedClient.PutAsJsonAsync(url, inc);
 
                     using (var content = response.Content)
                     {
@@ -317,7 +310,6 @@ namespace passSystemLib.func
                 static public async Task<passSystemLib.db.pass?> init(long inc, string authString)  //task
                 {
 
-                    HttpClient client = sharedClient;
                     // For id 42 the path ends in "/api/pass/delete/byId/42," followed by the auth
                     // string.
                     string url = globalConst.apiSrvCurrent() + "/api/pass/delete/byId/" + inc.ToString() + "," + authString;
@@ -325,7 +317,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        using (HttpResponseMessage response = await client.DeleteAsync(url))
+                        using (HttpResponseMessage response = await sharedClient.DeleteAsync(url))
                         {
                             using (HttpContent content = response.Content)
                             {

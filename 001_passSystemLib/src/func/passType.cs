@@ -33,10 +33,9 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
                         // For id 3 the path ends in "/api/passType/byId/3," followed by the auth
                         // string. The status code is not checked before the body is parsed.
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/byId/" + id.ToString() + "," + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/byId/" + id.ToString() + "," + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -68,8 +67,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/all/" + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/all/" + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -101,8 +99,7 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/take100/" + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/take100/" + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -134,10 +131,9 @@ namespace passSystemLib.func
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        HttpClient client = sharedClient;
                         // For client 5 the path ends in "/api/passType/all/clientId/5," followed
                         // by the auth string.
-                        using (HttpResponseMessage response = await client.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/all/clientId/" + value.ToString() + "," + authString))
+                        using (HttpResponseMessage response = await sharedClient.GetAsync(globalConst.apiSrvCurrent() + "/api/passType/all/clientId/" + value.ToString() + "," + authString))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -170,11 +166,10 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.passType?> putNewAsync(passSystemLib.db.passType inc, string authString)  //task
                 {
-                    HttpClient client = sharedClient;
                     // The URL puts `inc?.ToString()` and the auth string into the path, and the
                     // body carries the full pass type.
                     string url = globalConst.apiSrvCurrent() + "/api/passType/new/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage response = await client.PostAsJsonAsync(url, inc);
+                    HttpResponseMessage response = await sharedClient.PostAsJsonAsync(url, inc);
 
                     using (var content = response.Content)
                     {
@@ -196,9 +191,8 @@ namespace passSystemLib.func
                 /// </summary>
                 static public async Task<passSystemLib.db.passType?> putModifyAsync(passSystemLib.db.passType inc, string authString)  //task
                 {
-                    HttpClient client = sharedClient;
                     string url = globalConst.apiSrvCurrent() + "/api/passType/modify/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage response = await client.PutAsJsonAsync(url, inc);
+                    HttpResponseMessage response = await sharedClient.PutAsJsonAsync(url, inc);
 
                     using (var content = response.Content)
                     {
@@ -224,13 +218,12 @@ namespace passSystemLib.func
                 static public async Task<passSystemLib.db.passType?> init(long inc, string authString)  //task
                 {
 
-                    HttpClient client = sharedClient;
                     string url = globalConst.apiSrvCurrent() + "/api/passType/delete/byId/" + inc.ToString() + "," + authString;
 
                     // Call asynchronous network methods in a try/catch block to handle exceptions.
                     try
                     {
-                        using (HttpResponseMessage response = await client.DeleteAsync(url))
+                        using (HttpResponseMessage response = await sharedClient.DeleteAsync(url))
                         {
                             using (HttpContent content = response.Content)
                             {
@@ -371,10 +364,10 @@ namespace passSystemLib.func
                     // The placeholder has ID "0" and a blank `Value`. It is inserted at index 0
                     // after the sort, so it stays first whatever the names are. The example list
                     // becomes (0,blank), (2,"A"), (1,"B").
-                    cybetix.tools.cB.ComboboxItem Root = new cybetix.tools.cB.ComboboxItem();
-                    Root.ID = "0";
-                    Root.Value = "";
-                    passTypes.Insert(0, Root);
+                    cybetix.tools.cB.ComboboxItem blank = new cybetix.tools.cB.ComboboxItem();
+                    blank.ID = "0";
+                    blank.Value = "";
+                    passTypes.Insert(0, blank);
 
                     return passTypes;
                 }
