@@ -13,8 +13,8 @@ namespace cybetix.mikrotik
 {
     public class connect
     {
-        private Stream connection;
-        private TcpClient con;
+        private Stream stream;
+        private TcpClient tcpClient;
 
         public static bool conEnebled = false;
 
@@ -22,9 +22,9 @@ namespace cybetix.mikrotik
         {
             try
             {
-                con = new TcpClient();
-                con.Connect(ip, 8728);
-                connection = con.GetStream();
+                tcpClient = new TcpClient();
+                tcpClient.Connect(ip, 8728);
+                stream = tcpClient.GetStream();
                 conEnebled = true;
             }
             catch
@@ -37,9 +37,9 @@ namespace cybetix.mikrotik
         {
             try
             {
-                con = new TcpClient();
-                con.Connect(ip, port);
-                connection = con.GetStream();
+                tcpClient = new TcpClient();
+                tcpClient.Connect(ip, port);
+                stream = tcpClient.GetStream();
                 conEnebled = true;
             }
             catch
@@ -50,8 +50,8 @@ namespace cybetix.mikrotik
 
         public void Close()
         {
-            connection.Close();
-            con.Close();
+            stream.Close();
+            tcpClient.Close();
         }
 
         public bool Login(string username, string password)
@@ -73,38 +73,38 @@ namespace cybetix.mikrotik
             return false;
         }
 
-        public void Send(string co)
+        public void Send(string word)
         {
-            Send(co, false);
+            Send(word, false);
         }
 
-        public void Send(string co, long deviceId, out bool done)
+        public void Send(string word, long deviceId, out bool done)
         {
-            Send(co, false, deviceId, out done);
+            Send(word, false, deviceId, out done);
         }
 
-        public void Send(string co, bool endsentence)
+        public void Send(string word, bool endsentence)
         {
-            byte[] b = Encoding.ASCII.GetBytes(co.ToCharArray());
+            byte[] b = Encoding.ASCII.GetBytes(word.ToCharArray());
             byte[] len = EncodeLength(b.Length);
-            connection.Write(len, 0, len.Length);
-            connection.Write(b, 0, b.Length);
+            stream.Write(len, 0, len.Length);
+            stream.Write(b, 0, b.Length);
             if (endsentence)
-                connection.WriteByte(0);
+                stream.WriteByte(0);
         }
 
-        public void Send(string co, bool endsentence, long deviceId, out bool done)
+        public void Send(string word, bool endsentence, long deviceId, out bool done)
         {
             done = false;
             try
             {
-                byte[] b = Encoding.ASCII.GetBytes(co.ToCharArray());
+                byte[] b = Encoding.ASCII.GetBytes(word.ToCharArray());
                 byte[] len = EncodeLength(b.Length);
-                connection.Write(len, 0, len.Length);
-                connection.Write(b, 0, b.Length);
+                stream.Write(len, 0, len.Length);
+                stream.Write(b, 0, b.Length);
 
                 if (endsentence)
-                    connection.WriteByte(0);
+                    stream.WriteByte(0);
                 done = true;
             }
             catch
@@ -128,7 +128,7 @@ namespace cybetix.mikrotik
 
                 while (true)
                 {
-                    size[3] = (byte)connection.ReadByte();
+                    size[3] = (byte)stream.ReadByte();
                     if (size[3] == 0)
                     {
                         res.Add(word);
@@ -147,25 +147,25 @@ namespace cybetix.mikrotik
                     }
                     else if (size[3] < 0xC0)
                     {
-                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)connection.ReadByte(), size[3], 0, 0 }, 0) ^ 0x00008000);
+                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)stream.ReadByte(), size[3], 0, 0 }, 0) ^ 0x00008000);
                     }
                     else if (size[3] < 0xE0)
                     {
-                        size[2] = (byte)connection.ReadByte();
-                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)connection.ReadByte(), size[2], size[3], 0 }, 0) ^ 0x00C00000);
+                        size[2] = (byte)stream.ReadByte();
+                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)stream.ReadByte(), size[2], size[3], 0 }, 0) ^ 0x00C00000);
                     }
                     else if (size[3] < 0xF0)
                     {
-                        size[2] = (byte)connection.ReadByte();
-                        size[1] = (byte)connection.ReadByte();
-                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)connection.ReadByte(), size[1], size[2], size[3] }, 0) ^ 0xE0000000);
+                        size[2] = (byte)stream.ReadByte();
+                        size[1] = (byte)stream.ReadByte();
+                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)stream.ReadByte(), size[1], size[2], size[3] }, 0) ^ 0xE0000000);
                     }
                     else if (size[3] == 0xF0)
                     {
-                        size[3] = (byte)connection.ReadByte();
-                        size[2] = (byte)connection.ReadByte();
-                        size[1] = (byte)connection.ReadByte();
-                        size[0] = (byte)connection.ReadByte();
+                        size[3] = (byte)stream.ReadByte();
+                        size[2] = (byte)stream.ReadByte();
+                        size[1] = (byte)stream.ReadByte();
+                        size[0] = (byte)stream.ReadByte();
                         packetSize = (BitConverter.ToInt32(size, 0));
                     }
                     else
@@ -198,7 +198,7 @@ namespace cybetix.mikrotik
 
                 while (true)
                 {
-                    size[3] = (byte)connection.ReadByte();
+                    size[3] = (byte)stream.ReadByte();
                     if (size[3] == 0)
                     {
                         res.Add(word);
@@ -217,25 +217,25 @@ namespace cybetix.mikrotik
                     }
                     else if (size[3] < 0xC0)
                     {
-                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)connection.ReadByte(), size[3], 0, 0 }, 0) ^ 0x00008000);
+                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)stream.ReadByte(), size[3], 0, 0 }, 0) ^ 0x00008000);
                     }
                     else if (size[3] < 0xE0)
                     {
-                        size[2] = (byte)connection.ReadByte();
-                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)connection.ReadByte(), size[2], size[3], 0 }, 0) ^ 0x00C00000);
+                        size[2] = (byte)stream.ReadByte();
+                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)stream.ReadByte(), size[2], size[3], 0 }, 0) ^ 0x00C00000);
                     }
                     else if (size[3] < 0xF0)
                     {
-                        size[2] = (byte)connection.ReadByte();
-                        size[1] = (byte)connection.ReadByte();
-                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)connection.ReadByte(), size[1], size[2], size[3] }, 0) ^ 0xE0000000);
+                        size[2] = (byte)stream.ReadByte();
+                        size[1] = (byte)stream.ReadByte();
+                        packetSize = (BitConverter.ToInt32(new byte[4] { (byte)stream.ReadByte(), size[1], size[2], size[3] }, 0) ^ 0xE0000000);
                     }
                     else if (size[3] == 0xF0)
                     {
-                        size[3] = (byte)connection.ReadByte();
-                        size[2] = (byte)connection.ReadByte();
-                        size[1] = (byte)connection.ReadByte();
-                        size[0] = (byte)connection.ReadByte();
+                        size[3] = (byte)stream.ReadByte();
+                        size[2] = (byte)stream.ReadByte();
+                        size[1] = (byte)stream.ReadByte();
+                        size[0] = (byte)stream.ReadByte();
                         packetSize = (BitConverter.ToInt32(size, 0));
                     }
                     else
@@ -263,37 +263,37 @@ namespace cybetix.mikrotik
         }
         private byte ReadWordByte()
         {
-            int b = connection.ReadByte();
+            int b = stream.ReadByte();
             if (b < 0)
                 throw new EndOfStreamException();
             return (byte)b;
         }
 
-        private byte[] EncodeLength(int delka)
+        private byte[] EncodeLength(int length)
         {
-            if (delka < 0x80)
+            if (length < 0x80)
             {
-                byte[] b = BitConverter.GetBytes(delka);
+                byte[] b = BitConverter.GetBytes(length);
                 return new byte[1] { b[0] };
             }
-            else if (delka < 0x4000)
+            else if (length < 0x4000)
             {
-                byte[] b = BitConverter.GetBytes(delka | 0x8000);
+                byte[] b = BitConverter.GetBytes(length | 0x8000);
                 return new byte[2] { b[1], b[0] };
             }
-            else if (delka < 0x200000)
+            else if (length < 0x200000)
             {
-                byte[] b = BitConverter.GetBytes(delka | 0xC00000);
+                byte[] b = BitConverter.GetBytes(length | 0xC00000);
                 return new byte[3] { b[2], b[1], b[0] };
             }
-            else if (delka < 0x10000000)
+            else if (length < 0x10000000)
             {
-                byte[] b = BitConverter.GetBytes(delka | 0xE0000000);
+                byte[] b = BitConverter.GetBytes(length | 0xE0000000);
                 return new byte[4] { b[3], b[2], b[1], b[0] };
             }
             else
             {
-                byte[] b = BitConverter.GetBytes(delka);
+                byte[] b = BitConverter.GetBytes(length);
                 return new byte[5] { 0xF0, b[3], b[2], b[1], b[0] };
             }
         }
@@ -307,7 +307,7 @@ namespace cybetix.mikrotik
             }
 
             byte[] TotalStringMD5InBytes = new byte[1 + Password.Length + HashInBytes.Length];
-            TotalStringMD5InBytes[0] = (byte)0;
+            TotalStringMD5InBytes[0] = 0;
             Encoding.ASCII.GetBytes(Password.ToCharArray()).CopyTo(TotalStringMD5InBytes, 1);
             HashInBytes.CopyTo(TotalStringMD5InBytes, 1 + Password.Length);
 
@@ -323,7 +323,7 @@ namespace cybetix.mikrotik
 
         public static async Task<connect?> connectToMikrotik(device device, string authStr)
         {
-            connect? con = new connect(device.ip, (int)device.apiPort);
+            connect? con = new connect(device.ip, device.apiPort);
             if (conEnebled)
             {
                 if (!con.Login(ow_mikrotik_api_user, ow_mikrotik_api_password))

@@ -188,7 +188,7 @@ namespace cybetix.mikrotik.func
                     device.dtLastModify = DateTime.Now;
                     // The save is awaited, so the method completes only after putModifyAsync
                     // returns. The call carries the current user's web API auth string from
-                    // ow.auth.
+                    // cybetix.auth.
                     await cybetix.mikrotik.func.device.api.putData.putModifyAsync(device, cybetix.auth.currentUserWebApiAuthString);
 
                 }
@@ -519,13 +519,13 @@ namespace cybetix.mikrotik.func
             }
 
             /// <summary>
-            /// username is used as the new bridge's name.
+            /// name is used as the new bridge's name.
             /// </summary>
-            static public void interface_bridge_add(connect incConnection, string username)
+            static public void interface_bridge_add(connect incConnection, string name)
             {
 
                 incConnection.Send("/interface/bridge/add");
-                incConnection.Send("=name=" + username, true);
+                incConnection.Send("=name=" + name, true);
 
 
 
@@ -533,15 +533,15 @@ namespace cybetix.mikrotik.func
                     System.Console.WriteLine(str);
             }
             /// <summary>
-            /// Creates a VLAN interface on incInterface, with vlanid as its tag and username as its
-            /// name; all three values are sent as text exactly as given.
+            /// Creates a VLAN interface called name on incInterface, with vlanid as its tag; all
+            /// three values are sent as text exactly as given.
             /// </summary>
-            static public void interface_vlan_add(connect incConnection, string username, string incInterface, string vlanid)
+            static public void interface_vlan_add(connect incConnection, string name, string incInterface, string vlanid)
             {
 
                 incConnection.Send("/interface/vlan/add");
                 incConnection.Send("=interface=" + incInterface);
-                incConnection.Send("=name=" + username);
+                incConnection.Send("=name=" + name);
                 incConnection.Send("=vlan-id=" + vlanid, true);
 
                 foreach (string str in incConnection.Read())
@@ -652,21 +652,21 @@ namespace cybetix.mikrotik.func
                     System.Console.WriteLine(str);
             }
             /// <summary>
-            /// crtId is a long turned into text by string concatenation; for example, 3 gives
+            /// secretId is a long turned into text by string concatenation; for example, 3 gives
             /// "=numbers=3".
             /// </summary>
-            static public void disableOVPNUser(connect incConnection, long crtId)
+            static public void disableOVPNUser(connect incConnection, long secretId)
             {
                 incConnection.Send("/ppp/secret/disable");
-                incConnection.Send("=numbers=" + crtId, true);
+                incConnection.Send("=numbers=" + secretId, true);
 
                 foreach (string str in incConnection.Read())
                     System.Console.WriteLine(str);
             }
-            static public void enableOVPNUser(connect incConnection, long crtId)
+            static public void enableOVPNUser(connect incConnection, long secretId)
             {
                 incConnection.Send("/ppp/secret/enable");
-                incConnection.Send("=numbers=" + crtId, true);
+                incConnection.Send("=numbers=" + secretId, true);
 
                 foreach (string str in incConnection.Read())
                     System.Console.WriteLine(str);
@@ -674,17 +674,17 @@ namespace cybetix.mikrotik.func
             /// <summary>
             /// Unlike bridgeEnable, this reads the reply without printing it.
             /// </summary>
-            static public void bridgeDisable(connect incConnection, string crtId)
+            static public void bridgeDisable(connect incConnection, string bridgeId)
             {
                 incConnection.Send("/interface/bridge/disable");
-                incConnection.Send("=numbers=" + crtId, true);
+                incConnection.Send("=numbers=" + bridgeId, true);
 
                 incConnection.Read();
             }
-            static public void bridgeEnable(connect incConnection, string crtId)
+            static public void bridgeEnable(connect incConnection, string bridgeId)
             {
                 incConnection.Send("/interface/bridge/enable");
-                incConnection.Send("=numbers=" + crtId, true);
+                incConnection.Send("=numbers=" + bridgeId, true);
 
                 foreach (string str in incConnection.Read())
                     System.Console.WriteLine(str);
@@ -704,16 +704,16 @@ namespace cybetix.mikrotik.func
             }
             /// <summary>
             /// Adds a certificate valid for 365 days with a 1024-bit key for TLS client use.
-            /// Country, locality, organization and unit are fixed constants; only ctrName varies,
+            /// Country, locality, organization and unit are fixed constants; only crtName varies,
             /// and it is used as both common-name and name. The certificate is only created here;
             /// signCRT and exportCRT act on it afterwards by crtId.
             /// </summary>
-            static public void newCRT(connect incConnection, string ctrName)
+            static public void newCRT(connect incConnection, string crtName)
             {
                 incConnection.Send("/certificate/add");
                 incConnection.Send("=days-valid=365");
-                incConnection.Send("=common-name=" + ctrName);
-                incConnection.Send("=name=" + ctrName);
+                incConnection.Send("=common-name=" + crtName);
+                incConnection.Send("=name=" + crtName);
                 incConnection.Send("=country=RU");
                 incConnection.Send("=locality=Moscow");
                 incConnection.Send("=organization=Northwind Telecom");
@@ -739,29 +739,29 @@ namespace cybetix.mikrotik.func
             }
             /// <summary>
             /// Signs the certificate selected by crtId, with the certificate named "ca" as issuer;
-            /// ctrName is sent as the name word.
+            /// crtName is sent as the name word.
             /// </summary>
-            static public void signCRT(connect incConnection, string ctrName, long crtId)
+            static public void signCRT(connect incConnection, string crtName, long crtId)
             {
                 incConnection.Send("/certificate/sign");
                 incConnection.Send("=number=" + crtId);
-                incConnection.Send("=name=" + ctrName);
+                incConnection.Send("=name=" + crtName);
                 incConnection.Send("=ca=ca", true);
 
                 foreach (string str in incConnection.Read())
                     System.Console.WriteLine(str);
             }
             /// <summary>
-            /// Exports the certificate chosen by crtId as PEM into a file named ctrName, with expPF
-            /// sent as the export passphrase.
+            /// Exports the certificate chosen by crtId as PEM into a file named crtName, with
+            /// exportPassphrase sent as the export passphrase.
             /// </summary>
-            static public void exportCRT(connect incConnection, string ctrName, long crtId, string expPF)
+            static public void exportCRT(connect incConnection, string crtName, long crtId, string exportPassphrase)
             {
                 incConnection.Send("/certificate/export-certificate");
                 incConnection.Send("=numbers=" + crtId);
-                incConnection.Send("=file-name=" + ctrName);
+                incConnection.Send("=file-name=" + crtName);
                 incConnection.Send("=type=pem");
-                incConnection.Send("=export-passphrase=" + expPF, true);
+                incConnection.Send("=export-passphrase=" + exportPassphrase, true);
 
                 foreach (string str in incConnection.Read())
                     System.Console.WriteLine(str);

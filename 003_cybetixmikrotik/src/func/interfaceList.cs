@@ -329,13 +329,13 @@ namespace cybetix.mikrotik.func
                     {
                         // Skips a name already in the list, so each name keeps the Id of its first
                         // record.
-                        var with = list.Where(w => w.Value == item.name);
-                        if (with.Count() == 0)
+                        var sameName = list.Where(w => w.Value == item.name);
+                        if (sameName.Count() == 0)
                         {
-                            cB.ComboboxItem items = new cB.ComboboxItem();
-                            items.ID = item.Id;
-                            items.Value = item.name!;
-                            list.Add(items);
+                            cB.ComboboxItem newItem = new cB.ComboboxItem();
+                            newItem.ID = item.Id;
+                            newItem.Value = item.name!;
+                            list.Add(newItem);
                         }
                     }
                     var sorted = from o in list
@@ -344,10 +344,10 @@ namespace cybetix.mikrotik.func
                     list = sorted.ToList();
                     // The blank item with ID "0" is inserted after sorting, so it always stays at
                     // index 0 and the list can start with no selection.
-                    cB.ComboboxItem item2 = new cB.ComboboxItem();
-                    item2.ID = "0";
-                    item2.Value = "";
-                    list.Insert(0, item2);
+                    cB.ComboboxItem blankItem = new cB.ComboboxItem();
+                    blankItem.ID = "0";
+                    blankItem.Value = "";
+                    list.Insert(0, blankItem);
 
                     return list;
                 }

@@ -96,8 +96,7 @@ namespace cybetix.mikrotik.func
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/mikrotik/wireguard/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = sharedClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -124,8 +123,7 @@ namespace cybetix.mikrotik.func
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/wireguard/byDeviceId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -153,8 +151,7 @@ namespace cybetix.mikrotik.func
                     try
                     {
 
-                        HttpClient httpClient = sharedClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -184,8 +181,7 @@ namespace cybetix.mikrotik.func
                     string baseUrl = await globalConst.apiSrvCurrent() + "/api/mikrotik/wireguard/byEtherNameAndDeviceId/" + deviceId.ToString() + "," + etherName + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(baseUrl))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(baseUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
