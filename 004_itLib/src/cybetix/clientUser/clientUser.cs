@@ -19,13 +19,13 @@ namespace cybetix.clientUser
                 var tClientUser = await cybetix.client.func.clientUser.api.getData.byEmail(email, pLib.globalConst.apiKeyForDockerBot);
                 if (tClientUser.Id == 0)
                 {
-                    var w = cybetix.auth.pswdGet(password, email);
+                    var passwordHash = cybetix.auth.pswdGet(password, email);
                     var tCU = new cybetix.client.db.clientUser
                     {
                         clientId = incClientId,
                         email = email,
                         password = "",
-                        password1 = w,
+                        password1 = passwordHash,
                         privileged = false,
                         fio = fio,
                         fio1 = fio1,

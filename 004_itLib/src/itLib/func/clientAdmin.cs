@@ -50,8 +50,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/" + Id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -89,8 +88,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/all/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -123,8 +121,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/all/it/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -157,8 +154,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/it/all/firstLine/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -187,8 +183,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/1c/all/firstLine/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -221,8 +216,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientId/all/firstLine/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -255,8 +249,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientUserId/it/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -288,8 +281,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientUserId/multyVPN/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -322,8 +314,7 @@ public class clientAdmin
                     var requestUrl = globalConst.apiSrvCurrent() + "/api/clientAdmin/byClientUserId/" + id.ToString() + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(requestUrl))
+                        using (HttpResponseMessage res = await sharedHttpClient.GetAsync(requestUrl))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -354,13 +345,12 @@ public class clientAdmin
         {
             public static async Task<db.clientAdmin> putNewAsync(db.clientAdmin inc, string authString)
             {
-                HttpClient httpClient = sharedHttpClient;
                 // The record's ToString text goes into the path ahead of the comma and auth
                 // string, and the record itself travels as the JSON body.
                 string requestUri = globalConst.apiSrvCurrent() + "/api/clientAdmin/new/" + inc?.ToString() + "," + authString;
                 // PostAsJsonAsync serialises the body with System.Text.Json, while the reply is
                 // parsed with Newtonsoft below; the record comes back as the server returns it.
-                using HttpResponseMessage res = await httpClient.PostAsJsonAsync(requestUri, inc);
+                using HttpResponseMessage res = await sharedHttpClient.PostAsJsonAsync(requestUri, inc);
                 using (HttpContent content = res.Content)
                 {
                     string data = await content.ReadAsStringAsync();
@@ -374,12 +364,11 @@ public class clientAdmin
             
             public static async Task<db.clientAdmin> putModifyAsync(db.clientAdmin inc, string authString)
             {
-                HttpClient httpClient = sharedHttpClient;
                 // The URL has the same shape as in putNewAsync, differing only in the "modify"
                 // route.
                 string requestUri = globalConst.apiSrvCurrent() + "/api/clientAdmin/modify/" + inc?.ToString() + "," + authString;
                 // Modification uses PUT where creation uses POST.
-                using HttpResponseMessage res = await httpClient.PutAsJsonAsync(requestUri, inc);
+                using HttpResponseMessage res = await sharedHttpClient.PutAsJsonAsync(requestUri, inc);
                 using (HttpContent content = res.Content)
                 {
                     string data = await content.ReadAsStringAsync();
@@ -401,11 +390,10 @@ public class clientAdmin
             /// </summary>
             public static async Task<db.clientAdmin> init(long inc, string authString)
             {
-                HttpClient httpClient = sharedHttpClient;
                 string requestUri = globalConst.apiSrvCurrent() + "/api/clientAdmin/delete/byId/" + inc.ToString() + "," + authString;
                 try
                 {
-                    using (HttpResponseMessage res = await httpClient.DeleteAsync(requestUri))
+                    using (HttpResponseMessage res = await sharedHttpClient.DeleteAsync(requestUri))
                     using (HttpContent content = res.Content)
                     {
                         string data = await content.ReadAsStringAsync();
@@ -472,9 +460,9 @@ public class clientAdmin
                     return false;
                 }
             }
-            foreach (var by in q)
+            foreach (var admin in q)
             {
-                if (incClientUserId == by.clientUserId)
+                if (incClientUserId == admin.clientUserId)
                 {
                     return true;
                 }
@@ -498,11 +486,11 @@ public class clientAdmin
                     return false;
                 }
             }
-            foreach (var by in q)
+            foreach (var admin in q)
             {
                 // A person may hold several records for one company; one record with both forIT2
                 // and the matching id is enough.
-                if (by.forIT2 && incClientUserId == by.clientUserId)
+                if (admin.forIT2 && incClientUserId == admin.clientUserId)
                 {
                     return true;
                 }
@@ -529,9 +517,9 @@ public class clientAdmin
                     return false;
                 }
             }
-            foreach (var by in q)
+            foreach (var admin in q)
             {
-                if (incClientUserId == by.clientUserId)
+                if (incClientUserId == admin.clientUserId)
                 {
                     return true;
                 }
@@ -555,9 +543,9 @@ public class clientAdmin
                     return false;
                 }
             }
-            foreach (var by in q)
+            foreach (var admin in q)
             {
-                if (incClientUserId == by.clientUserId && by.forIT2)
+                if (incClientUserId == admin.clientUserId && admin.forIT2)
                 {
                     return true;
                 }
@@ -864,45 +852,45 @@ public class clientAdmin
             {
                 // The full client list is loaded once, and each admin record's clientId is then
                 // looked up in memory.
-                var wAllClient = await cybetix.client.func.client.api.getData.all(authString);
-                List<ComboboxItem> d = new List<ComboboxItem>();
+                var allClients = await cybetix.client.func.client.api.getData.all(authString);
+                List<ComboboxItem> items = new List<ComboboxItem>();
                 // These are the person's admin records, one for each company they serve, fetched
                 // with the same auth string.
-                var wAll = await api.getData.byClientUserId(id, authString);
-                foreach (var q in wAll)
+                var adminRecords = await api.getData.byClientUserId(id, authString);
+                foreach (var adminRecord in adminRecords)
                 {
                     cybetix.client.db.client client =
-                        wAllClient.Where(w => w.Id == q.clientId).FirstOrDefault();
+                        allClients.Where(w => w.Id == adminRecord.clientId).FirstOrDefault();
                 
                     // Items are de-duplicated by company name, and the first record seen for a
                     // name wins; records for companies B, A, B give items B and A before sorting.
-                    if (d.Where(w => w.Value == client.name).Count() == 0)
+                    if (items.Where(w => w.Value == client.name).Count() == 0)
                     {
-                        ComboboxItem di = new ComboboxItem();
+                        ComboboxItem item = new ComboboxItem();
                         // The item's ID is the clientAdmin record's Id, not the company's Id.
-                        di.ID = q.Id;
-                        di.Value = client.name;
-                        d.Add(di);
+                        item.ID = adminRecord.Id;
+                        item.Value = client.name;
+                        items.Add(item);
                     }
                 }
 
                 ///Fill Comboboxes
-                var WhereCombobox = from O in d
+                var sorted = from O in items
                     orderby O.Value
                     select O;
                 // The items are sorted by company name in ascending order, so B, A becomes A, B.
-                d = WhereCombobox
+                items = sorted
                     .Select(s => s)
                     .ToList();
 
-                ComboboxItem di2 = new ComboboxItem();
-                di2.ID = "0";
-                di2.Value = "";
+                ComboboxItem blankItem = new ComboboxItem();
+                blankItem.ID = "0";
+                blankItem.Value = "";
                 // The blank entry with ID "0" goes in after sorting, so it always sits at index 0,
                 // ahead of the first name.
-                d.Insert(0, di2);
+                items.Insert(0, blankItem);
                 
-                return d;
+                return items;
             }
             catch (Exception)
             {

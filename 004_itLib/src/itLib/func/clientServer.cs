@@ -50,11 +50,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.clientServer> byId(long id, string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientServer/byId/" + id + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientServer/byId/" + id + "," + authString;
                     try
                     {
                         using var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -84,11 +84,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<itLib.db.clientServer>> byClientId(long id, string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientServer/byClientId/" + id + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientServer/byClientId/" + id + "," + authString;
                     try
                     {
                         var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -114,11 +114,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<itLib.db.clientServer>> all(string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientServer/all/" + authString;
+                    string url = apiSrvCurrent() + "/api/clientServer/all/" + authString;
                     try
                     {
                         using var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -144,11 +144,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<itLib.db.clientServer>> take100(string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientServer/take100/" + authString;
+                    string url = apiSrvCurrent() + "/api/clientServer/take100/" + authString;
                     try
                     {
                         var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -184,9 +184,9 @@ namespace itLib.func
                 public static async Task<itLib.db.clientServer> putNewAsync(itLib.db.clientServer inc, string authString)
                 {
                     using var httpClient = new HttpClient();
-                    string sql = apiSrvCurrent() + "/api/clientServer/new/" + inc?.ToString() + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientServer/new/" + inc?.ToString() + "," + authString;
                     //---------------
-                    using var response = await httpClient.PostAsJsonAsync(sql, inc);
+                    using var response = await httpClient.PostAsJsonAsync(url, inc);
                     using (var content = response.Content)
                     {
                         //------------
@@ -207,9 +207,9 @@ namespace itLib.func
                 public static async Task<itLib.db.clientServer> putModifyAsync(itLib.db.clientServer inc, string authString)
                 {
                     using var httpClient = new HttpClient();
-                    string sql = apiSrvCurrent() + "/api/clientServer/modify/" + inc?.ToString() + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientServer/modify/" + inc?.ToString() + "," + authString;
                     //---------------
-                    using var response = await httpClient.PutAsJsonAsync(sql, inc);
+                    using var response = await httpClient.PutAsJsonAsync(url, inc);
                     using (var content = response.Content)
                     {
                         //------------
@@ -233,11 +233,11 @@ namespace itLib.func
                 public static async Task<itLib.db.clientServer> init(long inc, string authString)
                 {
                     var httpClient = new HttpClient();
-                    string sql = apiSrvCurrent() + "/api/clientServer/delete/byId/" + inc + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientServer/delete/byId/" + inc + "," + authString;
                     //---------------------
                     try
                     {
-                        using (var response = await httpClient.DeleteAsync(sql))
+                        using (var response = await httpClient.DeleteAsync(url))
                         using (var content = response.Content)
                         {
                             //------------

@@ -48,11 +48,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.clientService> byId(long id, string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientService/byId/" + id + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientService/byId/" + id + "," + authString;
                     try
                     {
                         using var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -81,11 +81,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<itLib.db.clientService>> byClientId(long id, string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientService/byClientId/" + id + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientService/byClientId/" + id + "," + authString;
                     try
                     {
                         using var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -111,11 +111,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<itLib.db.clientService>> all(string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientService/all/" + authString;
+                    string url = apiSrvCurrent() + "/api/clientService/all/" + authString;
                     try
                     {
                         using var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -141,11 +141,11 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<itLib.db.clientService>> take100(string authString)
                 {
-                    string sql = apiSrvCurrent() + "/api/clientService/take100/" + authString;
+                    string url = apiSrvCurrent() + "/api/clientService/take100/" + authString;
                     try
                     {
                         using var httpClient = new HttpClient();
-                        using (var response = await httpClient.GetAsync(sql))
+                        using (var response = await httpClient.GetAsync(url))
                         using (var content = response.Content)
                         {
                             //------------
@@ -180,9 +180,9 @@ namespace itLib.func
                 public static async Task<itLib.db.clientService> putNewAsync(itLib.db.clientService inc, string authString)
                 {
                     var httpClient = new HttpClient();
-                    string sql = apiSrvCurrent() + "/api/clientService/new/" + inc?.ToString() + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientService/new/" + inc?.ToString() + "," + authString;
                     //---------------
-                    var response = await httpClient.PostAsJsonAsync(sql, inc);
+                    var response = await httpClient.PostAsJsonAsync(url, inc);
                     using (var content = response.Content)
                     {
                         //------------
@@ -203,9 +203,9 @@ namespace itLib.func
                 public static async Task<itLib.db.clientService> putModifyAsync(itLib.db.clientService inc, string authString)
                 {
                     var httpClient = new HttpClient();
-                    string sql = apiSrvCurrent() + "/api/clientService/modify/" + inc?.ToString() + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientService/modify/" + inc?.ToString() + "," + authString;
                     //---------------
-                    var response = await httpClient.PutAsJsonAsync(sql, inc);
+                    var response = await httpClient.PutAsJsonAsync(url, inc);
                     using (var content = response.Content)
                     {
                         //------------
@@ -228,11 +228,11 @@ namespace itLib.func
                 public static async Task<itLib.db.clientService> init(long inc, string authString)
                 {
                     var httpClient = new HttpClient();
-                    string sql = apiSrvCurrent() + "/api/clientService/delete/byId/" + inc + "," + authString;
+                    string url = apiSrvCurrent() + "/api/clientService/delete/byId/" + inc + "," + authString;
                     //---------------------
                     try
                     {
-                        using (var response = await httpClient.DeleteAsync(sql))
+                        using (var response = await httpClient.DeleteAsync(url))
                         using (var content = response.Content)
                         {
                             //------------

@@ -48,10 +48,9 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/" + Id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
                         // The reply status is not inspected, so the result depends only on whether
                         // the body parses as the expected JSON.
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -67,12 +66,12 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         // Failures from the network, from reading the body or from parsing all
                         // land here.
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     // Reached only after an exception, because both branches inside the try
                     // return.
@@ -87,8 +86,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/all/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -102,10 +100,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -118,8 +116,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/all/it/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -133,10 +130,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -148,8 +145,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/all/" + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -163,10 +159,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -179,8 +175,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/it/all/firstLine/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -194,10 +189,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -209,8 +204,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/1c/all/firstLine/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -224,10 +218,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -239,8 +233,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientId/all/firstLine/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -254,10 +247,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -270,8 +263,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientUserId/it/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -285,10 +277,10 @@ namespace itLib.func
                         }
 
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -300,8 +292,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientUserId/multyVPN/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -314,10 +305,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -329,8 +320,7 @@ namespace itLib.func
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/byClientUserId/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(uri))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(uri))
                         {
                             using (HttpContent content = res.Content)
                             {
@@ -343,10 +333,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ed)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ed);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -363,11 +353,10 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.clientUserAccessList?> putNewAsync(db.clientUserAccessList inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/new/" + inc + "," + authString;
                     // PostAsJsonAsync uses System.Text.Json for the body, while the reply is read
                     // with Newtonsoft.Json.
-                    using HttpResponseMessage httpResponse = await client.PostAsJsonAsync(uri, inc);
+                    using HttpResponseMessage httpResponse = await sharedClient.PostAsJsonAsync(uri, inc);
                     using (HttpContent content = httpResponse.Content)
                     {
                         var data = await content.ReadAsStringAsync();
@@ -385,9 +374,8 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.clientUserAccessList?> putModifyAsync(db.clientUserAccessList inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     var uri = globalConst.apiSrvCurrent() + "/api/clientUserAccessList/modify/" + inc + "," + authString;
-                    using HttpResponseMessage httpResponse = await client.PutAsJsonAsync(uri, inc);
+                    using HttpResponseMessage httpResponse = await sharedClient.PutAsJsonAsync(uri, inc);
                     using (HttpContent content = httpResponse.Content)
                     {
                         var data = await content.ReadAsStringAsync();
@@ -419,8 +407,8 @@ namespace itLib.func
                 {
                     // Passes the caller's auth string through, so the check runs with the same
                     // rights as the list request.
-                    var tt = await universalAdminCheck(incClientUserId, tClient.Id, authStr);
-                    if (tt == true)
+                    var isAdmin = await universalAdminCheck(incClientUserId, tClient.Id, authStr);
+                    if (isAdmin == true)
                     {
                         toReturn.Add(tClient);
                     }
@@ -434,17 +422,17 @@ namespace itLib.func
             public static async Task<bool> ITAdminCheck(long incClientUserId, long incClientId)
             {
                 // can user just manage our it?
-                var d = await clientUserAccessList.api.getData.allFirstLineITByClientId(incClientId, cybetix.auth.currentUserWebApiAuthString);
+                var entries = await clientUserAccessList.api.getData.allFirstLineITByClientId(incClientId, cybetix.auth.currentUserWebApiAuthString);
                 // A null reply means the request or parsing failed, and the method then returns
                 // false.
-                if (d == null)
+                if (entries == null)
                 {
                     return false;
                 }
                 // A linear scan on clientUserId. An empty list gives false.
-                foreach (var dx in d)
+                foreach (var entry in entries)
                 {
-                    if (incClientUserId == dx.clientUserId)
+                    if (incClientUserId == entry.clientUserId)
                     {
                         return true;
                     }
@@ -458,15 +446,15 @@ namespace itLib.func
             public static async Task<bool> universalAdminCheck(long incClientUserId, long incClientId, string authStr)
             {
                 // can user just manage our it?
-                var d = await clientUserAccessList.api.getData.allITByClientId(incClientId, authStr);
+                var entries = await clientUserAccessList.api.getData.allITByClientId(incClientId, authStr);
                 // As in ITAdminCheck, a failed request gives false.
-                if (d == null)
+                if (entries == null)
                 {
                     return false;
                 }
-                foreach (var dx in d)
+                foreach (var entry in entries)
                 {
-                    if (incClientUserId == dx.clientUserId)
+                    if (incClientUserId == entry.clientUserId)
                     {
                         return true;
                     }

@@ -65,13 +65,13 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception inc) 
+                    catch (Exception ex) 
                     {
                         // Failures are only written to the console and the method falls through to
                         // return null, so a caller gets the same null for a failed request as for
                         // any other empty result.
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(inc);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -96,10 +96,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception inc) 
+                    catch (Exception ex) 
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(inc);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -124,10 +124,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception inc) 
+                    catch (Exception ex) 
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(inc);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -152,10 +152,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception inc) 
+                    catch (Exception ex) 
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(inc);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -180,10 +180,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception inc) 
+                    catch (Exception ex) 
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(inc);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -254,10 +254,10 @@ namespace itLib.func
                             }
                         }
                     }
-                    catch (Exception ole) 
+                    catch (Exception ex) 
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(ole);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }

@@ -48,8 +48,7 @@ public class comment
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            itLib.db.comment? tb = JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
                         }
                     }
                 }
@@ -77,8 +76,7 @@ public class comment
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            List<itLib.db.comment>? tb = JsonConvert.DeserializeObject<List<itLib.db.comment>>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<List<itLib.db.comment>>(mycontent);
                         }
                     }
                 }
@@ -106,8 +104,7 @@ public class comment
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            List<itLib.db.comment>? tb = JsonConvert.DeserializeObject<List<itLib.db.comment>>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<List<itLib.db.comment>>(mycontent);
                         }
                     }
                 }
@@ -135,8 +132,7 @@ public class comment
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            List<itLib.db.comment>? tb = JsonConvert.DeserializeObject<List<itLib.db.comment>>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<List<itLib.db.comment>>(mycontent);
                         }
                     }
                 }
@@ -171,8 +167,7 @@ public class comment
                     string mycontent = await content.ReadAsStringAsync();
                     if (mycontent != null)
                     {
-                        itLib.db.comment? tb = JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
-                        return tb;
+                        return JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
                     }
                 }
                 return null;
@@ -192,8 +187,7 @@ public class comment
                     string mycontent = await content.ReadAsStringAsync();
                     if (mycontent != null)
                     {
-                        itLib.db.comment? tb = JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
-                        return tb;
+                        return JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
                     }
                 }
                 return null;
@@ -218,8 +212,7 @@ public class comment
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            itLib.db.comment? tb = JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<itLib.db.comment>(mycontent);
                         }
                     }
                 }
@@ -249,15 +242,15 @@ public class comment
             itLib.db.ticket? tempTicket = await ticket.api.getData.byId(tComment.ticketId, authStr);
             // Looks up the ticket's author by e-mail. That author's clientId decides which
             // client's admins are notified below.
-            cybetix.client.db.clientUser? tb1 = await cybetix.client.func.clientUser.api.getData.byEmail(tempTicket.email, authStr);
+            cybetix.client.db.clientUser? ticketAuthor = await cybetix.client.func.clientUser.api.getData.byEmail(tempTicket.email, authStr);
 
             Int64 tClientId = 0;
-            if (tb1 != null)
+            if (ticketAuthor != null)
             {
-                tClientId = tb1.clientId;
+                tClientId = ticketAuthor.clientId;
             }
             // When the author matches no client user, the fixed client id 6 is used.
-            if(tb1 == null)
+            if(ticketAuthor == null)
             {
                 tClientId = 6;//Свои
             }
@@ -328,7 +321,7 @@ public class comment
             // ticketAdmin.clientUserId.
             foreach (var ticketAdmin in tCAL)
             {
-                var cUser2 = await cybetix.client.func.clientUser.api.getData.getClientUser(ticketAdmin.clientUserId, authStr);
+                var adminUser = await cybetix.client.func.clientUser.api.getData.getClientUser(ticketAdmin.clientUserId, authStr);
                 var clientUserSettings = await cybetix.client.func.clientUserSetting.api.getData.byId(ticketAdmin.clientUserId, authStr);
                 if (clientUserSettings != null)
                 {
@@ -379,7 +372,7 @@ public class comment
                             comment = "message pushed to query",
                             sended = false,
                             userId = userId,
-                            address = cUser2.email,
+                            address = adminUser.email,
                             addressName = "User",
                             valueUseHTML = false,
                             sendByITSystem = true,
@@ -417,10 +410,10 @@ public class comment
             // client user, userId2 stays 1 and the mail is still queued.
             if (tempTicket.email != "" && tempTicket.email != null)
             {
-                cybetix.client.db.clientUser? tb2 = await cybetix.client.func.clientUser.api.getData.byEmail(tempTicket.email, authStr);
-                if (tb2 != null)
+                cybetix.client.db.clientUser? ticketAuthor2 = await cybetix.client.func.clientUser.api.getData.byEmail(tempTicket.email, authStr);
+                if (ticketAuthor2 != null)
                 {
-                    userId2 = tb2.Id;
+                    userId2 = ticketAuthor2.Id;
                 }
                 await cybetix.mail.func.msgQuery.api.putData.putNewAsync(new cybetix.mail.db.msgQuery()
                 {
@@ -526,12 +519,12 @@ public class comment
         }
 
         /// <summary>
-        /// Filters on the ticketId column, so incManOrderId is matched against ticket ids.
+        /// Filters on the ticketId column, so incTicketId is matched against ticket ids.
         /// </summary>
-        public static async Task<List<itLib.db.comment>> byManOrderId(Int64 incManOrderId)
+        public static async Task<List<itLib.db.comment>> byManOrderId(Int64 incTicketId)
         {
             var db = new itLib.model();
-            return await db.comments.Where(w => w.ticketId == incManOrderId).ToListAsync();
+            return await db.comments.Where(w => w.ticketId == incTicketId).ToListAsync();
         }
     }
 

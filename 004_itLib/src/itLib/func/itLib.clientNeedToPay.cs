@@ -52,10 +52,10 @@ namespace itLib.func
                         // JSON throws into the catch below, which turns it into a null result.
                         if (s != null) return JsonConvert.DeserializeObject<global::itLib.db.clientNeedToPay>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     // Null here means the call failed, and the error details went only to the
                     // console.
@@ -78,10 +78,10 @@ namespace itLib.func
                         if (s != null)
                             return JsonConvert.DeserializeObject<List<global::itLib.db.clientNeedToPay>>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -102,10 +102,10 @@ namespace itLib.func
                         if (s != null)
                             return JsonConvert.DeserializeObject<List<global::itLib.db.clientNeedToPay>>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -126,10 +126,10 @@ namespace itLib.func
                         if (s != null)
                             return JsonConvert.DeserializeObject<List<global::itLib.db.clientNeedToPay>>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -203,10 +203,10 @@ namespace itLib.func
 
                         if (s != null) return JsonConvert.DeserializeObject<global::itLib.db.clientNeedToPay>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }

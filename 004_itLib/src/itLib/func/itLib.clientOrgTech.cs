@@ -52,10 +52,10 @@ namespace itLib.func
 
                         if (s != null) return JsonConvert.DeserializeObject<global::itLib.db.clientOrgTech>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -75,10 +75,10 @@ namespace itLib.func
                         if (s != null)
                             return JsonConvert.DeserializeObject<List<global::itLib.db.clientOrgTech>>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -98,10 +98,10 @@ namespace itLib.func
                         if (s != null)
                             return JsonConvert.DeserializeObject<List<global::itLib.db.clientOrgTech>>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -121,10 +121,10 @@ namespace itLib.func
                         if (s != null)
                             return JsonConvert.DeserializeObject<List<global::itLib.db.clientOrgTech>>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -196,10 +196,10 @@ namespace itLib.func
 
                         if (s != null) return JsonConvert.DeserializeObject<global::itLib.db.clientOrgTech>(s);
                     }
-                    catch (Exception rr)
+                    catch (Exception ex)
                     {
                         Console.WriteLine("Exception Hit------------");
-                        Console.WriteLine(rr);
+                        Console.WriteLine(ex);
                     }
                     return null;
                 }
@@ -289,36 +289,36 @@ namespace itLib.func
                 try
                 {
                     List<ComboboxItem> outList = new List<ComboboxItem>();
-                    var rr = await clientOrgTech.api.getData.all(authString);
+                    var records = await clientOrgTech.api.getData.all(authString);
 
                     // This early return leaves out the blank leading item that the normal path
                     // adds.
-                    if (rr == null)
+                    if (records == null)
                         return outList;
 
-                    foreach (var q in rr)
+                    foreach (var record in records)
                     {
                         // An item is added only when no existing item's Value compares equal to
                         // this type with ==, so later records of the same type are skipped.
-                        if (outList.Where(w => w.Value == q.type).Count() == 0)
+                        if (outList.Where(w => w.Value == record.type).Count() == 0)
                         {
-                            ComboboxItem s = new ComboboxItem();
-                            s.ID = q.Id;
-                            s.Value = q.type;
-                            outList.Add(s);
+                            ComboboxItem item = new ComboboxItem();
+                            item.ID = record.Id;
+                            item.Value = record.type;
+                            outList.Add(item);
                         }
                     }
                     // Sorting happens before the blank item is inserted, so the blank entry stays
                     // first however the values compare.
-                    var s2 = outList.OrderBy(O => O.Value);
-                    outList = s2.Select(s => s).ToList();
+                    var sorted = outList.OrderBy(O => O.Value);
+                    outList = sorted.Select(s => s).ToList();
 
                     // For fetched types Router and Printer the final list is blank, Printer,
                     // Router, with the blank entry at index 0.
-                    ComboboxItem q2 = new ComboboxItem();
-                    q2.ID = "0";
-                    q2.Value = "";
-                    outList.Insert(0, q2);
+                    ComboboxItem blankItem = new ComboboxItem();
+                    blankItem.ID = "0";
+                    blankItem.Value = "";
+                    outList.Insert(0, blankItem);
 
                     return outList;
                 }

@@ -42,8 +42,7 @@ public class mainWH
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            itInventWH.db.mainWH? tb = JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
                         }
                     }
                 }
@@ -67,8 +66,7 @@ public class mainWH
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            List<itInventWH.db.mainWH>? tb = JsonConvert.DeserializeObject<List<itInventWH.db.mainWH>>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<List<itInventWH.db.mainWH>>(mycontent);
                         }
                     }
                 }
@@ -97,8 +95,7 @@ public class mainWH
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            List<itInventWH.db.mainWH>? tb = JsonConvert.DeserializeObject<List<itInventWH.db.mainWH>>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<List<itInventWH.db.mainWH>>(mycontent);
                         }
                     }
                 }
@@ -126,8 +123,7 @@ public class mainWH
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            List<itInventWH.db.mainWH>? tb = JsonConvert.DeserializeObject<List<itInventWH.db.mainWH>>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<List<itInventWH.db.mainWH>>(mycontent);
                         }
                     }
                 }
@@ -159,8 +155,7 @@ public class mainWH
                     string mycontent = await content.ReadAsStringAsync();
                     if (mycontent != null)
                     {
-                        itInventWH.db.mainWH? tb = JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
-                        return tb;
+                        return JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
                     }
                 }
                 return null;
@@ -180,8 +175,7 @@ public class mainWH
                     string mycontent = await content.ReadAsStringAsync();
                     if (mycontent != null)
                     {
-                        itInventWH.db.mainWH? tb = JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
-                        return tb;
+                        return JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
                     }
                 }
                 return null;
@@ -205,8 +199,7 @@ public class mainWH
                         string mycontent = await content.ReadAsStringAsync();
                         if (mycontent != null)
                         {
-                            itInventWH.db.mainWH? tb = JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
-                            return tb;
+                            return JsonConvert.DeserializeObject<itInventWH.db.mainWH>(mycontent);
                         }
                     }
                 }

@@ -44,11 +44,10 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/byId/" + Convert.ToString(id) + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
                         // The status code is never inspected; whatever body comes back is parsed,
                         // and a body that is not valid JSON for the type throws into the catch
                         // below.
-                        using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -78,8 +77,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -109,8 +107,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/take100/" + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -140,12 +137,11 @@ namespace itLib.func
             {
                 public static async Task<itInvent.db.orgTechnic?> putNewAsync(itInvent.db.orgTechnic inc, string authString)
                 {
-                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/new/" + inc + "," + authString;
                     // The body is serialized by System.Text.Json via PostAsJsonAsync while the
                     // reply is parsed with Newtonsoft, so a property has to map the same way under
                     // both serializers to round-trip.
-                    HttpResponseMessage response = await httpClient.PostAsJsonAsync(apiQuery, inc);
+                    HttpResponseMessage response = await sharedHttpClient.PostAsJsonAsync(apiQuery, inc);
                     using (HttpContent content = response.Content)
                     {
                         string result = await content.ReadAsStringAsync(); ;
@@ -168,9 +164,8 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itInvent.db.orgTechnic?> putModifyAsync(itInvent.db.orgTechnic inc, string authString)
                 {
-                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/modify/" + inc + "," + authString;
-                    HttpResponseMessage response = await httpClient.PutAsJsonAsync(apiQuery, inc);
+                    HttpResponseMessage response = await sharedHttpClient.PutAsJsonAsync(apiQuery, inc);
                     using (HttpContent content = response.Content)
                     {
                         string result = await content.ReadAsStringAsync(); ;
@@ -194,11 +189,10 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itInvent.db.orgTechnic?> init(long inc, string authString)
                 {
-                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnic/delete/byId/" + Convert.ToString(inc) + "," + authString;
                     try
                     {
-                        using (HttpResponseMessage response = await httpClient.DeleteAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.DeleteAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -249,8 +243,7 @@ namespace itLib.func
             private static List<itInvent.db.orgTechnic> all()
             {
                 var db = new itInvent.model();
-                var query = db.orgTechnics.ToList();
-                return query;
+                return db.orgTechnics.ToList();
             }
             public static async Task<List<itInvent.db.orgTechnic>> allAsync()
             {
@@ -262,15 +255,13 @@ namespace itLib.func
                 // Sorting by Id descending then taking 100 yields the 100 highest Ids, for example
                 // 250 down to 151 when Ids run 1 to 250; a table with fewer rows gives a shorter
                 // list.
-                var query = await db.orgTechnics.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
-                return query;
+                return await db.orgTechnics.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
             }
             public static itInvent.db.orgTechnic? byId(long incId)
             {
                 var db = new itInvent.model();
                 // FirstOrDefault returns null when no row has that Id.
-                var query = db.orgTechnics.Where(w => w.Id == incId).FirstOrDefault();
-                return query;
+                return db.orgTechnics.Where(w => w.Id == incId).FirstOrDefault();
             }
             public static async Task<itInvent.db.orgTechnic?> byIdAsync(long incId)
             {

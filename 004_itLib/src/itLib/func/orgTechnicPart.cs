@@ -35,10 +35,9 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/byId/" + Convert.ToString(id) + "," + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
                         // The HTTP status is not checked; the body is parsed whatever it holds,
                         // and JSON that does not parse lands in the catch.
-                        using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -68,8 +67,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/all/" + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -99,8 +97,7 @@ namespace itLib.func
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/take100/" + authString;
                     try
                     {
-                        HttpClient httpClient = sharedHttpClient;
-                        using (HttpResponseMessage response = await httpClient.GetAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.GetAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -130,11 +127,10 @@ namespace itLib.func
             {
                 public static async Task<itInvent.db.orgTechnicPart?> putNewAsync(itInvent.db.orgTechnicPart inc, string authString)
                 {
-                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/new/" + inc + "," + authString;
                     // The request body is written by System.Text.Json while the reply is read by
                     // Newtonsoft, so the part type has to map the same way under both.
-                    HttpResponseMessage response = await httpClient.PostAsJsonAsync(apiQuery, inc);
+                    HttpResponseMessage response = await sharedHttpClient.PostAsJsonAsync(apiQuery, inc);
                     using (HttpContent content = response.Content)
                     {
                         string result = await content.ReadAsStringAsync(); ;
@@ -153,10 +149,9 @@ namespace itLib.func
                 }
                 public static async Task<itInvent.db.orgTechnicPart?> putModifyAsync(itInvent.db.orgTechnicPart inc, string authString)
                 {
-                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/modify/" + inc + "," + authString;
                     // Same as putNewAsync but with HTTP PUT on the modify path.
-                    HttpResponseMessage response = await httpClient.PutAsJsonAsync(apiQuery, inc);
+                    HttpResponseMessage response = await sharedHttpClient.PutAsJsonAsync(apiQuery, inc);
                     using (HttpContent content = response.Content)
                     {
                         string result = await content.ReadAsStringAsync(); ;
@@ -180,11 +175,10 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itInvent.db.orgTechnicPart?> init(long inc, string authString)
                 {
-                    HttpClient httpClient = sharedHttpClient;
                     string apiQuery = globalConst.apiSrvCurrent() + "/api/orgTechnicPart/delete/byId/" + Convert.ToString(inc) + "," + authString;
                     try
                     {
-                        using (HttpResponseMessage response = await httpClient.DeleteAsync(apiQuery))
+                        using (HttpResponseMessage response = await sharedHttpClient.DeleteAsync(apiQuery))
                         using (HttpContent content = response.Content)
                         {
                             string result = await content.ReadAsStringAsync();
@@ -235,8 +229,7 @@ namespace itLib.func
             private static List<itInvent.db.orgTechnicPart> all()
             {
                 using var db = new itInvent.model();
-                var query = db.orgTechnicParts.ToList();
-                return query;
+                return db.orgTechnicParts.ToList();
             }
             public static async Task<List<itInvent.db.orgTechnicPart>> allAsync()
             {
@@ -246,15 +239,13 @@ namespace itLib.func
             {
                 using var db = new itInvent.model();
                 // Highest 100 Ids first; with Ids 1 to 40 all 40 come back, ordered 40 down to 1.
-                var query = await db.orgTechnicParts.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
-                return query;
+                return await db.orgTechnicParts.OrderByDescending(ob => ob.Id).Take(100).ToListAsync();
             }
             public static itInvent.db.orgTechnicPart? byId(long incId)
             {
                 using var db = new itInvent.model();
                 // Null when no part has that Id.
-                var query = db.orgTechnicParts.Where(w => w.Id == incId).FirstOrDefault();
-                return query;
+                return db.orgTechnicParts.Where(w => w.Id == incId).FirstOrDefault();
             }
             public static async Task<itInvent.db.orgTechnicPart?> byIdAsync(long incId)
             {

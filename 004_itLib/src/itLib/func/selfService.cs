@@ -29,8 +29,8 @@ namespace itLib.func
 					string req = globalConst.apiSrvCurrent() + "/api/selfService/byId/" + id.ToString() + "," + authString;
 					try
 					{
-						HttpClient newReqiest = new HttpClient();
-						using (HttpResponseMessage res = await newReqiest.GetAsync(req))
+						HttpClient httpClient = new HttpClient();
+						using (HttpResponseMessage res = await httpClient.GetAsync(req))
 						using (HttpContent content = res.Content)
 						{
 							// The body is read whatever the status code. If the body is not valid
@@ -55,8 +55,8 @@ namespace itLib.func
 					string req = globalConst.apiSrvCurrent() + "/api/selfService/byClientId/" + id.ToString() + "," + authString;
 					try
 					{
-						HttpClient newReqiest = new HttpClient();
-						using (HttpResponseMessage res = await newReqiest.GetAsync(req))
+						HttpClient httpClient = new HttpClient();
+						using (HttpResponseMessage res = await httpClient.GetAsync(req))
 						using (HttpContent content = res.Content)
 						{
 							string data = await content.ReadAsStringAsync();
@@ -77,8 +77,8 @@ namespace itLib.func
 					string req = globalConst.apiSrvCurrent() + "/api/selfService/all/" + authString;
 					try
 					{
-						HttpClient newReqiest = new HttpClient();
-						using (HttpResponseMessage res = await newReqiest.GetAsync(req))
+						HttpClient httpClient = new HttpClient();
+						using (HttpResponseMessage res = await httpClient.GetAsync(req))
 						using (HttpContent content = res.Content)
 						{
 							string data = await content.ReadAsStringAsync();
@@ -100,8 +100,8 @@ namespace itLib.func
 					string req = globalConst.apiSrvCurrent() + "/api/selfService/take100/" + authString;
 					try
 					{
-						HttpClient newReqiest = new HttpClient();
-						using (HttpResponseMessage res = await newReqiest.GetAsync(req))
+						HttpClient httpClient = new HttpClient();
+						using (HttpResponseMessage res = await httpClient.GetAsync(req))
 						using (HttpContent content = res.Content)
 						{
 							string data = await content.ReadAsStringAsync();
@@ -128,11 +128,11 @@ namespace itLib.func
 				/// </summary>
 				public static async Task<db.selfService> putNewAsync(db.selfService inc, string authString)
 				{
-					HttpClient newReqiest = new HttpClient();
+					HttpClient httpClient = new HttpClient();
 					string req = globalConst.apiSrvCurrent() + "/api/selfService/new/" + inc?.ToString() + "," + authString;
-					var put = await newReqiest.PostAsJsonAsync(req, inc);
+					var response = await httpClient.PostAsJsonAsync(req, inc);
 
-					using (HttpContent content = put.Content)
+					using (HttpContent content = response.Content)
 					{
 						string data = await content.ReadAsStringAsync();
 						if (data != null)
@@ -148,11 +148,11 @@ namespace itLib.func
 				/// </summary>
 				public static async Task<db.selfService> putModifyAsync(db.selfService inc, string authString)
 				{
-					HttpClient newReqiest = new HttpClient();
+					HttpClient httpClient = new HttpClient();
 					string req = globalConst.apiSrvCurrent() + "/api/selfService/modify/" + inc?.ToString() + "," + authString;
-					var put = await newReqiest.PutAsJsonAsync(req, inc);
+					var response = await httpClient.PutAsJsonAsync(req, inc);
 
-					using (HttpContent content = put.Content)
+					using (HttpContent content = response.Content)
 					{
 						string data = await content.ReadAsStringAsync();
 						if (data != null)
@@ -167,14 +167,14 @@ namespace itLib.func
 			{
 				public static async Task<db.selfService>? init(long inc, string authString)
 				{
-					HttpClient newReqiest = new HttpClient();
+					HttpClient httpClient = new HttpClient();
 					// The route nests byId under delete and uses the same id-comma-auth segment.
 					// The reply is parsed as the record.
 					string req = globalConst.apiSrvCurrent() + "/api/selfService/delete/byId/" + inc.ToString() + "," + authString;
 
 					try
 					{
-						using (HttpResponseMessage res = await newReqiest.DeleteAsync(req))
+						using (HttpResponseMessage res = await httpClient.DeleteAsync(req))
 						using (HttpContent content = res.Content)
 						{
 							string data = await content.ReadAsStringAsync();

@@ -46,23 +46,23 @@ namespace itLib.func
                 {
                     // Id and auth string share one path segment, split by a comma. For id 42 and
                     // auth string k, the path ends in /api/ticket/42,k.
-                    var t = globalConst.apiSrvCurrent() + "/api/ticket/" + id.ToString() + "," + authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/ticket/" + id.ToString() + "," + authString;
                     try
                     {
                         // GetAsync does not throw on an error status code, so an error response
                         // body is still read. If that body is not a ticket list, the parse throws
                         // and the catch below returns null.
-                        using var u = new HttpClient();
-                        using (var r = await u.GetAsync(t))
+                        using var httpClient = new HttpClient();
+                        using (var response = await httpClient.GetAsync(url))
                         {
-                            using (var c = r.Content)
+                            using (var content = response.Content)
                             {
-                                var x = await c.ReadAsStringAsync();
-                                if (x != null)
+                                var body = await content.ReadAsStringAsync();
+                                if (body != null)
                                 {
                                     // A body that parses as JSON but is not a list of db.ticket
                                     // throws here and falls through to the catch.
-                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(x);
+                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(body);
                                     return ticketList;
                                 }
                             }
@@ -86,18 +86,18 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<db.ticket>?> allNotClosed(string authString)
                 {
-                    var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/notClosed/" + authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/notClosed/" + authString;
                     try
                     {
-                        using var u = new HttpClient();
-                        using (var r = await u.GetAsync(t))
+                        using var httpClient = new HttpClient();
+                        using (var response = await httpClient.GetAsync(url))
                         {
-                            using (var c = r.Content)
+                            using (var content = response.Content)
                             {
-                                var x = await c.ReadAsStringAsync();
-                                if (x != null)
+                                var body = await content.ReadAsStringAsync();
+                                if (body != null)
                                 {
-                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(x);
+                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(body);
                                     return ticketList;
                                 }
                             }
@@ -117,18 +117,18 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<db.ticket>?> allClosed(string authString)
                 {
-                    var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/closed/" + authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/closed/" + authString;
                     try
                     {
-                        using var u = new HttpClient();
-                        using (var r = await u.GetAsync(t))
+                        using var httpClient = new HttpClient();
+                        using (var response = await httpClient.GetAsync(url))
                         {
-                            using (var c = r.Content)
+                            using (var content = response.Content)
                             {
-                                var x = await c.ReadAsStringAsync();
-                                if (x != null)
+                                var body = await content.ReadAsStringAsync();
+                                if (body != null)
                                 {
-                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(x);
+                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(body);
                                     return ticketList;
                                 }
                             }
@@ -148,18 +148,18 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<db.ticket>?> allByUserNotClosed(string incMail, string authString)
                 {
-                    var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byUser/notClosed/" + incMail + "," + authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byUser/notClosed/" + incMail + "," + authString;
                     try
                     {
-                        using var u = new HttpClient();
-                        using (var r = await u.GetAsync(t))
+                        using var httpClient = new HttpClient();
+                        using (var response = await httpClient.GetAsync(url))
                         {
-                            using (var c = r.Content)
+                            using (var content = response.Content)
                             {
-                                var x = await c.ReadAsStringAsync();
-                                if (x != null)
+                                var body = await content.ReadAsStringAsync();
+                                if (body != null)
                                 {
-                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(x);
+                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(body);
                                     return ticketList;
                                 }
                             }
@@ -179,18 +179,18 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<List<db.ticket>?> allByUserClosed(string incMail, string authString)
                 {
-                    var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byUser/closed/" + incMail + "," + authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byUser/closed/" + incMail + "," + authString;
                     try
                     {
-                        using var u = new HttpClient();
-                        using (var r = await u.GetAsync(t))
+                        using var httpClient = new HttpClient();
+                        using (var response = await httpClient.GetAsync(url))
                         {
-                            using (var c = r.Content)
+                            using (var content = response.Content)
                             {
-                                var x = await c.ReadAsStringAsync();
-                                if (x != null)
+                                var body = await content.ReadAsStringAsync();
+                                if (body != null)
                                 {
-                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(x);
+                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(body);
                                     return ticketList;
                                 }
                             }
@@ -210,18 +210,18 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.ticket?> byId(long id, string authString)
                 {
-                    var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/" + id.ToString() + "," + authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/" + id.ToString() + "," + authString;
                     try
                     {
-                        using var u = new HttpClient();
-                        using (var r = await u.GetAsync(t))
+                        using var httpClient = new HttpClient();
+                        using (var response = await httpClient.GetAsync(url))
                         {
-                            using (var c = r.Content)
+                            using (var content = response.Content)
                             {
-                                var x = await c.ReadAsStringAsync();
-                                if (x != null)
+                                var body = await content.ReadAsStringAsync();
+                                if (body != null)
                                 {
-                                    db.ticket itObject = JsonConvert.DeserializeObject<db.ticket>(x);
+                                    db.ticket itObject = JsonConvert.DeserializeObject<db.ticket>(body);
                                     return itObject;
                                 }
                             }
@@ -244,18 +244,18 @@ namespace itLib.func
                     // The "O" format writes the full ISO 8601 round-trip form, with fractional
                     // seconds and, where the kind is set, an offset. Its colons and dots therefore
                     // go straight into the URL path before the comma and auth string.
-                    var t = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byDate/closed/" + incDate.ToString("O") + "," + authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/all/byDate/closed/" + incDate.ToString("O") + "," + authString;
                     try
                     {
-                        using var u = new HttpClient();
-                        using (var r = await u.GetAsync(t))
+                        using var httpClient = new HttpClient();
+                        using (var response = await httpClient.GetAsync(url))
                         {
-                            using (var c = r.Content)
+                            using (var content = response.Content)
                             {
-                                var x = await c.ReadAsStringAsync();
-                                if (x != null)
+                                var body = await content.ReadAsStringAsync();
+                                if (body != null)
                                 {
-                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(x);
+                                    List<db.ticket> ticketList = JsonConvert.DeserializeObject<List<db.ticket>>(body);
                                     return ticketList;
                                 }
                             }
@@ -284,20 +284,20 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.ticket?> putNew(db.ticket inc, string authString)
                 {
-                    using var u = new HttpClient();
+                    using var httpClient = new HttpClient();
                     // The ticket's ToString() text is placed in the path ahead of the auth string,
                     // and the same ticket is also sent as the JSON body.
-                    var m = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/new/" + inc?.ToString()+","+authString;
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/new/" + inc?.ToString()+","+authString;
                     // The body is written with System.Text.Json, while the reply is read with
                     // Newtonsoft.Json below. The db.ticket shape must therefore survive both
                     // serializers.
-                    using var r = await u.PostAsJsonAsync(m, inc);
-                    using (var z = r.Content)
+                    using var response = await httpClient.PostAsJsonAsync(url, inc);
+                    using (var content = response.Content)
                     {
-                        var d = await z.ReadAsStringAsync();
-                        if (d != null)
+                        var body = await content.ReadAsStringAsync();
+                        if (body != null)
                         {
-                            db.ticket? tTicket = JsonConvert.DeserializeObject<db.ticket>(d);
+                            db.ticket? tTicket = JsonConvert.DeserializeObject<db.ticket>(body);
                             return tTicket;
                         }
                     }
@@ -309,15 +309,15 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<db.ticket?> putModifyAsync(db.ticket inc, string authString)
                 {
-                    using var u = new HttpClient();
-                    var m = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/modify/" + inc?.ToString()+","+authString;
-                    using var r = await u.PutAsJsonAsync(m, inc);
-                    using (var z = r.Content)
+                    using var httpClient = new HttpClient();
+                    var url = globalConst.apiSrvCurrent() + "/api/itSystem/ticket/modify/" + inc?.ToString()+","+authString;
+                    using var response = await httpClient.PutAsJsonAsync(url, inc);
+                    using (var content = response.Content)
                     {
-                        var d = await z.ReadAsStringAsync();
-                        if (d != null)
+                        var body = await content.ReadAsStringAsync();
+                        if (body != null)
                         {
-                            db.ticket? tTicket = JsonConvert.DeserializeObject<db.ticket>(d);
+                            db.ticket? tTicket = JsonConvert.DeserializeObject<db.ticket>(body);
 
                             return tTicket;
                         }
@@ -348,7 +348,7 @@ namespace itLib.func
                         if (tCUS.notificatonEmail)
                         {
                             // The mail body is the ticket text followed by the shared itTicket
-                            // signature, turned into bytes by ow.tools.transformation.GetBytes
+                            // signature, turned into bytes by cybetix.tools.transformation.GetBytes
                             // rather than by add.GetBytes.
                             Byte[] TB = cybetix.tools.transformation.GetBytes(currentPickedTicket.text + cybetix.mail.func.itTicket.globalSign);
                             string tMsq = "Ваша заявка номер: " + currentPickedTicket.Id + ". Закрыта.";
@@ -810,8 +810,7 @@ namespace itLib.func
                     // therefore returns an empty list in that case.
                     if (t == null)                      //added for autoLauch when IT is not avelable
                     {                                   //for User mode
-                        var tt = new List<db.ticket>();
-                        return tt;
+                        return new List<db.ticket>();
                     }
                     return t;
                 }

@@ -42,8 +42,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/ticket/file/byTicketId/{id},{authString}";
                     try
                     {
-                        HttpClient httpClient = sharedClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             // The body is read whatever the status code is. An error reply that is
@@ -73,8 +72,7 @@ namespace itLib.func
                     string url = globalConst.apiSrvCurrent() + $"/api/ticket/file/byId/{id},{authString}";
                     try
                     {
-                        HttpClient httpClient = sharedClient;
-                        using (HttpResponseMessage res = await httpClient.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -103,9 +101,8 @@ namespace itLib.func
                 /// </summary>
                 public static async Task<itLib.db.ticketFile> putNew(itLib.db.ticketFile inc, string authString)
                 {
-                    HttpClient httpClient = sharedClient;
                     string url = globalConst.apiSrvCurrent() + $"/api/itSystem/ticket/file/new/{inc?.ToString()},{authString}";
-                    HttpResponseMessage res = await httpClient.PostAsJsonAsync(url, inc);
+                    HttpResponseMessage res = await sharedClient.PostAsJsonAsync(url, inc);
                     using (HttpContent content = res.Content)
                     {
                         string data = await content.ReadAsStringAsync();
