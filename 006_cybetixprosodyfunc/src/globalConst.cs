@@ -12,14 +12,14 @@ public class globalConst
     
     public static string apiSrvCurrent()
     {
-        string asw = "";
+        string result = "";
         HttpWebRequest req = (HttpWebRequest)WebRequest.Create(apiProdSrvCheckLink2);
         req.AllowAutoRedirect = false;
         req.Method = "HEAD";
         try
         {
             req.GetResponse().Dispose();
-            asw = apiProdSrv02;
+            result = apiProdSrv02;
         }
         catch (WebException ex)
         {
@@ -29,13 +29,13 @@ public class globalConst
             try
             {
                 req.GetResponse().Dispose();
-                asw = apiProdSrv01;
+                result = apiProdSrv01;
             }
             catch (WebException)
             {
             }
         }
 
-        return asw;
+        return result;
     }
 }

@@ -20,16 +20,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<db.messUser>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<db.messUser>(data);
                             }
                         }
                     }
@@ -43,23 +41,21 @@ public class messUser
                 return null;            
             }
 
-            public static async Task<db.messUser?> byLogin(string id, string authString)
+            public static async Task<db.messUser?> byLogin(string login, string authString)
             {
                 string calledUrl = globalConst.apiSrvCurrent() + "/api/messUser/byLogin/" + 
-                                   id + "," + authString;
+                                   login + "," + authString;
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<db.messUser>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<db.messUser>(data);
                             }
                         }
                     }
@@ -79,16 +75,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<List<db.messUser>>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<List<db.messUser>>(data);
                             }
                         }
                     }
@@ -108,16 +102,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<List<db.messUser>>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<List<db.messUser>>(data);
                             }
                         }
                     }
@@ -137,16 +129,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<List<db.messUser>>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<List<db.messUser>>(data);
                             }
                         }
                     }
@@ -166,16 +156,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<List<db.messUser>>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<List<db.messUser>>(data);
                             }
                         }
                     }
@@ -196,16 +184,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<List<db.messUser>>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<List<db.messUser>>(data);
                             }
                         }
                     }
@@ -226,16 +212,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<List<db.messUser>>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<List<db.messUser>>(data);
                             }
                         }
                     }
@@ -256,16 +240,14 @@ public class messUser
                 
                 try
                 {
-                    var httpClient = sharedHttpClient;
-                    using (var res = await httpClient.GetAsync(calledUrl))
+                    using (var res = await sharedHttpClient.GetAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<List<db.messUser>>(data);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<List<db.messUser>>(data);
                             }
                         }
                     }
@@ -284,17 +266,15 @@ public class messUser
         {
             public static async Task<db.messUser?> putNewAsync(db.messUser inc, string authString)
             {
-                HttpClient httpClient = sharedHttpClient;
                 var urlString = globalConst.apiSrvCurrent() + "/api/messUser/new/" + inc?.ToString() + "," + authString;
                 
-                using HttpResponseMessage response = await httpClient.PostAsJsonAsync<db.messUser?>(urlString, inc);
+                using HttpResponseMessage response = await sharedHttpClient.PostAsJsonAsync<db.messUser?>(urlString, inc);
                 using (HttpContent content = response.Content)
                 {
                     var data = await content.ReadAsStringAsync();
                     if (data != null)
                     {
-                        var elm2 = JsonConvert.DeserializeObject<db.messUser>(data);
-                        return elm2;
+                        return JsonConvert.DeserializeObject<db.messUser>(data);
                     }
                 }
 
@@ -303,17 +283,15 @@ public class messUser
             
             public static async Task<db.messUser?> putModifyAsync(db.messUser inc,  string authString)
             {
-                HttpClient httpClient = sharedHttpClient;
                 var urlString = globalConst.apiSrvCurrent() + "/api/messUser/modify/" + inc?.ToString() + "," + authString;
                 
-                using HttpResponseMessage response = await httpClient.PutAsJsonAsync<db.messUser?>(urlString, inc);
+                using HttpResponseMessage response = await sharedHttpClient.PutAsJsonAsync<db.messUser?>(urlString, inc);
                 using (HttpContent content = response.Content)
                 {
                     var data = await content.ReadAsStringAsync();
                     if (data != null)
                     {
-                        var elm2 = JsonConvert.DeserializeObject<db.messUser>(data);
-                        return elm2;
+                        return JsonConvert.DeserializeObject<db.messUser>(data);
                     }
                 }
 
@@ -325,21 +303,19 @@ public class messUser
         {
             public static async Task<db.messUser?> init(long inc, string authString)
             {
-                var httpClient = sharedHttpClient;
                 var calledUrl = globalConst.apiSrvCurrent() + "/api/messUser/delete/byId/" + 
                                 inc.ToString() + "," + authString;
                 
                 try
                 {
-                    using (var res = await httpClient.DeleteAsync(calledUrl))
+                    using (var res = await sharedHttpClient.DeleteAsync(calledUrl))
                     {
                         using (var content = res.Content)
                         {
-                            var dt = await content.ReadAsStringAsync();
-                            if (dt != null)
+                            var data = await content.ReadAsStringAsync();
+                            if (data != null)
                             {
-                                var elm2 = JsonConvert.DeserializeObject<db.messUser>(dt);
-                                return elm2;
+                                return JsonConvert.DeserializeObject<db.messUser>(data);
                             }
                         }
                     }
