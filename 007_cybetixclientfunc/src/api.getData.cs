@@ -32,9 +32,8 @@ namespace cybetix.client.func
 					// The id and the auth token share the last path segment, joined by a comma.
 					try
 					{
-						HttpClient client = sharedClient;
 
-						using (HttpResponseMessage res = await client.GetAsync(INC))
+						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{
 							// The body is parsed whatever the status code; a reply that is not
@@ -70,9 +69,8 @@ namespace cybetix.client.func
 					// the body is read as a JSON array.
 					try
 					{
-						HttpClient client = sharedClient;
 
-						using (HttpResponseMessage res = await client.GetAsync(INC))
+						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{
 							string data = await content.ReadAsStringAsync();
@@ -103,9 +101,8 @@ namespace cybetix.client.func
 					string INC = $"{await pLib.globalConst.apiSrvCurrent(true) }/api/client/workGroup/all/byClientUserId/{id},{authString}";
 					try
 					{
-						HttpClient client = sharedClient;
 
-						using (HttpResponseMessage res = await client.GetAsync(INC))
+						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{
 							string data = await content.ReadAsStringAsync();
@@ -138,9 +135,8 @@ namespace cybetix.client.func
 					// Lists the groups for one client id; a failure yields null as above.
 					try
 					{
-						HttpClient client = sharedClient;
 
-						using (HttpResponseMessage res = await client.GetAsync(INC))
+						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{
 							string data = await content.ReadAsStringAsync();

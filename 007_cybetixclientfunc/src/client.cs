@@ -38,8 +38,7 @@ namespace cybetix.client.func {
                 public static async Task<List<db.client>> all(string authString) {
                     string url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/all/" + authString;
                     try {
-                        HttpClient httpClient = sharedHttp;
-                        using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        using HttpResponseMessage res = await sharedHttp.GetAsync(url);
                         await Task.Delay(300);
                         using HttpContent content = res.Content;
                         var data = await content.ReadAsStringAsync();
@@ -61,8 +60,7 @@ namespace cybetix.client.func {
                     string url;
                     url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/byName/" + Uri.EscapeDataString(name) + "," + authString;
                     try {
-                        HttpClient httpClient = sharedHttp;
-                        using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        using HttpResponseMessage res = await sharedHttp.GetAsync(url);
                         await Task.Delay(300);
                         using HttpContent content = res.Content;
                         var data = await content.ReadAsStringAsync();
@@ -85,8 +83,7 @@ namespace cybetix.client.func {
                     string url;
                     url = await pLib.globalConst.apiSrvCurrent(true) + "/api/client/" + Id.ToString() + "," + authString;
                     try {
-                        HttpClient httpClient = sharedHttp;
-                        using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        using HttpResponseMessage res = await sharedHttp.GetAsync(url);
                         await Task.Delay(300);
                         using HttpContent content = res.Content;
                         var data = await content.ReadAsStringAsync();

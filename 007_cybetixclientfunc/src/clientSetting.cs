@@ -147,9 +147,8 @@ namespace cybetix.client.func {
             /// <param name="Inc"> Data </param>
             /// <returns></returns>
             public static void init(db.clientSetting Inc) {
-                var inc = Inc;
                 using clientModel db = new clientModel();
-                db.Entry(inc).State = EntityState.Modified;
+                db.Entry(Inc).State = EntityState.Modified;
                 db.SaveChanges();
                 return;
             }
@@ -168,18 +167,18 @@ namespace cybetix.client.func {
             /// Загрузка всех настроек клиента 
             /// </summary>
             public static List<db.clientSetting> all(long incClinetId) {
-                using var h = new clientModel();
-                if (h == null) return null;
+                using var context = new clientModel();
+                if (context == null) return null;
 
-                using var lcU = new clientModel();
-                if (lcU == null) return null;
+                using var usersDb = new clientModel();
+                if (usersDb == null) return null;
 
-                List<db.clientUser> fundLcU = lcU.clientUsers.Where(w => w.clientId == incClinetId).ToList();
+                List<db.clientUser> clientUsers = usersDb.clientUsers.Where(w => w.clientId == incClinetId).ToList();
 
                 List<db.clientSetting> inc = new List<db.clientSetting>();
 
-                foreach (var c in fundLcU) {
-                    var n = h.clientSettings.Where(w => w.Id == c.Id).FirstOrDefault();
+                foreach (var c in clientUsers) {
+                    var n = context.clientSettings.Where(w => w.Id == c.Id).FirstOrDefault();
                     if (n != null) inc.Add(n);
                 }
 
@@ -191,10 +190,10 @@ namespace cybetix.client.func {
             /// </summary>
             /// <param name="incId"> ID </param>
             public static db.clientSetting byId(long incId) {
-                using var h = new clientModel();
-                if (h == null) return null;
+                using var context = new clientModel();
+                if (context == null) return null;
 
-                var d = from w in h.clientSettings where w.Id == incId select w;
+                var d = from w in context.clientSettings where w.Id == incId select w;
                 return d.FirstOrDefault();
             }
             public static async Task<db.clientSetting> byIdAsync(long inc) {
@@ -253,14 +252,14 @@ namespace cybetix.client.func {
                 try {
                     List<ComboboxItem> inc = new List<ComboboxItem>();
 
-                    var cD = await client.api.getData.all(auth.currentUserWebApiAuthString);
+                    var clients = await client.api.getData.all(auth.currentUserWebApiAuthString);
                     foreach (var c in incData) {
                         ComboboxItem a = new ComboboxItem();
                         a.ID = c.Id;
-                        var cDS = cD.Where(w => w.Id == c.Id).FirstOrDefault();
-                        if (cDS == null) continue;
-                        a.Value = cDS.name;
-                        if (inc.Where(w => w.Value == cDS.name).FirstOrDefault() == null) {
+                        var matchedClient = clients.Where(w => w.Id == c.Id).FirstOrDefault();
+                        if (matchedClient == null) continue;
+                        a.Value = matchedClient.name;
+                        if (inc.Where(w => w.Value == matchedClient.name).FirstOrDefault() == null) {
                             inc.Add(a);
                         }
                     }

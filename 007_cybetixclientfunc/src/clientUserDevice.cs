@@ -320,15 +320,15 @@ namespace cybetix.client.func
             /// second without blocking the thread and then repeats the lookup, so with no reachable
             /// server or no registered device it keeps retrying every second.
             /// </summary>
-            public static async Task<cybetix.client.db.clientUserDevice> update(long incClienUsertId, string authStr)
+            public static async Task<cybetix.client.db.clientUserDevice> update(long incClientUserId, string authStr)
             {
-                cybetix.client.db.clientUserDevice tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClienUsertId, tools.pcguid.init.SimpleUid, authStr);
+                cybetix.client.db.clientUserDevice tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClientUserId, tools.pcguid.init.SimpleUid, authStr);
                 // null here means the request threw or the body was empty; an object with Id 0 is
                 // handled the same way below.
                 while (tItem == null || tItem.Id == 0)
                 {
                     await Task.Delay(1000);
-                    tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClienUsertId, tools.pcguid.init.SimpleUid, authStr);
+                    tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClientUserId, tools.pcguid.init.SimpleUid, authStr);
                 }
 
                 // DateTime.Now is local time, not UTC.
@@ -342,7 +342,7 @@ namespace cybetix.client.func
             /// record gets the current VNC state and time and is sent with PUT. In both branches
             /// the IP step uses the Id from the server's reply, so it must run after the save.
             /// </summary>
-            public static async Task<db.clientUserDevice> initNew(long incClienUsertId, int vncPort, string authStr)
+            public static async Task<db.clientUserDevice> initNew(long incClientUserId, int vncPort, string authStr)
             {
                 bool vncRunning = false;
                 // vncRunning becomes true when at least one process named tvnserver exists; a
@@ -358,7 +358,7 @@ namespace cybetix.client.func
                 }
 
                 // Unlike update, this lookup is not retried; its result is used as returned.
-                cybetix.client.db.clientUserDevice tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClienUsertId, tools.pcguid.init.SimpleUid, authStr);
+                cybetix.client.db.clientUserDevice tItem = await clientUserDevice.api.getData.byCUIdandGUID(incClientUserId, tools.pcguid.init.SimpleUid, authStr);
                 if (tItem == null)
                 {
                     return null;
@@ -368,7 +368,7 @@ namespace cybetix.client.func
                 // before posting.
                 if (tItem.Id == 0)
                 {
-                    tItem.clientUserId = incClienUsertId;
+                    tItem.clientUserId = incClientUserId;
                     tItem.dtAdded = DateTime.Now;
                     tItem.GUID = tools.pcguid.init.SimpleUid;
                     tItem.vncPort = vncPort;
@@ -438,10 +438,10 @@ namespace cybetix.client.func
             /// </summary>
             public static async Task<cybetix.client.db.clientUserDevice> initAsync(cybetix.client.db.clientUserDevice inc)
             {
-                cybetix.client.clientModel nForm = new();
+                cybetix.client.clientModel db = new();
                 inc.clientUser = null;
-                nForm.clientUserDevices.Add(inc);
-                await nForm.SaveChangesAsync();
+                db.clientUserDevices.Add(inc);
+                await db.SaveChangesAsync();
                 return inc;
             }
             /// <summary>
@@ -450,12 +450,12 @@ namespace cybetix.client.func
             /// </summary>
             public static cybetix.client.db.clientUserDevice init(cybetix.client.db.clientUserDevice inc)
             {
-                cybetix.client.clientModel nForm = new()
+                cybetix.client.clientModel db = new()
                 {
                     clientUserDevices = { inc }
                 };
 
-                nForm.SaveChanges();
+                db.SaveChanges();
                 return inc;
             }
         }
@@ -468,15 +468,15 @@ namespace cybetix.client.func
             /// </summary>
             public static async Task initAsync(cybetix.client.db.clientUserDevice Inc)
             {
-                cybetix.client.clientModel nForm = new();
-                nForm.clientUserDevices.Remove(Inc);
-                await nForm.SaveChangesAsync();
+                cybetix.client.clientModel db = new();
+                db.clientUserDevices.Remove(Inc);
+                await db.SaveChangesAsync();
             }
             public static void init(cybetix.client.db.clientUserDevice Inc)
             {
-                cybetix.client.clientModel nForm = new();
-                nForm.clientUserDevices.Remove(Inc);
-                nForm.SaveChanges();
+                cybetix.client.clientModel db = new();
+                db.clientUserDevices.Remove(Inc);
+                db.SaveChanges();
             }
         }
         public class modify
@@ -487,11 +487,11 @@ namespace cybetix.client.func
             /// </summary>
             public static void init(cybetix.client.db.clientUserDevice Inc)
             {
-                var nForm = new cybetix.client.clientModel();
-                if (nForm != null)
+                var db = new cybetix.client.clientModel();
+                if (db != null)
                 {
-                    nForm.Entry(Inc).State = EntityState.Modified;
-                    nForm.SaveChanges();
+                    db.Entry(Inc).State = EntityState.Modified;
+                    db.SaveChanges();
                 }
             }
             /// <summary>
@@ -499,11 +499,11 @@ namespace cybetix.client.func
             /// </summary>
             public static cybetix.client.db.clientUserDevice initD(cybetix.client.db.clientUserDevice Inc)
             {
-                var nForm = new cybetix.client.clientModel();
-                if (nForm != null)
+                var db = new cybetix.client.clientModel();
+                if (db != null)
                 {
-                    nForm.Entry(Inc).State = EntityState.Modified;
-                    nForm.SaveChanges();
+                    db.Entry(Inc).State = EntityState.Modified;
+                    db.SaveChanges();
                     return Inc;
                 }
                 return null;

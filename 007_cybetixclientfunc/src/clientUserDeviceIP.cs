@@ -24,8 +24,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/byId/{id},{authString}";
                     try
                     {
-                        HttpClient client = sharedHttpClient;
-                        using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
+                        using HttpResponseMessage response = await sharedHttpClient.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
                         {
@@ -45,8 +44,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/byCUDIdandIP/{cudId},{ip},{authString}";
                     try
                     {
-                        HttpClient client = sharedHttpClient;
-                        using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
+                        using HttpResponseMessage response = await sharedHttpClient.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
                         {
@@ -66,8 +64,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/all/{authString}";
                     try
                     {
-                        HttpClient client = sharedHttpClient;
-                        using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
+                        using HttpResponseMessage response = await sharedHttpClient.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
                         {
@@ -87,8 +84,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/take100/{authString}";
                     try
                     {
-                        HttpClient client = sharedHttpClient;
-                        using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
+                        using HttpResponseMessage response = await sharedHttpClient.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
                         {
@@ -109,8 +105,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/all/byClientUser/{value},{authString}";
                     try
                     {
-                        HttpClient client = sharedHttpClient;
-                        using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
+                        using HttpResponseMessage response = await sharedHttpClient.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
                         {
@@ -130,8 +125,7 @@ namespace cybetix.client.func
                     string url = $"{srv}/api/clientUserDeviceIP/all/byDevice/{value},{authString}";
                     try
                     {
-                        HttpClient client = sharedHttpClient;
-                        using HttpResponseMessage response = await client.GetAsync(url); using HttpContent content = response.Content;
+                        using HttpResponseMessage response = await sharedHttpClient.GetAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
                         {
@@ -150,10 +144,9 @@ namespace cybetix.client.func
             {
                 public static async Task<db.clientUserDeviceIP?> putNewAsync(db.clientUserDeviceIP inc, string authString)
                 {
-                    HttpClient client = sharedHttpClient;
                     string srv = await pLib.globalConst.apiSrvCurrent(true);
                     var url = $"{srv}/api/clientUserDeviceIP/new/{inc?.ToString()},{authString}";
-                    var response = await client.PostAsJsonAsync(url, inc);
+                    var response = await sharedHttpClient.PostAsJsonAsync(url, inc);
                     using HttpContent content = response.Content;
                     string result = await content.ReadAsStringAsync();
                     if (result != null)
@@ -164,10 +157,9 @@ namespace cybetix.client.func
                 }
                 public static async Task<db.clientUserDeviceIP?> putModifyAsync(db.clientUserDeviceIP inc, string authString)
                 {
-                    HttpClient client = sharedHttpClient;
                     string srv = await pLib.globalConst.apiSrvCurrent(true);
                     var url = $"{srv}/api/clientUserDeviceIP/modify/{inc?.ToString()},{authString}";
-                    var response = await client.PutAsJsonAsync(url, inc);
+                    var response = await sharedHttpClient.PutAsJsonAsync(url, inc);
                     using HttpContent content = response.Content;
                     string result = await content.ReadAsStringAsync();
                     if (result != null)
@@ -181,12 +173,11 @@ namespace cybetix.client.func
             {
                 public static async Task<db.clientUserDeviceIP> init(long inc, string authString)
                 {
-                    HttpClient client = sharedHttpClient;
                     string srv = await pLib.globalConst.apiSrvCurrent(true);
                     string url = $"{srv}/api/clientUserDeviceIP/delete/byId/{inc},{authString}";
                     try
                     {
-                        using var response = await client.DeleteAsync(url); using HttpContent content = response.Content;
+                        using var response = await sharedHttpClient.DeleteAsync(url); using HttpContent content = response.Content;
                         string result = await content.ReadAsStringAsync();
                         if (result != null)
                         {
@@ -206,19 +197,19 @@ namespace cybetix.client.func
         {
             public static async Task<db.clientUserDeviceIP> initNew(long incCUDId, string IP, string authString)
             {
-                db.clientUserDeviceIP differenceCUDIP = await clientUserDeviceIP.api.getData.byCUDIdandIP(incCUDId, IP, authString);
-                differenceCUDIP ??= new db.clientUserDeviceIP();
-                if (differenceCUDIP.Id == 0)
+                db.clientUserDeviceIP existingCUDIP = await clientUserDeviceIP.api.getData.byCUDIdandIP(incCUDId, IP, authString);
+                existingCUDIP ??= new db.clientUserDeviceIP();
+                if (existingCUDIP.Id == 0)
                 {
-                    differenceCUDIP.clientUserDeviceId = incCUDId;
-                    differenceCUDIP.dtAdded = DateTime.Now;
-                    differenceCUDIP.ip = IP;
+                    existingCUDIP.clientUserDeviceId = incCUDId;
+                    existingCUDIP.dtAdded = DateTime.Now;
+                    existingCUDIP.ip = IP;
 
-                    return await clientUserDeviceIP.api.putData.putNewAsync(differenceCUDIP, authString);
+                    return await clientUserDeviceIP.api.putData.putNewAsync(existingCUDIP, authString);
                 }
                 else
                 {
-                    return differenceCUDIP;
+                    return existingCUDIP;
                 }
             }
         }
@@ -298,9 +289,9 @@ namespace cybetix.client.func
                 clientModel db = new clientModel();
                 return db.clientUserDeviceIPs.ToList();
             }
-            public static async Task<List<db.clientUserDeviceIP>> allAsync(long incClientUserDeviceIdcIP)
+            public static async Task<List<db.clientUserDeviceIP>> allAsync(long incClientUserDeviceId)
             {
-                return await Task.Run(() => { return all(incClientUserDeviceIdcIP); });
+                return await Task.Run(() => { return all(incClientUserDeviceId); });
             }
             private static List<db.clientUserDeviceIP> all(long incClientUserDeviceId)
             {

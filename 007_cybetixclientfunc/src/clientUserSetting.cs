@@ -123,9 +123,9 @@ namespace cybetix.client.func
             }
             public static string getDomainName(string fio1, string fio2)
             {
-                string fio1Transletered = cybetix.tools.transformation.Translit(fio2.FirstOrDefault().ToString()).ToLower();
+                string initialTransliterated = cybetix.tools.transformation.Translit(fio2.FirstOrDefault().ToString()).ToLower();
                 fio1 = cybetix.tools.transformation.Translit(fio1).ToLower();
-                return fio1Transletered + "." + fio1;
+                return initialTransliterated + "." + fio1;
             }
         }
         public class api

@@ -14,12 +14,12 @@ namespace cybetix.client.func
 	{
 		public class exists
 		{
-			public static bool byGUID(long incGUID, string name)
+			public static bool byGUID(long incClientId, string name)
 			{
 
 				using (var db = new clientModel())
 				{
-					if (db.workGroups.Where(w => w.clientId == incGUID && w.name == name).ToList().Count == 0)
+					if (db.workGroups.Where(w => w.clientId == incClientId && w.name == name).ToList().Count == 0)
 					{ return false; }
 					else
 					{ return true; }

@@ -83,10 +83,10 @@ namespace cybetix.client.func
 				return await Task.Run(() => byId(incId));
 			}
 
-			public static db.workGroup? byGUID(long incGUID, string name)
+			public static db.workGroup? byGUID(long incClientId, string name)
 			{
 				using var context = new clientModel();
-				return context.workGroups.Where(w => w.clientId == incGUID && w.name == name).FirstOrDefault();
+				return context.workGroups.Where(w => w.clientId == incClientId && w.name == name).FirstOrDefault();
 			}
 
 			#endregion

@@ -40,11 +40,11 @@ namespace cybetix.client.func
 					// (5,"B")] after de-duplication, sorting and the blank insert.
 					returns = returns.OrderBy(O => O.Value).Select(s => s).ToList();
 
-					ComboboxItem nums = new ComboboxItem();
-					nums.ID = "0";
-					nums.Value = "";
+					ComboboxItem blankItem = new ComboboxItem();
+					blankItem.ID = "0";
+					blankItem.Value = "";
 
-					returns.Insert(0, nums);
+					returns.Insert(0, blankItem);
 					return returns;
 				}
 				catch (Exception)
@@ -70,11 +70,11 @@ namespace cybetix.client.func
 
 					returns = returns.OrderBy(O => O.Value).Select(s => s).ToList();
 
-					ComboboxItem nums = new ComboboxItem();
-					nums.ID = "0";
-					nums.Value = "";
+					ComboboxItem blankItem = new ComboboxItem();
+					blankItem.ID = "0";
+					blankItem.Value = "";
 
-					returns.Insert(0, nums);
+					returns.Insert(0, blankItem);
 					return returns;
 				}
 				catch(Exception)

@@ -250,15 +250,15 @@ namespace cybetix.client.func
         public class exists
         {
             /// <summary>
-            /// Despite the names, incGUID is matched against clientUserId and name against
+            /// incClientUserId is matched against clientUserId and incWGId against
             /// workGroupId.
             /// </summary>
-            public static Boolean byGUID(Int64 incGUID, Int64 name)
+            public static Boolean byGUID(Int64 incClientUserId, Int64 incWGId)
             {
                 clientModel cCtx = new clientModel();
                 // All matching rows are loaded into a list just to count them; zero rows means
                 // false, and one or more means true.
-                if (cCtx.workGroupTeams.Where(w => w.clientUserId == incGUID && w.workGroupId == name).ToList().Count == 0) { return false; }
+                if (cCtx.workGroupTeams.Where(w => w.clientUserId == incClientUserId && w.workGroupId == incWGId).ToList().Count == 0) { return false; }
                 return true;
             }
         }
@@ -402,10 +402,10 @@ namespace cybetix.client.func
             /// Finds the row for a user and group pair, with the same parameter meaning as
             /// exists.byGUID; if the pair occurs more than once, only the first row is returned.
             /// </summary>
-            public static cybetix.client.db.workGroupTeam? byGUID(Int64 incGUID, Int64 name)
+            public static cybetix.client.db.workGroupTeam? byGUID(Int64 incClientUserId, Int64 incWGId)
             {
                 clientModel cCtx = new clientModel();
-                return cCtx.workGroupTeams.Where(w => w.clientUserId == incGUID && w.workGroupId == name).FirstOrDefault();
+                return cCtx.workGroupTeams.Where(w => w.clientUserId == incClientUserId && w.workGroupId == incWGId).FirstOrDefault();
             }
         }
         /// <summary>

@@ -76,19 +76,19 @@ namespace cybetix {
             var tCU = await cybetix.client.func.clientUser.api.getData.byEncryptedPasswordAndEmail(email, currentPswd, pLib.globalConst.apiKeyForDockerBot);
 
             if (tCU.Id != 0) {
-                var by = await clientUserSetting.api.getData.byId(tCU.Id, pLib.globalConst.apiKeyForDockerBot);
-                if (by == null) {
+                var settings = await clientUserSetting.api.getData.byId(tCU.Id, pLib.globalConst.apiKeyForDockerBot);
+                if (settings == null) {
                     await clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                     return await startMain(email, password, secure);
                 } else {
-                    if (by.Id == 0) {
+                    if (settings.Id == 0) {
                         await clientUserSetting.func.defaultInit(tCU.Id, "", "", pLib.globalConst.apiKeyForDockerBot);
 
                         return await startMain(email, password, secure);
-                    } else if (by.Id != 0) {
-                        if (by.authStr != "" && by.authStr != null) {
-                            authString = by.authStr;
+                    } else if (settings.Id != 0) {
+                        if (settings.authStr != "" && settings.authStr != null) {
+                            authString = settings.authStr;
                         }
                     }
                 }
@@ -112,19 +112,19 @@ namespace cybetix {
 
             if (tCU != null && tCU.Id != 0) {
 
-                var by = await clientUserSetting.load.byIdAsync(tCU.Id);
-                if (by == null) {
+                var settings = await clientUserSetting.load.byIdAsync(tCU.Id);
+                if (settings == null) {
                     await clientUserSetting.func.defaultInitAPI(tCU.Id, "", "");
 
                     return await startMainAPI(email, password, secure);
                 } else {
-                    if (by.Id == 0) {
+                    if (settings.Id == 0) {
                         await clientUserSetting.func.defaultInitAPI(tCU.Id, "", "");
 
                         return await startMainAPI(email, password, secure);
-                    } else if (by.Id != 0) {
-                        if (by.authStr != "" && by.authStr != null) {
-                            authString = by.authStr;
+                    } else if (settings.Id != 0) {
+                        if (settings.authStr != "" && settings.authStr != null) {
+                            authString = settings.authStr;
                         }
                     }
                 }
