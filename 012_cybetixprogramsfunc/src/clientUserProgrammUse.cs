@@ -49,8 +49,7 @@ namespace cybetix.programs.func
                                 {
                                     // A body holding the JSON literal null deserializes to null,
                                     // so a null result can mean either no record or a failed call.
-                                    cybetix.programs.db.clientUserProgrammUse tempList = JsonConvert.DeserializeObject<cybetix.programs.db.clientUserProgrammUse>(result);
-                                    return tempList;
+                                    return JsonConvert.DeserializeObject<cybetix.programs.db.clientUserProgrammUse>(result);
                                 }
                             }
                         }
@@ -292,7 +291,7 @@ namespace cybetix.programs.func
             /// <summary>
             /// Filters on clientUserId alone; no program id takes part in the query.
             /// </summary>
-            private static List<cybetix.programs.db.clientUserProgrammUse>? allByProgIdAndClientUserId(long incCUID)
+            private static List<cybetix.programs.db.clientUserProgrammUse>? allByClientUserId(long incCUID)
             {
                 model userManager = new model();
                 if (userManager == null)
@@ -322,16 +321,16 @@ namespace cybetix.programs.func
             }
             /// <summary>
             /// Unlike the other loaders, this queries asynchronously with ToListAsync instead of
-            /// wrapping a blocking call in Task.Run; the parameter holds a client user id.
+            /// wrapping a blocking call in Task.Run.
             /// </summary>
-            public static async Task<List<cybetix.programs.db.clientUserProgrammUse>?> allByClientUserIdAsync(long incPTCID)
+            public static async Task<List<cybetix.programs.db.clientUserProgrammUse>?> allByClientUserIdAsync(long incCUID)
             {
                 model userManager = new model();
                 if (userManager == null)
                 {
                     return null;
                 }
-                return await userManager.clientUserProgrammUses.Where(w => w.clientUserId == incPTCID).ToListAsync();
+                return await userManager.clientUserProgrammUses.Where(w => w.clientUserId == incCUID).ToListAsync();
 
             }
         }

@@ -21,13 +21,13 @@ namespace cybetix.programs.func
             public class getData
             {
                 /// <summary>
-                /// progId and the auth string form the last path segment, joined by a comma; errors
+                /// id and the auth string form the last path segment, joined by a comma; errors
                 /// are logged and give null.
                 /// </summary>
-                public static async Task<cybetix.programs.db.ftpRoute?> byId(long progId, string authString)
+                public static async Task<cybetix.programs.db.ftpRoute?> byId(long id, string authString)
                 {
                     string apiLink = "";
-                    apiLink = await apiSrvCurrent() + "/api/ftpRoute/byId/" + progId + "," + authString;
+                    apiLink = await apiSrvCurrent() + "/api/ftpRoute/byId/" + id + "," + authString;
 
 
                     try
@@ -40,8 +40,7 @@ namespace cybetix.programs.func
                                 string result = await content.ReadAsStringAsync();
                                 if (result is not null)
                                 {
-                                    cybetix.programs.db.ftpRoute tempList = JsonConvert.DeserializeObject<cybetix.programs.db.ftpRoute>(result);
-                                    return tempList;
+                                    return JsonConvert.DeserializeObject<cybetix.programs.db.ftpRoute>(result);
                                 }
                             }
                         }

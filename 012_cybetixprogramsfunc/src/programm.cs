@@ -190,8 +190,8 @@ namespace cybetix.programs.func
                     {
                         using HttpClient client = new HttpClient();
                         string apiSrv = await globalConst.apiSrvCurrent();
-                        string myHttpWebRequest = $"{apiSrv}/api/programm/{inc},{authString}";
-                        using var r = await client.PostAsJsonAsync(myHttpWebRequest, inc);
+                        string uri = $"{apiSrv}/api/programm/{inc},{authString}";
+                        using var r = await client.PostAsJsonAsync(uri, inc);
                     }
                     catch (Exception ex)
                     {
@@ -208,8 +208,8 @@ namespace cybetix.programs.func
                 {
                     using HttpClient client = new HttpClient();
                     string apiSrv = await globalConst.apiSrvCurrent();
-                    string myHttpWebRequest = $"{apiSrv}/api/programm/modify/{inc},{authString}";
-                    var res = await client.PutAsJsonAsync(myHttpWebRequest, inc);
+                    string uri = $"{apiSrv}/api/programm/modify/{inc},{authString}";
+                    var res = await client.PutAsJsonAsync(uri, inc);
 
                     using (HttpContent content = res.Content)
                     {
@@ -263,14 +263,14 @@ namespace cybetix.programs.func
             /// row comes first is up to the database, since no order is given. It throws when no
             /// row matches.
             /// </summary>
-            private static db.programm idByName(string inc)
+            private static db.programm byName(string inc)
             {
                 model db = new model();
                 return db.programms.Where(w => w.name == inc).First();
             }
             public static async Task<db.programm> byNameAsync(string inc)
             {
-                return await Task.Run(() => { return idByName(inc); });
+                return await Task.Run(() => { return byName(inc); });
             }
             /// <summary>
             /// Loads the whole table with no filter or order.

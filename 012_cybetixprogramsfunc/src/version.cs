@@ -50,7 +50,7 @@ namespace cybetix.programs.func
             {
                 public static async    Task<List<cybetix.programs.db.version>> byProgId(long Id, string authString)
                 {
-                    using var ret = new HttpClient();
+                    using var client = new HttpClient();
                     // For example, with Id 7 and authString "k" the URL ends in
                     // "/api/version/byProgId/7,k"; the authorization string is appended as-is
                     // after the comma.
@@ -61,14 +61,14 @@ namespace cybetix.programs.func
                         // The status code is not checked, so an error body is still read and
                         // handed to the deserializer; if that text is not JSON of the expected
                         // shape, the exception is caught below.
-                        using (HttpResponseMessage response = await ret.GetAsync(uri))
+                        using (HttpResponseMessage response = await client.GetAsync(uri))
                         using (HttpContent content = response.Content)
                         {
-                            var rta = await content.ReadAsStringAsync();
+                            var data = await content.ReadAsStringAsync();
                             // Deserializing the text "null" also yields null, so a null result can
                             // mean either a failed call or an empty answer from the server.
-                            if (rta != null)
-                                return JsonConvert.DeserializeObject<List<cybetix.programs.db.version>>(rta);
+                            if (data != null)
+                                return JsonConvert.DeserializeObject<List<cybetix.programs.db.version>>(data);
                         }
                     }
                     catch (Exception x)
@@ -82,19 +82,19 @@ namespace cybetix.programs.func
                 }
                 public static async    Task<cybetix.programs.db.version> byProgIdLast(long Id, string authString)
                 {
-                    using var ret = new HttpClient();
+                    using var client = new HttpClient();
                     // Same request pattern as byProgId, but the body is read as a single version
                     // object rather than a list.
                     string uri = await globalConst.apiSrvCurrent() + "/api/version/byProgIdLast/" + Id.ToString() + "," + authString;
 
                     try
                     {
-                        using (HttpResponseMessage response = await ret.GetAsync(uri))
+                        using (HttpResponseMessage response = await client.GetAsync(uri))
                         using (HttpContent content = response.Content)
                         {
-                            var rta = await content.ReadAsStringAsync();
-                            if (rta != null)
-                                return JsonConvert.DeserializeObject<cybetix.programs.db.version>(rta);
+                            var data = await content.ReadAsStringAsync();
+                            if (data != null)
+                                return JsonConvert.DeserializeObject<cybetix.programs.db.version>(data);
                         }
                     }
                     catch (Exception x)
@@ -106,19 +106,19 @@ namespace cybetix.programs.func
                 }
                 public static async    Task<List<cybetix.programs.db.version>> byProgIdTake25(long Id, string authString)
                 {
-                    using var ret = new HttpClient();
+                    using var client = new HttpClient();
                     // Which 25 records come back is decided by the server; the local
                     // byProgIdAllVersionsTake25Async picks the highest Ids.
                     string uri = await globalConst.apiSrvCurrent() + "/api/version/byProgId/take25/" + Id.ToString() + "," + authString;
 
                     try
                     {
-                        using (HttpResponseMessage response = await ret.GetAsync(uri))
+                        using (HttpResponseMessage response = await client.GetAsync(uri))
                         using (HttpContent content = response.Content)
                         {
-                            var rta = await content.ReadAsStringAsync();
-                            if (rta != null)
-                                return JsonConvert.DeserializeObject<List<cybetix.programs.db.version>>(rta);
+                            var data = await content.ReadAsStringAsync();
+                            if (data != null)
+                                return JsonConvert.DeserializeObject<List<cybetix.programs.db.version>>(data);
                         }
                     }
                     catch (Exception x)
@@ -130,18 +130,18 @@ namespace cybetix.programs.func
                 }
                 public static async Task<cybetix.programs.db.version> byId(long Id, string authString)
                 {
-                    using var ret = new HttpClient();
+                    using var client = new HttpClient();
                     // This route has no name segment, so the id directly follows "/api/version/".
                     string uri = await globalConst.apiSrvCurrent() + "/api/version/" + Id.ToString() + "," + authString;
 
                     try
                     {
-                        using (HttpResponseMessage response = await ret.GetAsync(uri))
+                        using (HttpResponseMessage response = await client.GetAsync(uri))
                         using (HttpContent content = response.Content)
                         {
-                            var rta = await content.ReadAsStringAsync();
-                            if (rta != null)
-                                return JsonConvert.DeserializeObject<cybetix.programs.db.version>(rta);
+                            var data = await content.ReadAsStringAsync();
+                            if (data != null)
+                                return JsonConvert.DeserializeObject<cybetix.programs.db.version>(data);
                         }
                     }
                     catch (Exception x)
@@ -170,9 +170,9 @@ namespace cybetix.programs.func
                     // propagate to the caller instead of producing null.
                     using (HttpContent content = response.Content)
                     {
-                        var rta = await content.ReadAsStringAsync();
-                        if (rta != null)
-                            return JsonConvert.DeserializeObject<cybetix.programs.db.version>(rta);
+                        var data = await content.ReadAsStringAsync();
+                        if (data != null)
+                            return JsonConvert.DeserializeObject<cybetix.programs.db.version>(data);
                     }
                     return null;
                 }
@@ -191,10 +191,10 @@ namespace cybetix.programs.func
 
                     using (HttpContent content = response.Content)
                     {
-                        var rta = await content.ReadAsStringAsync();
+                        var data = await content.ReadAsStringAsync();
 
-                        if (rta != null)
-                            return JsonConvert.DeserializeObject<cybetix.programs.db.version>(rta);
+                        if (data != null)
+                            return JsonConvert.DeserializeObject<cybetix.programs.db.version>(data);
                     }
 
                     return null;
@@ -219,9 +219,9 @@ namespace cybetix.programs.func
                         using (HttpResponseMessage response = await client.DeleteAsync(uri))
                         using (HttpContent content = response.Content)
                         {
-                            var rta = await content.ReadAsStringAsync();
-                            if (rta != null)
-                                return JsonConvert.DeserializeObject<cybetix.programs.db.version>(rta);
+                            var data = await content.ReadAsStringAsync();
+                            if (data != null)
+                                return JsonConvert.DeserializeObject<cybetix.programs.db.version>(data);
                         }
                     }
                     catch (Exception x)
