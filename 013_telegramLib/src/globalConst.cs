@@ -43,12 +43,12 @@ public class globalConst
         }
         catch (WebException ex)
         {
-            HttpWebRequest request1 = (HttpWebRequest)WebRequest.Create(apiProdSrvCheckLink2);
-            request1.AllowAutoRedirect = false;
-            request1.Method = "HEAD";
+            HttpWebRequest request2 = (HttpWebRequest)WebRequest.Create(apiProdSrvCheckLink2);
+            request2.AllowAutoRedirect = false;
+            request2.Method = "HEAD";
             try
             {
-                using var response = (HttpWebResponse)request1.GetResponse();
+                using var response = (HttpWebResponse)request2.GetResponse();
                 result = apiProdSrv02;
             }
             catch (WebException ex1)
@@ -139,19 +139,19 @@ public class globalConst
 
 
     /// <summary>
-    /// Queues a payment notice for the Telegram user tgmName under bot 6. It first makes sure the
+    /// Queues a payment notice for the Telegram user tgmUserId under bot 6. It first makes sure the
     /// cached bot is bot 6, then looks up that user for the bot. It then posts an unsent allarm
     /// stamped with the current local time, which leaves it for readers of unsent alarms to
     /// deliver.
     /// </summary>
-    private static async Task newTgmAllarmBankBill(string subject, long tgmName, string authStr)
+    private static async Task newTgmAllarmBankBill(string subject, long tgmUserId, string authStr)
     {
         if (bot == null)
         {
             bot = await func.bot.api.getData.byId(6, authStr);
             // After reloading, the method calls itself so that both checks run again on the fresh
             // record before any user lookup.
-            await newTgmAllarmBankBill(subject, tgmName, authStr); // Пробуем отправить сохранить сообщение
+            await newTgmAllarmBankBill(subject, tgmUserId, authStr); // Пробуем отправить сохранить сообщение
             return;
         }
 
@@ -160,11 +160,11 @@ public class globalConst
         if(bot.Id != 6)
         {
             bot = await func.bot.api.getData.byId(6, authStr);
-            await newTgmAllarmBankBill(subject, tgmName, authStr); // Пробуем отправить сохранить сообщение
+            await newTgmAllarmBankBill(subject, tgmUserId, authStr); // Пробуем отправить сохранить сообщение
             return;
         }
 
-        var user = await func.botUser.api.getData.byTGMUserIdAndBotId(tgmName, bot.Id, authStr);
+        var user = await func.botUser.api.getData.byTGMUserIdAndBotId(tgmUserId, bot.Id, authStr);
         // Attaches the cached bot to the user so the posted JSON carries it along with the user.
         user.bot = bot;
         await func.allarm.api.putData.putNewAsync(new allarm

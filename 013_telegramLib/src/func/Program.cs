@@ -103,9 +103,9 @@ namespace telegramLib.func
                 /// Same request flow as byId, but the key is the GUID string, inserted into the
                 /// path as given.
                 /// </summary>
-                public static async Task<telegramLib.db.smsPhone?> byGUID(string id, string authString) //from сервера
+                public static async Task<telegramLib.db.smsPhone?> byGUID(string guid, string authString) //from сервера
                 {
-                    string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byGUID/" + id + "," + authString;
+                    string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byGUID/" + guid + "," + authString;
                     try
                     {
                         using HttpClient? apiClient = new HttpClient();
@@ -134,9 +134,9 @@ namespace telegramLib.func
                 /// Same request flow as byId, looking the phone up by its name text. The server is
                 /// expected to return a single object, not a list.
                 /// </summary>
-                public static async Task<telegramLib.db.smsPhone?> byName(string id, string authString) //from сервера
+                public static async Task<telegramLib.db.smsPhone?> byName(string name, string authString) //from сервера
                 {
-                    string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byName/" + id + "," + authString;
+                    string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byName/" + name + "," + authString;
                     try
                     {
                         using HttpClient? apiClient = new HttpClient();
@@ -195,9 +195,9 @@ namespace telegramLib.func
                 /// Returns every phone whose client matches the given text, parsed as a list. The
                 /// result is null on any failure.
                 /// </summary>
-                public static async Task<List<telegramLib.db.smsPhone>?> byClient(string id, string authString) //from сервера
+                public static async Task<List<telegramLib.db.smsPhone>?> byClient(string client, string authString) //from сервера
                 {
-                    string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byClient/" + id + "," + authString;
+                    string url = globalConst.apiSrvCurrent() + "/api/telegram/smsPhone/byClient/" + client + "," + authString;
                     try
                     {
                         using HttpClient? apiClient = new HttpClient();
@@ -359,10 +359,10 @@ namespace telegramLib.func
             /// Filters on client equality inside the database. It returns an empty list, never
             /// null, when no phone matches.
             /// </summary>
-            public static async Task<List<telegramLib.db.smsPhone>> byClient(string incId)
+            public static async Task<List<telegramLib.db.smsPhone>> byClient(string incClient)
             {
                 model db = new model();
-                var res = await db.smsPhones.Where(w => w.client == incId).ToListAsync();
+                var res = await db.smsPhones.Where(w => w.client == incClient).ToListAsync();
                 return res;
             }
             /// <summary>

@@ -17,16 +17,16 @@ namespace telegramLib.func
         public class func
         {
             /// <summary>
-            /// intTicketId is stored as allarmId, which ties the file to that alarm, and fileName as
+            /// incAllarmId is stored as allarmId, which ties the file to that alarm, and fileName as
             /// its name; the timestamp is local time.
             /// </summary>
-            public static void initNew(byte[] incData, long intTicketId, string fileName, out telegramLib.db.allarmFile outItem)
+            public static void initNew(byte[] incData, long incAllarmId, string fileName, out telegramLib.db.allarmFile outItem)
             {
                 outItem = null!;
                 telegramLib.func.allarmFile.@add.init(new telegramLib.db.allarmFile
                 {
                     data = incData,
-                    allarmId = intTicketId,
+                    allarmId = incAllarmId,
                     name = fileName,
                     timeStamp = DateTime.Now
                 }, out outItem);

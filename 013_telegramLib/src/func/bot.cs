@@ -52,10 +52,10 @@ namespace telegramLib.func
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<telegramLib.db.bot>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<telegramLib.db.bot>(responseBody);
 								}
 
 							}
@@ -86,10 +86,10 @@ namespace telegramLib.func
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<telegramLib.db.bot>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<telegramLib.db.bot>(responseBody);
 								}
 
 							}
@@ -104,22 +104,20 @@ namespace telegramLib.func
 					return null;
 				}
 
-				public static async Task<telegramLib.db.bot> byName(string id, string authString)
+				public static async Task<telegramLib.db.bot> byName(string name, string authString)
 				{
 					using var httpClient = new HttpClient();
-					// Despite the parameter name, id here is the bot's name, placed in the path
-					// the same way.
-					string address = globalConst.apiSrvCurrent() + "/api/telegram/bot/byName/" + id + "," + authString;
+					string address = globalConst.apiSrvCurrent() + "/api/telegram/bot/byName/" + name + "," + authString;
 					try
 					{
 						using (var response = await httpClient.GetAsync(address))
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<telegramLib.db.bot>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<telegramLib.db.bot>(responseBody);
 								}
 
 							}
@@ -149,10 +147,10 @@ namespace telegramLib.func
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<List<telegramLib.db.bot>>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<List<telegramLib.db.bot>>(responseBody);
 								}
 
 							}
@@ -179,10 +177,10 @@ namespace telegramLib.func
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<List<telegramLib.db.bot>>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<List<telegramLib.db.bot>>(responseBody);
 								}
 
 							}
@@ -207,10 +205,10 @@ namespace telegramLib.func
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<List<telegramLib.db.bot>>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<List<telegramLib.db.bot>>(responseBody);
 								}
 
 							}
@@ -288,10 +286,10 @@ namespace telegramLib.func
 			/// but the insert goes through the web service. Being async void, it returns to its
 			/// caller at the first await with no task to wait on.
 			/// </summary>
-			private static async void initNew(string incText, string incConId, string incConSecret, bool incProd, string authString)
+			private static async void initNew(string incName, string incConId, string incConSecret, bool incProd, string authString)
 			{
 				telegramLib.db.bot newRow = new telegramLib.db.bot();
-				newRow.name = incText;
+				newRow.name = incName;
 				newRow.conId = incConId;
 				newRow.conSecret = incConSecret;
 				newRow.prod = incProd;
@@ -424,11 +422,11 @@ namespace telegramLib.func
 				return db.bots.Where(w => w.conId == incConId).FirstOrDefault();
 			}
 
-			public static async Task<telegramLib.db.bot> byConIdAsync(string incId)
+			public static async Task<telegramLib.db.bot> byConIdAsync(string incConId)
 			{
 				return await Task.Run<telegramLib.db.bot>(() =>
 				{
-					return byConId(incId);
+					return byConId(incConId);
 				}
 				);
 
@@ -456,14 +454,11 @@ namespace telegramLib.func
 				return db.bots.Where(w => w.name == incName).FirstOrDefault();
 			}
 
-			/// <summary>
-			/// Despite its name, incId holds the bot name here.
-			/// </summary>
-			public static async Task<telegramLib.db.bot> byNameAsync(string incId)
+			public static async Task<telegramLib.db.bot> byNameAsync(string incName)
 			{
 				return await Task.Run<telegramLib.db.bot>(() =>
 				{
-					return byName(incId);
+					return byName(incName);
 				}
 				);
 

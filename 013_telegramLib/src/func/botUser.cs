@@ -37,7 +37,6 @@ namespace telegramLib.func
 			{
 				public static async Task<telegramLib.db.botUser> byId(long id, string authString)
 				{
-					var httpClient = sharedHttpClient;
 					// For id 7 the address ends in /api/telegram/botUser/byId/7, then a comma and
 					// the access key.
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/byId/" + id.ToString() + "," + authString;
@@ -45,14 +44,14 @@ namespace telegramLib.func
 					{
 						// As in the other reads, the status code is ignored and any exception,
 						// including a body that is not valid JSON, ends in the null return.
-						using (var response = await httpClient.GetAsync(address))
+						using (var response = await sharedHttpClient.GetAsync(address))
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<telegramLib.db.botUser>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<telegramLib.db.botUser>(responseBody);
 								}
 
 							}
@@ -73,18 +72,17 @@ namespace telegramLib.func
 				/// </summary>
 				public static async Task<List<telegramLib.db.botUser>> byBotId(long id, string authString)
 				{
-					var httpClient = sharedHttpClient;
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/byBotId/" + id.ToString() + "," + authString;
 					try
 					{
-						using (var response = await httpClient.GetAsync(address))
+						using (var response = await sharedHttpClient.GetAsync(address))
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<List<telegramLib.db.botUser>>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<List<telegramLib.db.botUser>>(responseBody);
 								}
 
 							}
@@ -99,23 +97,22 @@ namespace telegramLib.func
 					return null;
 				}
 
-				public static async Task<telegramLib.db.botUser> byTGMUserIdAndBotId(long id, long id2, string authString)
+				public static async Task<telegramLib.db.botUser> byTGMUserIdAndBotId(long tgmUserId, long botId, string authString)
 				{
-					var httpClient = sharedHttpClient;
 					// Both ids share one path segment, Telegram user id first and then bot id; for
 					// user 100 and bot 3 the path ends in /byTGMUserIdAndBotId/100,3, then a comma
 					// and the key.
-					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/byTGMUserIdAndBotId/" + id.ToString() + "," + id2.ToString() + "," + authString;
+					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/byTGMUserIdAndBotId/" + tgmUserId.ToString() + "," + botId.ToString() + "," + authString;
 					try
 					{
-						using (var response = await httpClient.GetAsync(address))
+						using (var response = await sharedHttpClient.GetAsync(address))
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<telegramLib.db.botUser>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<telegramLib.db.botUser>(responseBody);
 								}
 
 							}
@@ -132,18 +129,17 @@ namespace telegramLib.func
 
 				public static async Task<List<telegramLib.db.botUser>> all(string authString)
 				{
-					var httpClient = sharedHttpClient;
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/all/" + authString;
 					try
 					{
-						using (var response = await httpClient.GetAsync(address))
+						using (var response = await sharedHttpClient.GetAsync(address))
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<List<telegramLib.db.botUser>>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<List<telegramLib.db.botUser>>(responseBody);
 								}
 
 							}
@@ -160,19 +156,18 @@ namespace telegramLib.func
 
 				public static async Task<List<telegramLib.db.botUser>> allByTGMUserId(long id, string authString)
 				{
-					var httpClient = sharedHttpClient;
 					// This lookup sits under the all/ path, unlike the other single-id lookups.
 					string address = globalConst.apiSrvCurrent() + "/api/telegram/botUser/all/allByTGMUserId/" + id.ToString() + "," + authString;
 					try
 					{
-						using (var response = await httpClient.GetAsync(address))
+						using (var response = await sharedHttpClient.GetAsync(address))
 						{
 							using (var content = response.Content)
 							{
-								var responseBodyReceived2 = await content.ReadAsStringAsync();
-								if (responseBodyReceived2 is not null)
+								var responseBody = await content.ReadAsStringAsync();
+								if (responseBody is not null)
 								{
-									return JsonConvert.DeserializeObject<List<telegramLib.db.botUser>>(responseBodyReceived2);
+									return JsonConvert.DeserializeObject<List<telegramLib.db.botUser>>(responseBody);
 								}
 
 							}
@@ -193,14 +188,13 @@ namespace telegramLib.func
 				public static async Task<telegramLib.db.botUser> putNewAsync(telegramLib.db.botUser inc, string authString)
 				{
 
-					HttpClient client = sharedHttpClient;
 					// inc?.ToString() places the record's ToString text in the path; a null inc
 					// leaves that part empty.
 					var uri = globalConst.apiSrvCurrent() + "/api/telegram/botUser/new/" + inc?.ToString() + "," + authString;
 
 					// There is no try/catch here, so request failures and unparsable replies reach
 					// the caller instead of becoming null.
-					using HttpResponseMessage response = await client.PostAsJsonAsync(uri, inc);
+					using HttpResponseMessage response = await sharedHttpClient.PostAsJsonAsync(uri, inc);
 
 					using (HttpContent content = response.Content)
 					{
@@ -218,11 +212,10 @@ namespace telegramLib.func
 				public static async Task<telegramLib.db.botUser> putModifyAsync(telegramLib.db.botUser inc, string authString)
 				{
 
-					HttpClient client = sharedHttpClient;
 					var uri = globalConst.apiSrvCurrent() + "/api/telegram/botUser/modify/" + inc?.ToString() + "," + authString;
 
 					// Same as putNewAsync but sent with HTTP PUT to the modify path.
-					using HttpResponseMessage response = await client.PutAsJsonAsync(uri, inc);
+					using HttpResponseMessage response = await sharedHttpClient.PutAsJsonAsync(uri, inc);
 
 					using (HttpContent content = response.Content)
 					{

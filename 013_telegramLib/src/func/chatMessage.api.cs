@@ -39,12 +39,10 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = sharedClient;
-
                         // The response and its content are disposed when the block ends, after the
                         // body has been read into data. An error status code gives null before the
                         // body is parsed.
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             if (!res.IsSuccessStatusCode)
@@ -58,9 +56,7 @@ namespace telegramLib.func
                                 // throw, and the catch below handles it. JSON with unknown fields
                                 // still yields an object, with its missing properties left at
                                 // their defaults.
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
                             }
                         }
                     }
@@ -87,18 +83,14 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
                             {
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessage>>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessage>>(data);
                             }
                         }
                     }
@@ -112,18 +104,17 @@ namespace telegramLib.func
                 }
 
 
-                public static async Task<db.chatMessage> byTGMUserIdAndBotId(long id, long id2, string authString)
+                public static async Task<db.chatMessage> byTGMUserIdAndBotId(long tgmUserId, long botId, string authString)
                 {
                     // Both ids go into the last segment, in order, before the auth string. For
-                    // example, id 7, id2 9 and authString abc give /byTGMUserIdAndBotId/7,9,abc,
-                    // and swapping the arguments asks for a different record.
-                    string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessage/byTGMUserIdAndBotId/" + id.ToString() + "," + id2.ToString() + "," + authString;
+                    // example, tgmUserId 7, botId 9 and authString abc give
+                    // /byTGMUserIdAndBotId/7,9,abc, and swapping the arguments asks for a different
+                    // record.
+                    string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessage/byTGMUserIdAndBotId/" + tgmUserId.ToString() + "," + botId.ToString() + "," + authString;
 
                     try
                     {
-                        var client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             if (!res.IsSuccessStatusCode)
@@ -133,9 +124,7 @@ namespace telegramLib.func
 
                             if (data != null)
                             {
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
                             }
                         }
                     }
@@ -156,18 +145,14 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
                             {
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessage>>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessage>>(data);
                             }
                         }
                     }
@@ -190,8 +175,6 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessage> putNewAsync(db.chatMessage inc, string authString)
                 {
-                    HttpClient client = sharedClient;
-
                     // The address carries the text of inc.ToString() before the auth string, and
                     // is empty there when inc is null. The same object also travels as the request
                     // body.
@@ -200,15 +183,14 @@ namespace telegramLib.func
                     // PostAsJsonAsync serializes inc with System.Text.Json, while the reply is
                     // read with Newtonsoft, so db.chatMessage has to round-trip under both
                     // serializers.
-                    HttpResponseMessage res = await client.PostAsJsonAsync(url, inc);
+                    HttpResponseMessage res = await sharedClient.PostAsJsonAsync(url, inc);
 
                     using (HttpContent content = res.Content)
                     {
                         string data = await content.ReadAsStringAsync();
                         if (data != null)
                         {
-                            var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
-                            return obTxt;
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
                         }
                     }
 
@@ -222,13 +204,11 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessage> putModifyAsync(db.chatMessage inc, string authString)
                 {
-                    HttpClient client = sharedClient;
-
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessage/modify/" + inc?.ToString() + "," + authString;// Address
 
                     // The body is again written by System.Text.Json, so property names the service
                     // expects must match that serializer's output.
-                    HttpResponseMessage res = await client.PutAsJsonAsync(url, inc);
+                    HttpResponseMessage res = await sharedClient.PutAsJsonAsync(url, inc);
 
                     using (HttpContent content = res.Content)
                     {
@@ -236,8 +216,7 @@ namespace telegramLib.func
                         string data = await content.ReadAsStringAsync();
                         if (data != null)
                         {
-                            var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
-                            return obTxt;
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessage>(data);
                         }
                     }
                     return default;

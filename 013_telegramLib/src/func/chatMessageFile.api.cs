@@ -39,11 +39,9 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = sharedClient;
-
                         // The reply body is read whatever the status code is, and both the
                         // response and its content are released when the block closes.
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
@@ -53,9 +51,7 @@ namespace telegramLib.func
                                 // Newtonsoft throws on text that does not parse as
                                 // db.chatMessageFile, which sends control to the catch. Fields
                                 // missing from the JSON, such as data, stay at their defaults.
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
                             }
                         }
                     }
@@ -81,18 +77,14 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
                             {
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessageFile>>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessageFile>>(data);
                             }
                         }
                     }
@@ -118,18 +110,14 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
                             {
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessageFile>>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessageFile>>(data);
                             }
                         }
                     }
@@ -142,26 +130,22 @@ namespace telegramLib.func
                     return null;
                 }
 
-                public static async Task<db.chatMessageFile> byTGMUserIdAndBotId(long id, long id2, string authString)
+                public static async Task<db.chatMessageFile> byTGMUserIdAndBotId(long tgmUserId, long botId, string authString)
                 {
-                    // The two ids are joined in argument order, so id 7 and id2 9 with authString
-                    // abc end the address in /byTGMUserIdAndBotId/7,9,abc.
-                    string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessageFile/byTGMUserIdAndBotId/" + id.ToString() + "," + id2.ToString() + "," + authString;
+                    // The two ids are joined in argument order, so tgmUserId 7 and botId 9 with
+                    // authString abc end the address in /byTGMUserIdAndBotId/7,9,abc.
+                    string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessageFile/byTGMUserIdAndBotId/" + tgmUserId.ToString() + "," + botId.ToString() + "," + authString;
 
                     try
                     {
-                        var client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
                             {
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
                             }
                         }
                     }
@@ -181,18 +165,14 @@ namespace telegramLib.func
 
                     try
                     {
-                        var client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             string data = await content.ReadAsStringAsync();
 
                             if (data != null)
                             {
-                                var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessageFile>>(data);
-
-                                return obTxt;
+                                return Newtonsoft.Json.JsonConvert.DeserializeObject<List<db.chatMessageFile>>(data);
                             }
                         }
                     }
@@ -214,8 +194,6 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessageFile> putNewAsync(db.chatMessageFile inc, string authString)
                 {
-                    HttpClient client = sharedClient;
-
                     // The path segment is whatever inc.ToString() yields, and empty for a null
                     // inc, followed by a comma and the auth string.
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessageFile/new/" + inc?.ToString() + "," + authString;// Address
@@ -223,14 +201,13 @@ namespace telegramLib.func
                     // The whole record, including the data bytes, is serialized into the POST body
                     // by System.Text.Json. The reply is then parsed by Newtonsoft, so both must
                     // agree on property names.
-                    using (HttpResponseMessage res = await client.PostAsJsonAsync(url, inc))
+                    using (HttpResponseMessage res = await sharedClient.PostAsJsonAsync(url, inc))
                     using (HttpContent content = res.Content)
                     {
                         string data = await content.ReadAsStringAsync();
                         if (data != null)
                         {
-                            var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
-                            return obTxt;
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
                         }
                     }
 
@@ -243,21 +220,18 @@ namespace telegramLib.func
                 /// </summary>
                 public static async Task<db.chatMessageFile> putModifyAsync(db.chatMessageFile inc, string authString)
                 {
-                    HttpClient client = sharedClient;
-
                     string url = globalConst.apiSrvCurrent() + "/api/telegram/chatMessageFile/modify/" + inc?.ToString() + "," + authString;// Address
 
                     // The record goes as a JSON body, so a large data array makes the request
                     // correspondingly large.
-                    using (HttpResponseMessage res = await client.PutAsJsonAsync(url, inc))
+                    using (HttpResponseMessage res = await sharedClient.PutAsJsonAsync(url, inc))
                     using (HttpContent content = res.Content)
                     {
 
                         string data = await content.ReadAsStringAsync();
                         if (data != null)
                         {
-                            var obTxt = Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
-                            return obTxt;
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.chatMessageFile>(data);
                         }
                     }
                     return default;

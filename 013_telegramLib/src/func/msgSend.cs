@@ -1,7 +1,8 @@
 /*
  * Thin wrappers around the Telegram.Bot client that send text, a document or a photo to one chat
- * with a reply keyboard, or text with an inline keyboard. Each casts the long chat id to ChatId
- * and passes ParseMode.None, so any markup characters in the text reach the user as typed.
+ * with a reply keyboard, or text with an inline keyboard. Each passes the long chat id, which
+ * converts implicitly to ChatId, and ParseMode.None, so any markup characters in the text reach
+ * the user as typed.
  */
 using System;
 using System.Threading.Tasks;
@@ -19,7 +20,7 @@ namespace telegramLib.func
         public static async Task txt(ITelegramBotClient botClient, CancellationToken cancellationToken, ReplyKeyboardMarkup incKB, string incTextToSend, long incChatId)
         {
             await botClient.SendMessage(
-                        chatId: (ChatId)incChatId,
+                        chatId: incChatId,
                         text: incTextToSend,
                         parseMode: ParseMode.None,
                         replyMarkup: incKB,
@@ -33,7 +34,7 @@ namespace telegramLib.func
         public static async Task txtInlineKeyBoard(ITelegramBotClient botClient, InlineKeyboardMarkup incKB, string incTextToSend, long incChatId)
         {
             await botClient.SendMessage(
-                        chatId: (ChatId)incChatId,
+                        chatId: incChatId,
                         text: incTextToSend,
                         parseMode: ParseMode.None,
                         replyMarkup: incKB);
@@ -47,7 +48,7 @@ namespace telegramLib.func
         public static async Task doc(ITelegramBotClient botClient, CancellationToken cancellationToken, ReplyKeyboardMarkup incKB, InputFile inDoc, long incChatId)
         {
             await botClient.SendDocument(
-                        chatId: (ChatId)incChatId,
+                        chatId: incChatId,
                         inDoc,
                         parseMode: ParseMode.None,
                         replyMarkup: incKB,
@@ -62,7 +63,7 @@ namespace telegramLib.func
         public static async Task photo(ITelegramBotClient botClient, CancellationToken cancellationToken, ReplyKeyboardMarkup incKB, InputFile inDoc, long incChatId)
         {
             await botClient.SendPhoto(
-                        chatId: (ChatId)incChatId,
+                        chatId: incChatId,
                         inDoc,
                         parseMode: ParseMode.None,
                         replyMarkup: incKB,
