@@ -45,17 +45,17 @@ public partial class mailSender : Form
     /// </summary>
     private async void button32_Click(object sender, EventArgs e)
     {
-        foreach (clientUser listCUT in listCUToPrint)
+        foreach (clientUser recipient in listCUToPrint)
         {
-            var tMsqQuery = await msgQuery.api.putData.putNewAsync(new mail.db.msgQuery
+            var queuedMsg = await msgQuery.api.putData.putNewAsync(new mail.db.msgQuery
             {
                 valueB = transformation.GetBytes(richTextBox5.Text),
                 subject = textBox10.Text,
                 comment = "message pushed to query",
                 sended = false,
                 userId = auth.clientUser.Id,
-                address = listCUT.email,
-                addressName = listCUT.fio,
+                address = recipient.email,
+                addressName = recipient.fio,
                 valueUseHTML = false,
                 sendByITSystem = false,
                 sendByRegisterSystem = false,
@@ -65,7 +65,7 @@ public partial class mailSender : Form
             foreach (msgQueryFile.fileToLoad fileToLoad in toSaveFTLL)
                 await msgQueryFile.api.putData.putNewAsync(new mail.db.msgQueryFile
                 {
-                    msgQueryId = tMsqQuery.Id,
+                    msgQueryId = queuedMsg.Id,
                     name = fileToLoad.filename,
                     data = fileToLoad.data,
                     timeStamp = DateTime.Now
@@ -90,9 +90,7 @@ public partial class mailSender : Form
         if (toSaveFTLL != null)
             foreach (msgQueryFile.fileToLoad fileToLoad in toSaveFTLL)
             {
-                var text2 = text;
-                var text3 = fileToLoad.filename + Environment.NewLine;
-                text = text2 + text3;
+                text += fileToLoad.filename + Environment.NewLine;
             }
 
         label12.Text = text;
@@ -115,16 +113,16 @@ public partial class mailSender : Form
         if (openFileDialog.ShowDialog() == DialogResult.OK)
         {
             string[] fileNames = openFileDialog.FileNames;
-            foreach (var text in fileNames)
+            foreach (var filePath in fileNames)
             {
                 byte[] data;
                 // Each file is read fully into memory when picked, so later changes on disk are
                 // not sent.
-                using (var fileStream = File.OpenRead(text))
+                using (var fileStream = File.OpenRead(filePath))
                     data = ReadFully(fileStream);
                 var item = new msgQueryFile.fileToLoad
                 {
-                    filename = Path.GetFileName(text),
+                    filename = Path.GetFileName(filePath),
                     data = data
                 };
                 list.Add(item);
@@ -143,11 +141,11 @@ public partial class mailSender : Form
     /// </summary>
     public static byte[] ReadFully(Stream input)
     {
-        var array = new byte[16384];
+        var buffer = new byte[16384];
         using (var memoryStream = new MemoryStream())
         {
             int count;
-            while ((count = input.Read(array, 0, array.Length)) > 0) memoryStream.Write(array, 0, count);
+            while ((count = input.Read(buffer, 0, buffer.Length)) > 0) memoryStream.Write(buffer, 0, count);
             return memoryStream.ToArray();
         }
     }
