@@ -332,7 +332,7 @@ namespace accounting
  
              // The column gets a database default given as SQL text. A row inserted outside EF
              // without this column takes that default instead of failing the NOT NULL rule.
-             modelBuilder.Entity<db.billToPay>().Property(x => x.customWhoAdded).HasColumnName($"{nameof(db.billToPay.customWhoAdded)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql($"1");
+             modelBuilder.Entity<db.billToPay>().Property(x => x.customWhoAdded).HasColumnName($"{nameof(db.billToPay.customWhoAdded)}").IsRequired().ValueGeneratedNever().HasDefaultValueSql("1");
  
              // Every column in the triple is NOT NULL with a default, so a stage not yet reached
              // still holds a time and a user value. Only the flag says whether the stage happened.

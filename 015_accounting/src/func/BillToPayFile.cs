@@ -44,8 +44,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/byId/" + id + "," + authString;
                 try
                 {
-                    var client = sharedClient;
-                    using (var response = await client.GetAsync(queryString))
+                    using (var response = await sharedClient.GetAsync(queryString))
                     {
                         using (var content = response.Content)
                         {
@@ -74,8 +73,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/byNumber/" + id + "," + authString;
                 try
                 {
-                    var client = sharedClient;
-                    using (var response = await client.GetAsync(queryString))
+                    using (var response = await sharedClient.GetAsync(queryString))
                     {
                         using (var content = response.Content)
                         {
@@ -104,8 +102,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/all/" + authString;
                 try
                 {
-                    var client = sharedClient;
-                    using (var response = await client.GetAsync(queryString))
+                    using (var response = await sharedClient.GetAsync(queryString))
                     {
                         using (var content = response.Content)
                         {
@@ -134,8 +131,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/take100/" + authString;
                 try
                 {
-                    var client = sharedClient;
-                    using (var response = await client.GetAsync(queryString))
+                    using (var response = await sharedClient.GetAsync(queryString))
                     {
                         using (var content = response.Content)
                         {
@@ -164,8 +160,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/take/" + takeCount + "," + authString;
                 try
                 {
-                    var client = sharedClient;
-                    using (var response = await client.GetAsync(queryString))
+                    using (var response = await sharedClient.GetAsync(queryString))
                     {
                         using (var content = response.Content)
                         {
@@ -193,8 +188,7 @@ public class billToPayFile
                 var queryString = globalConst.apiSrvCurrent() + @"/api/accounting/billToPayFile/all/billToPay/" + value + "," + authString;
                 try
                 {
-                    var client = sharedClient;
-                    using (var response = await client.GetAsync(queryString))
+                    using (var response = await sharedClient.GetAsync(queryString))
                     {
                         using (var content = response.Content)
                         {
@@ -228,10 +222,9 @@ public class billToPayFile
             /// </summary>
             public static async Task<db.billToPayFile> putNewAsync(db.billToPayFile inc, string authString)
             {
-                var client = sharedClient;
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayFile/new/{inc}," + authString;
-                var response = await client.PostAsJsonAsync(p, inc);
+                var response = await sharedClient.PostAsJsonAsync(p, inc);
                 using (var content = response.Content)
                 {
                     var result = await content.ReadAsStringAsync();
@@ -249,10 +242,9 @@ public class billToPayFile
             /// </summary>
             public static async Task<db.billToPayFile> putModifyAsync(db.billToPayFile inc, string authString)
             {
-                var client = sharedClient;
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayFile/modify/{inc}," + authString;
-                var response = await client.PutAsJsonAsync(p, inc);
+                var response = await sharedClient.PutAsJsonAsync(p, inc);
                 using (var content = response.Content)
                 {
                     var result = await content.ReadAsStringAsync();
@@ -274,13 +266,12 @@ public class billToPayFile
             /// </summary>
             public static async Task<db.billToPayFile> init(long inc, string authString)
             {
-                var client = sharedClient;
                 var p = globalConst.apiSrvCurrent() +
                         $@"/api/accounting/billToPayFile/delete/byId/{inc}," + authString;
 
                 try
                 {
-                    using (var response = await client.DeleteAsync(p))
+                    using (var response = await sharedClient.DeleteAsync(p))
                     {
                         using (var content = response.Content)
                         {

@@ -244,17 +244,17 @@ namespace accounting.func
                 {
                     using HttpClient httpClient = new HttpClient();
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/new/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage reasonText = null;
+                    HttpResponseMessage response = null;
                     // The method returns a new object built from the server's reply, and inc
                     // itself is never updated from it, so callers must use the returned value.
-                    reasonText = await httpClient.PostAsJsonAsync<db.bankBill>(url, inc);
+                    response = await httpClient.PostAsJsonAsync<db.bankBill>(url, inc);
 
-                    using (var content = reasonText.Content)
+                    using (var content = response.Content)
                     {
-                        string startResult = await content.ReadAsStringAsync();
-                        if (reasonText.IsSuccessStatusCode && startResult != null)
+                        string result = await content.ReadAsStringAsync();
+                        if (response.IsSuccessStatusCode && result != null)
                         {
-                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(startResult);
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(result);
                         }
                     }
                     return null;
@@ -267,15 +267,15 @@ namespace accounting.func
                 {
                     using HttpClient httpClient = new HttpClient();
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBill/modify/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage reasonText = null;
-                    reasonText = await httpClient.PutAsJsonAsync<db.bankBill>(url, inc);
+                    HttpResponseMessage response = null;
+                    response = await httpClient.PutAsJsonAsync<db.bankBill>(url, inc);
 
-                    using (var content = reasonText.Content)
+                    using (var content = response.Content)
                     {
-                        string startResult = await content.ReadAsStringAsync();
-                        if (reasonText.IsSuccessStatusCode && startResult != null)
+                        string result = await content.ReadAsStringAsync();
+                        if (response.IsSuccessStatusCode && result != null)
                         {
-                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(startResult);
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBill>(result);
                         }
                     }
                     return null;
@@ -328,12 +328,12 @@ namespace accounting.func
             /// </summary>
             public async static Task<db.bankBill> initAsync(db.bankBill inc)
             {
-                var _appContainer = new model()
+                var db = new model()
                 {
                     bankBills = { inc },
                 };
 
-                await _appContainer.SaveChangesAsync();
+                await db.SaveChangesAsync();
 
                 return inc;
             }
@@ -350,8 +350,8 @@ namespace accounting.func
             /// </summary>
             private static List<db.bankBill> all()
             {
-                var _appContainer = new model();
-                return _appContainer.bankBills.ToList();
+                var db = new model();
+                return db.bankBills.ToList();
             }
             public async static Task<List<db.bankBill>> allAsync()
             {
@@ -377,17 +377,17 @@ namespace accounting.func
             }
             public static db.bankBill byId(long incId)
             {
-                var _appContainer = new model();
+                var db = new model();
                 // FirstOrDefault returns null when no bill has that Id. The method is synchronous
                 // and blocks its caller, which byIdAsync avoids by wrapping it.
-                return _appContainer.bankBills.Where(w => w.Id == incId).FirstOrDefault();
+                return db.bankBills.Where(w => w.Id == incId).FirstOrDefault();
             }
             public async static Task<db.bankBill> byNumber(string incId)
             {
-                var _appContainer = new model();
+                var db = new model();
                 // Matches number exactly. When several bills share a number, the first row the
                 // database returns is taken, since no ordering is given.
-                return await _appContainer.bankBills.Where(w => w.number == incId).FirstOrDefaultAsync();
+                return await db.bankBills.Where(w => w.number == incId).FirstOrDefaultAsync();
             
             }
             public async static Task<db.bankBill> byIdAsync(long incId)

@@ -71,9 +71,9 @@ namespace accounting.func
                 /// Puts the whole document, as escaped JSON, into the URL before the comma and the
                 /// auth string. A null argument sends JSON null. The request is a GET with no body.
                 /// </summary>
-                public static async Task<db.bankBillDocument> haveThat(db.bankBillDocument id, string authString)
+                public static async Task<db.bankBillDocument> haveThat(db.bankBillDocument document, string authString)
                 {
-                    string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/haveThat/" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(id))+","+ authString;
+                    string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/haveThat/" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(document))+","+ authString;
                     try
                     {
                         using HttpClient httpClient = new HttpClient();
@@ -235,16 +235,16 @@ namespace accounting.func
                 {
                     HttpClient httpClient = new HttpClient();
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/new/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage reasonText = null;
-                    reasonText = await httpClient.PostAsJsonAsync<db.bankBillDocument>(url, inc);
-                    reasonText.EnsureSuccessStatusCode();
+                    HttpResponseMessage response = null;
+                    response = await httpClient.PostAsJsonAsync<db.bankBillDocument>(url, inc);
+                    response.EnsureSuccessStatusCode();
 
-                    using (var content = reasonText.Content)
+                    using (var content = response.Content)
                     {
-                        string startResult = await content.ReadAsStringAsync();
-                        if (startResult != null)
+                        string result = await content.ReadAsStringAsync();
+                        if (result != null)
                         {
-                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBillDocument>(startResult);
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBillDocument>(result);
                         }
                     }
                     return null;
@@ -257,16 +257,16 @@ namespace accounting.func
                 {
                     HttpClient httpClient = new HttpClient();
                     string url = accounting.globalConst.apiSrvCurrent()+"/api/accounting/bankBillDocument/modify/" + inc?.ToString() + "," + authString;
-                    HttpResponseMessage reasonText = null;
-                    reasonText = await httpClient.PutAsJsonAsync<db.bankBillDocument>(url, inc);
-                    reasonText.EnsureSuccessStatusCode();
+                    HttpResponseMessage response = null;
+                    response = await httpClient.PutAsJsonAsync<db.bankBillDocument>(url, inc);
+                    response.EnsureSuccessStatusCode();
 
-                    using (var content = reasonText.Content)
+                    using (var content = response.Content)
                     {
-                        string startResult = await content.ReadAsStringAsync();
-                        if (startResult != null)
+                        string result = await content.ReadAsStringAsync();
+                        if (result != null)
                         {
-                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBillDocument>(startResult);
+                            return Newtonsoft.Json.JsonConvert.DeserializeObject<db.bankBillDocument>(result);
                         }
                     }
                     return null;
@@ -319,12 +319,12 @@ namespace accounting.func
             /// </summary>
             public async static Task<db.bankBillDocument> initAsync(db.bankBillDocument inc)
             {
-                var _appContainer = new model()
+                var db = new model()
                 {
                     bankBillDocuments = { inc },
                 };
 
-                await _appContainer.SaveChangesAsync();
+                await db.SaveChangesAsync();
 
                 return inc;
             }
@@ -340,8 +340,8 @@ namespace accounting.func
             /// </summary>
             private static List<db.bankBillDocument> all()
             {
-                var _appContainer = new model();
-                return _appContainer.bankBillDocuments.ToList();
+                var db = new model();
+                return db.bankBillDocuments.ToList();
             }
             public async static Task<List<db.bankBillDocument>> allAsync()
             {
@@ -365,9 +365,9 @@ namespace accounting.func
             }
             public static db.bankBillDocument byId(long incId)
             {
-                var _appContainer = new model();
+                var db = new model();
                 // Returns null when the Id is absent, and blocks until the query finishes.
-                return _appContainer.bankBillDocuments.Where(w => w.Id == incId).FirstOrDefault();
+                return db.bankBillDocuments.Where(w => w.Id == incId).FirstOrDefault();
             }
             public async static Task<db.bankBillDocument> byIdAsync(long incId)
             {
@@ -376,12 +376,12 @@ namespace accounting.func
                     return byId(incId);
                 });
             }
-            public async static Task<List<db.bankBillDocument>> byManOrderId(long incManOrderId)
+            public async static Task<List<db.bankBillDocument>> byManOrderId(long incBankBillId)
             {
-                // Despite the parameter name, the filter compares bankBillId. It returns every
+                // Despite the method name, the filter compares bankBillId. It returns every
                 // document whose bankBillId equals the argument, in database order, or an empty
                 // list.
-                return await new model().bankBillDocuments.Where(w => w.bankBillId == incManOrderId).ToListAsync();
+                return await new model().bankBillDocuments.Where(w => w.bankBillId == incBankBillId).ToListAsync();
             }
         }
 

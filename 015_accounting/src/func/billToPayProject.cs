@@ -54,12 +54,11 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/byId/" + id.ToString() + "," + authString;
 
-                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
                         // The body is read whatever the HTTP status, so an error page goes
                         // straight into the deserialiser and ends in the catch below.
-                        using var response = await httpClient.GetAsync(st_apiQuery);
+                        using var response = await sharedHttpClient.GetAsync(st_apiQuery);
                         using HttpContent content = response.Content;
                         var res = await content.ReadAsStringAsync();
                         if (res != null)
@@ -84,16 +83,15 @@ namespace accounting.func
                 /// The name goes into the URL escaped, so the last segment reads
                 /// name,clientId,authString.
                 /// </summary>
-                public async static Task<accounting.db.billToPayProject> byName(string id, long clientId, string authString)
+                public async static Task<accounting.db.billToPayProject> byName(string name, long clientId, string authString)
                 {
 
                     String st_apiQuery = "";
-                    st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/byName/" + Uri.EscapeDataString(id ?? "") + "," + clientId.ToString() +"," + authString;
+                    st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/byName/" + Uri.EscapeDataString(name ?? "") + "," + clientId.ToString() +"," + authString;
 
-                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
-                        using var response = await httpClient.GetAsync(st_apiQuery);
+                        using var response = await sharedHttpClient.GetAsync(st_apiQuery);
                         using HttpContent content = response.Content;
                         var res = await content.ReadAsStringAsync();
                         if (res != null)
@@ -125,10 +123,9 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/all/" + authString;
 
-                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
-                        using var response = await httpClient.GetAsync(st_apiQuery);
+                        using var response = await sharedHttpClient.GetAsync(st_apiQuery);
                         using HttpContent content = response.Content;
                         var res = await content.ReadAsStringAsync();
                         if (res != null)
@@ -157,10 +154,9 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/take100/" + authString;
 
-                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
-                        using var response = await httpClient.GetAsync(st_apiQuery);
+                        using var response = await sharedHttpClient.GetAsync(st_apiQuery);
                         using HttpContent content = response.Content;
                         var res = await content.ReadAsStringAsync();
                         if (res != null)
@@ -190,10 +186,9 @@ namespace accounting.func
                     String st_apiQuery = "";
                     st_apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/take/" + takeCount.ToString() + "," + authString;
 
-                    HttpClient httpClient = sharedHttpClient;
                     try
                     {
-                        using var response = await httpClient.GetAsync(st_apiQuery);
+                        using var response = await sharedHttpClient.GetAsync(st_apiQuery);
                         using HttpContent content = response.Content;
                         var res = await content.ReadAsStringAsync();
                         if (res != null)
@@ -225,9 +220,8 @@ namespace accounting.func
                 public async static Task<accounting.db.billToPayProject> putNewAsync(accounting.db.billToPayProject inc, string authString)
                 {
 
-                    var client = sharedHttpClient;
                     var apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/new/" + inc?.ToString() + "," + authString;
-                    var response = await client.PostAsJsonAsync(apiQuery, inc);
+                    var response = await sharedHttpClient.PostAsJsonAsync(apiQuery, inc);
                     using HttpContent content = response.Content;
                     var res = await content.ReadAsStringAsync();
                     if (res != null)
@@ -246,9 +240,8 @@ namespace accounting.func
                 public async static Task<accounting.db.billToPayProject> putModifyAsync(accounting.db.billToPayProject inc, string authString)
                 {
 
-                    var client = sharedHttpClient;
                     var apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/modify/" + inc?.ToString() + "," + authString;
-                    var response = await client.PutAsJsonAsync(apiQuery, inc);
+                    var response = await sharedHttpClient.PutAsJsonAsync(apiQuery, inc);
                     using HttpContent content = response.Content;
                     var res = await content.ReadAsStringAsync();
                     if (res != null)
@@ -270,11 +263,10 @@ namespace accounting.func
                 /// </summary>
                 public async static Task<accounting.db.billToPayProject> init(long inc, string authString)
                 {
-                    var client = sharedHttpClient;
                     var apiQuery = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProject/delete/byId/" + inc.ToString() + "," + authString;
                     try
                     {
-                        using var response = await client.DeleteAsync(apiQuery);
+                        using var response = await sharedHttpClient.DeleteAsync(apiQuery);
                         using HttpContent content = response.Content;
                         var res = await content.ReadAsStringAsync();
                         if (res != null)

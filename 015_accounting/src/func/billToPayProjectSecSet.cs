@@ -41,13 +41,11 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-
                         // GetAsync does not throw on an error status, so an error response body is
                         // still read and parsed. A body that is not valid JSON makes Newtonsoft
                         // throw, which the catch below turns into a null result. A body of JSON
                         // null or an empty body yields null without throwing.
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -67,9 +65,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -87,9 +83,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -106,9 +100,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -125,9 +117,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -144,9 +134,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -164,8 +152,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -183,9 +170,7 @@ namespace accounting.func
 
                     try
                     {
-                        HttpClient client = sharedClient;
-
-                        using (HttpResponseMessage res = await client.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<List<accounting.db.billToPayProjectSecSet>>(data)!; } }
                     }
                     catch (Exception err)
                     {
@@ -204,7 +189,6 @@ namespace accounting.func
             {
                 public async static Task<accounting.db.billToPayProjectSecSet> putNewAsync(accounting.db.billToPayProjectSecSet inc, string authString)
                 {
-                    HttpClient cl = sharedClient;
                     // The URL also embeds whatever inc.ToString() returns; when inc is null the
                     // segment is empty and the path ends in "/new/," followed by the auth string.
                     string sr = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProjectSecSet/new/" + inc?.ToString()! + "," + authString;
@@ -212,7 +196,7 @@ namespace accounting.func
                     // The body is serialized by System.Net.Http.Json (System.Text.Json), while the
                     // reply below is read with Newtonsoft, so both serializers must agree on the
                     // entity's property names.
-                    HttpResponseMessage resp = await cl.PostAsJsonAsync(sr, inc);
+                    HttpResponseMessage resp = await sharedClient.PostAsJsonAsync(sr, inc);
 
                     using (HttpContent content = resp.Content)
                     {
@@ -230,13 +214,12 @@ namespace accounting.func
                 }
                 public async static Task<accounting.db.billToPayProjectSecSet> putModifyAsync(accounting.db.billToPayProjectSecSet inc, string authString)
                 {
-                    HttpClient cl = sharedClient;
                     // Builds the URL in the same form as putNewAsync, with the "modify" route.
                     string sr = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProjectSecSet/modify/" + inc?.ToString()! + "," + authString;
 
                     // Uses PUT rather than POST, so the service sees it as a change to an existing
                     // record.
-                    HttpResponseMessage resp = await cl.PutAsJsonAsync(sr, inc);
+                    HttpResponseMessage resp = await sharedClient.PutAsJsonAsync(sr, inc);
 
                     using (HttpContent content = resp.Content)
                     {
@@ -260,13 +243,12 @@ namespace accounting.func
                 public async static Task<accounting.db.billToPayProjectSecSet> init(long inc, string authString)
                 {
 
-                    HttpClient cl = sharedClient;
                     string sr = globalConst.apiSrvCurrent() + "/api/accounting/billToPayProjectSecSet/delete/byId/" + inc.ToString() + "," + authString;
                     try
                     {
                         // As in the getData methods, a non-success status is still parsed, and a
                         // non-JSON body ends in the catch.
-                        using (HttpResponseMessage res = await cl.DeleteAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
+                        using (HttpResponseMessage res = await sharedClient.DeleteAsync(sr)) using (HttpContent content = res.Content) { var data = await content.ReadAsStringAsync(); if (data != null) { return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.billToPayProjectSecSet>(data)!; } }
                     }
                     catch (Exception err)
                     {

@@ -48,9 +48,9 @@ namespace accounting.func
                     {
                         using (HttpClient httpClient = new HttpClient())
                         {
-                            using (HttpResponseMessage ob = await httpClient.GetAsync(q))
+                            using (HttpResponseMessage response = await httpClient.GetAsync(q))
                             {
-                                using (HttpContent content = ob.Content)
+                                using (HttpContent content = response.Content)
                                 {
                                     string result = await content.ReadAsStringAsync();
                                     // The body is deserialized whatever the HTTP status code is,
@@ -83,9 +83,9 @@ namespace accounting.func
                     {
                         using (HttpClient httpClient = new HttpClient())
                         {
-                            using (HttpResponseMessage ob = await httpClient.GetAsync(q))
+                            using (HttpResponseMessage response = await httpClient.GetAsync(q))
                             {
-                                using (HttpContent content = ob.Content)
+                                using (HttpContent content = response.Content)
                                 {
                                     string result = await content.ReadAsStringAsync();
                                     if (result != null)
@@ -112,9 +112,9 @@ namespace accounting.func
                     {
                         using (HttpClient httpClient = new HttpClient())
                         {
-                            using (HttpResponseMessage ob = await httpClient.GetAsync(q))
+                            using (HttpResponseMessage response = await httpClient.GetAsync(q))
                             {
-                                using (HttpContent content = ob.Content)
+                                using (HttpContent content = response.Content)
                                 {
                                     string result = await content.ReadAsStringAsync();
                                     if (result != null)
@@ -142,9 +142,9 @@ namespace accounting.func
                     {
                         using (HttpClient httpClient = new HttpClient())
                         {
-                            using (HttpResponseMessage ob = await httpClient.GetAsync(q))
+                            using (HttpResponseMessage response = await httpClient.GetAsync(q))
                             {
-                                using (HttpContent content = ob.Content)
+                                using (HttpContent content = response.Content)
                                 {
                                     string result = await content.ReadAsStringAsync();
                                     if (result != null)
@@ -172,9 +172,9 @@ namespace accounting.func
                     {
                         using (HttpClient httpClient = new HttpClient())
                         {
-                            using (HttpResponseMessage ob = await httpClient.GetAsync(q))
+                            using (HttpResponseMessage response = await httpClient.GetAsync(q))
                             {
-                                using (HttpContent content = ob.Content)
+                                using (HttpContent content = response.Content)
                                 {
                                     string result = await content.ReadAsStringAsync();
                                     if (result != null)
@@ -202,9 +202,9 @@ namespace accounting.func
                     {
                         using (HttpClient httpClient = new HttpClient())
                         {
-                            using (HttpResponseMessage ob = await httpClient.GetAsync(q))
+                            using (HttpResponseMessage response = await httpClient.GetAsync(q))
                             {
-                                using (HttpContent content = ob.Content)
+                                using (HttpContent content = response.Content)
                                 {
                                     string result = await content.ReadAsStringAsync();
                                     if (result != null)
@@ -232,9 +232,9 @@ namespace accounting.func
                     {
                         using (HttpClient httpClient = new HttpClient())
                         {
-                            using (HttpResponseMessage ob = await httpClient.GetAsync(q))
+                            using (HttpResponseMessage response = await httpClient.GetAsync(q))
                             {
-                                using (HttpContent content = ob.Content)
+                                using (HttpContent content = response.Content)
                                 {
                                     string result = await content.ReadAsStringAsync();
                                     if (result != null)
@@ -315,16 +315,16 @@ namespace accounting.func
                 public static async Task<accounting.db.clientUserAllowedClientBillToPay?> init(long inc, string authString)
                 {
                     using HttpClient Client = new HttpClient();
-                    string deleteRals = globalConst.apiSrvCurrent() + "/api/accounting/clientUserAllowedClientBillToPay/delete/byId/" + inc + "," + authString;
+                    string deleteUrl = globalConst.apiSrvCurrent() + "/api/accounting/clientUserAllowedClientBillToPay/delete/byId/" + inc + "," + authString;
                     try
                     {
-                        using (HttpResponseMessage responseMessage = await Client.DeleteAsync(deleteRals))
+                        using (HttpResponseMessage responseMessage = await Client.DeleteAsync(deleteUrl))
                         {
                             using (HttpContent content = responseMessage.Content)
                             {
-                                string deletedUserText = await content.ReadAsStringAsync();
-                                if (deletedUserText != null)
-                                    return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.clientUserAllowedClientBillToPay?>(deletedUserText);
+                                string deletedText = await content.ReadAsStringAsync();
+                                if (deletedText != null)
+                                    return Newtonsoft.Json.JsonConvert.DeserializeObject<accounting.db.clientUserAllowedClientBillToPay?>(deletedText);
                             }
                         }
                     }
@@ -422,8 +422,8 @@ namespace accounting.func
             /// </summary>
             public static accounting.db.clientUserAllowedClientBillToPay? byId(long incId)
             {
-                using var resultRow = new accounting.model();
-                return resultRow.clientUserAllowedClientBillToPays.Where(w => w.Id == incId).FirstOrDefault();
+                using var resultContext = new accounting.model();
+                return resultContext.clientUserAllowedClientBillToPays.Where(w => w.Id == incId).FirstOrDefault();
             }
 
             /// <summary>
@@ -432,8 +432,8 @@ namespace accounting.func
             /// </summary>
             public static async Task<accounting.db.clientUserAllowedClientBillToPay?> byValues(long clientUserId, long clientId)
             {
-                using var resultRow = new accounting.model();
-                return await resultRow.clientUserAllowedClientBillToPays
+                using var resultContext = new accounting.model();
+                return await resultContext.clientUserAllowedClientBillToPays
                                                                         .Where(w =>
                                                                                         w.clientUserId == clientUserId &&
                                                                                         w.clientId == clientId
@@ -495,12 +495,12 @@ namespace accounting.func
                     cbItems = (from s in result select s).ToList();
 
                     // Builds the empty choice with ID "0" and a blank name.
-                    cybetix.tools.cB.ComboboxItem loger = new cybetix.tools.cB.ComboboxItem();
-                    loger.ID = "0";
-                    loger.Value = "";
+                    cybetix.tools.cB.ComboboxItem emptyItem = new cybetix.tools.cB.ComboboxItem();
+                    emptyItem.ID = "0";
+                    emptyItem.Value = "";
                     // Inserting after sorting keeps the blank item at the top, so the example
                     // above becomes blank, Alpha, Beta.
-                    cbItems.Insert(0, loger);
+                    cbItems.Insert(0, emptyItem);
                     return cbItems;
                 }
                 catch (Exception)

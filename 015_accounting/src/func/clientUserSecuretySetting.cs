@@ -138,7 +138,7 @@ namespace accounting.func
         {
             /// <summary>
             /// Saves the full set of flags for record incId and creates it on the server if needed.
-            /// It reads ow.auth.currentUserWebApiAuthString, so that global must be set before the
+            /// It reads cybetix.auth.currentUserWebApiAuthString, so that global must be set before the
             /// call. The 24 per-server flags are four per group (base, Connect, NotWorking, Reboot)
             /// for six groups, next to the overall taxServersAllow. taxAllowAccess is stored in
             /// accessAllow. Properties not passed here keep their server values on modify and their
@@ -180,17 +180,17 @@ namespace accounting.func
                 accounting.db.clientUserSecuretySetting? tItem = new accounting.db.clientUserSecuretySetting();
                 // Null here means either no such record or a failed request, because byId swallows
                 // exceptions; both lead to the create branch at the bottom.
-                var tItems = await accounting.func.clientUserSecuretySetting.api.getData.byId(incId, cybetix.auth.currentUserWebApiAuthString);
+                var fetched = await accounting.func.clientUserSecuretySetting.api.getData.byId(incId, cybetix.auth.currentUserWebApiAuthString);
 
-                if (tItems != null)
+                if (fetched != null)
                 {
                     // A reply with Id 0 counts as no record. Example: initNew(42, ...) where the
                     // server returns Id 42 goes to modify; a reply with Id 0, or null, leads to a
                     // POST with Id 42.
-                    if (tItems.Id != 0)
+                    if (fetched.Id != 0)
                     {
                         //модифицировать
-                        tItem = tItems;
+                        tItem = fetched;
                         // tItem now refers to the fetched object, so these edits apply to the
                         // server's copy and leave its other fields untouched.
                         tItem.accessAllow = taxAllowAccess;
@@ -222,9 +222,9 @@ namespace accounting.func
                         tItem.taxServersAllowEGONotWorking = taxServersAllowEGONotWorking;
                         tItem.taxServersAllowEGOReboot = taxServersAllowEGOReboot;
 
-                        // Written through tItems, which is the same object as tItem, so the value
+                        // Written through fetched, which is the same object as tItem, so the value
                         // still goes out with the PUT.
-                        tItems.billToPayAllow = billToPayAllow;
+                        fetched.billToPayAllow = billToPayAllow;
 
 
                         return await accounting.func.clientUserSecuretySetting.api.putData.putModifyAsync(tItem, cybetix.auth.currentUserWebApiAuthString);
@@ -378,8 +378,7 @@ namespace accounting.func
                 accounting.model ncontext = accounting.db.func.load.context();
 
                 if (ncontext == null) return null;
-                var items = ncontext.clientUserSecuretySettings.Where(w => w.Id == incId).FirstOrDefault();
-                return items;
+                return ncontext.clientUserSecuretySettings.Where(w => w.Id == incId).FirstOrDefault();
             }
             /// <summary>
             /// Task.Run wrapper over byId, in the same way allAsync wraps all.

@@ -28,9 +28,9 @@ namespace accounting.func
                         // B give items B and A with the IDs of the first two bills.
                         if (list.Where(w => w.Value == q.project).Count() == 0)
                         {
-                            cB.ComboboxItem dt = new cB.ComboboxItem();
-                            dt.ID = q.Id;dt.Value = q.project;
-                            list.Add(dt);
+                            cB.ComboboxItem item = new cB.ComboboxItem();
+                            item.ID = q.Id;item.Value = q.project;
+                            list.Add(item);
                         }
                     }
                     // After sorting, A comes before B, and the blank item inserted below makes the
@@ -60,9 +60,9 @@ namespace accounting.func
                     {
                         if (list.Where(w => w.Value == q.billContragent).Count() == 0)
                         {
-                            cB.ComboboxItem dt = new cB.ComboboxItem();
-                            dt.ID = q.Id; dt.Value = q.billContragent;
-                            list.Add(dt);
+                            cB.ComboboxItem item = new cB.ComboboxItem();
+                            item.ID = q.Id; item.Value = q.billContragent;
+                            list.Add(item);
                         }
                     }
                     var list2 = list.OrderBy(O => O.Value);

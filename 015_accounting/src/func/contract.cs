@@ -154,10 +154,10 @@ namespace accounting.func
                 /// Sends the contragent id and the type as two comma-separated path values and
                 /// deserializes the reply as a single contract, like load.byContragentIdAndType.
                 /// </summary>
-                public static async Task<accounting.db.contract?>? byContragentIdAndType(long value1, string value2, string authString)
+                public static async Task<accounting.db.contract?>? byContragentIdAndType(long contragentId, string type, string authString)
                 {
 
-                    string q = globalConst.apiSrvCurrent() + $@"/api/accounting/contract/byContragentIdAndType/{value1},{value2},{authString}";
+                    string q = globalConst.apiSrvCurrent() + $@"/api/accounting/contract/byContragentIdAndType/{contragentId},{type},{authString}";
                     try
                     {
                         var httpClient = new HttpClient();
@@ -313,8 +313,7 @@ namespace accounting.func
             public static accounting.db.contract? byId(long incId)
             {
                 var ncontext = new model();
-                var items = ncontext.contracts.Where(w => w.Id == incId).FirstOrDefault();
-                return items;
+                return ncontext.contracts.Where(w => w.Id == incId).FirstOrDefault();
             }
             /// <summary>
             /// Matches number exactly in the database query and returns the first hit, or null.
@@ -339,9 +338,9 @@ namespace accounting.func
             /// Compares the first argument with contragendId and type with type; both must match,
             /// and the first such row, or null, is returned.
             /// </summary>
-            public static async Task<accounting.db.contract?> byContragentIdAndType(long incManOrderId, string type)
+            public static async Task<accounting.db.contract?> byContragentIdAndType(long incContragentId, string type)
             {
-                return await new model().contracts.Where(w => w.contragendId == incManOrderId && w.type == type).FirstOrDefaultAsync();
+                return await new model().contracts.Where(w => w.contragendId == incContragentId && w.type == type).FirstOrDefaultAsync();
             }
         }
         public class dataGridView
