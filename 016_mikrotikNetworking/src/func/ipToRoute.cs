@@ -101,14 +101,14 @@ public class ipToRoute
             }
 
             /// <summary>
-            /// The path ends in value,value2,authString, so the server separates the three only by
+            /// The path ends in value,list,authString, so the server separates the three only by
             /// comma position, and a comma inside value shifts them. The local counterpart,
             /// load.byValueAndList, matches the first argument against the value column and the
             /// second against list.
             /// </summary>
-            public static async Task<db.ipToRoute?> byValueAndList(string value,string value2, string authString)
+            public static async Task<db.ipToRoute?> byValueAndList(string value,string list, string authString)
             {
-                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byValueAndList/{value},{value2},{authString}";
+                string url = $"{await pLib.globalConst.apiSrvCurrent()}/api/mikrotik/networking/ipToRoute/byValueAndList/{value},{list},{authString}";
 
                 try
                 {
@@ -325,10 +325,10 @@ public class ipToRoute
     }
     public class load
     {
-        public static async Task<mikrotikNetworking.db.ipToRoute?> byValueAndList(string value, string value1)
+        public static async Task<mikrotikNetworking.db.ipToRoute?> byValueAndList(string value, string list)
         {
             model db = new model();
-            return await db.ipToRoutes.Where(w => w.value == value && w.list == value1).FirstOrDefaultAsync();
+            return await db.ipToRoutes.Where(w => w.value == value && w.list == list).FirstOrDefaultAsync();
         }
         /// <summary>
         /// All entries whose list column equals value, filtered in the database; an unknown list

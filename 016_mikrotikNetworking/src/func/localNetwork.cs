@@ -46,8 +46,7 @@ namespace mikrotikNetworking.func
                             {
                                 // An empty body deserializes to null. A body that is not valid
                                 // JSON throws, and the catch turns that into a null result.
-                                var tmp = JsonConvert.DeserializeObject<mikrotikNetworking.db.localNetwork>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<mikrotikNetworking.db.localNetwork>(data);
                             }
                         }
                     }
@@ -80,8 +79,7 @@ namespace mikrotikNetworking.func
                             {
                                 // Error handling matches byId: on any failure the result is null
                                 // rather than an empty list.
-                                var tmp = JsonConvert.DeserializeObject<List<mikrotikNetworking.db.localNetwork>>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<List<mikrotikNetworking.db.localNetwork>>(data);
                             }
                         }
                     }
@@ -109,8 +107,7 @@ namespace mikrotikNetworking.func
                             string data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var tmp = JsonConvert.DeserializeObject<List<mikrotikNetworking.db.localNetwork>>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<List<mikrotikNetworking.db.localNetwork>>(data);
                             }
                         }
                     }
@@ -148,9 +145,7 @@ namespace mikrotikNetworking.func
                     {
                         // Returns the record as the service sends it back, as a newly built
                         // object; inc itself is not updated.
-                        var tmp1 = JsonConvert.DeserializeObject<mikrotikNetworking.db.localNetwork>(data);
-
-                        return tmp1;
+                        return JsonConvert.DeserializeObject<mikrotikNetworking.db.localNetwork>(data);
                     }
                     return null;
                 }
@@ -170,9 +165,7 @@ namespace mikrotikNetworking.func
                     string data = await content.ReadAsStringAsync();
                     if (data != null)
                     {
-                        var tmp1 = JsonConvert.DeserializeObject<mikrotikNetworking.db.localNetwork>(data);
-
-                        return tmp1;
+                        return JsonConvert.DeserializeObject<mikrotikNetworking.db.localNetwork>(data);
                     }
                     return null;
                 }
@@ -261,10 +254,10 @@ namespace mikrotikNetworking.func
 
                 return rec;
             }
-            public static async Task<List<mikrotikNetworking.db.localNetwork>> allAsync(long deviceId)
+            public static async Task<List<mikrotikNetworking.db.localNetwork>> allAsync(long clientId)
             {
                 // The value is passed to all(long), which compares it with clientId.
-                return await Task.Run(() => { return all(deviceId); });
+                return await Task.Run(() => { return all(clientId); });
             }
             public static async Task<List<mikrotikNetworking.db.localNetwork>> allAsync()
             {

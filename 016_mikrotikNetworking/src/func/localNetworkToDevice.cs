@@ -46,8 +46,7 @@ namespace mikrotikNetworking.func
                             {
                                 // An empty body gives null. A body that is not valid JSON throws
                                 // and is caught below.
-                                var tmp = JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
                             }
                         }
                     }
@@ -76,8 +75,7 @@ namespace mikrotikNetworking.func
                             string data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var tmp = JsonConvert.DeserializeObject<List<db.localNetworkToDevice>>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<List<db.localNetworkToDevice>>(data);
                             }
                         }
                     }
@@ -105,8 +103,7 @@ namespace mikrotikNetworking.func
                             string data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var tmp = JsonConvert.DeserializeObject<List<db.localNetworkToDevice>>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<List<db.localNetworkToDevice>>(data);
                             }
                         }
                     }
@@ -119,12 +116,12 @@ namespace mikrotikNetworking.func
 
                 }
 
-                public static async Task<db.localNetworkToDevice> byParams(long id, long id2, string authString)
+                public static async Task<db.localNetworkToDevice> byParams(long localNetworkId, long portId, string authString)
                 {
-                    // Joins three values with commas, so id 3 and id2 9 give
+                    // Joins three values with commas, so localNetworkId 3 and portId 9 give
                     // ".../byParams/3,9,<authString>". The reply is read as a single link, or
                     // null.
-                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byParams/{id},{id2},{authString}";
+                    string path = $"{await globalConst.apiSrvCurrent()}/api/mikrotik/device/localNetworkToDevice/byParams/{localNetworkId},{portId},{authString}";
 
                     try
                     {
@@ -135,8 +132,7 @@ namespace mikrotikNetworking.func
                             string data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var tmp = JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
                             }
                         }
                     }
@@ -175,9 +171,7 @@ namespace mikrotikNetworking.func
                     {
                         // The returned object is newly built from the reply; inc is left as it
                         // was.
-                        var tmp1 = JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
-
-                        return tmp1;
+                        return JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
                     }
                     return null;
                 }
@@ -195,9 +189,7 @@ namespace mikrotikNetworking.func
                     string data = await content.ReadAsStringAsync();
                     if (data != null)
                     {
-                        var tmp1 = JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
-
-                        return tmp1;
+                        return JsonConvert.DeserializeObject<db.localNetworkToDevice>(data);
                     }
                     return null;
                 }

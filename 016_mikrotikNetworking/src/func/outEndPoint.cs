@@ -46,8 +46,7 @@ namespace mikrotikNetworking.func
                             {
                                 // An empty body yields null. Invalid JSON throws and is caught
                                 // below, which also yields null.
-                                var tmp = JsonConvert.DeserializeObject<List<db.outEndPoint>>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<List<db.outEndPoint>>(data);
                             }
                         }
                     }
@@ -76,8 +75,7 @@ namespace mikrotikNetworking.func
                             string data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var tmp = JsonConvert.DeserializeObject<List<db.outEndPoint>>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<List<db.outEndPoint>>(data);
                             }
                         }
                     }
@@ -103,8 +101,7 @@ namespace mikrotikNetworking.func
                             string data = await content.ReadAsStringAsync();
                             if (data != null)
                             {
-                                var tmp = JsonConvert.DeserializeObject<List<db.outEndPoint>>(data);
-                                return tmp;
+                                return JsonConvert.DeserializeObject<List<db.outEndPoint>>(data);
                             }
                         }
                     }
@@ -141,9 +138,7 @@ namespace mikrotikNetworking.func
                     if (data != null)
                     {
                         // The service's reply is returned as a new object; inc is not changed.
-                        var tmp1 = JsonConvert.DeserializeObject<db.outEndPoint>(data);
-
-                        return tmp1;
+                        return JsonConvert.DeserializeObject<db.outEndPoint>(data);
                     }
                     return null;
                 }
@@ -161,9 +156,7 @@ namespace mikrotikNetworking.func
                     string data = await content.ReadAsStringAsync();
                     if (data != null)
                     {
-                        var tmp1 = JsonConvert.DeserializeObject<db.outEndPoint>(data);
-
-                        return tmp1;
+                        return JsonConvert.DeserializeObject<db.outEndPoint>(data);
                     }
                     return null;
                 }

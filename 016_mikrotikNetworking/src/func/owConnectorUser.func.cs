@@ -2,7 +2,7 @@
  * Builds the comma-separated list of ranges that a connector user's VPN should route, and keeps
  * the stored per-service range lists free of overlaps. routeIPFinder returns either the whole IPv4
  * space or the DNS server as a /32, followed by the merged ranges of every service the device has
- * switched on; those ranges are fetched through ipToRoute.api and reduced by ipFilter2. ipFilter
+ * switched on; those ranges are fetched through ipToRoute.api and reduced by mergeRanges. ipFilter
  * does the same reduction on incoming text plus the named list's stored entries, then writes back
  * to that list only the values it does not already hold. Both reductions rely on cidrIsInRange and
  * IpAddressIsInRange, which mask 32-bit values built from the address bytes and compare them.
@@ -37,7 +37,7 @@ public partial class owConnectorUser
 			var toSend = "";
 			// Collects the entries of every chosen list before one merge, so a range from one
 			// service that lies inside a range from another service is also removed.
-			var tipToRList = new List<db.ipToRoute>();
+			var routeEntries = new List<db.ipToRoute>();
 
 			if (curDevice.vpnAllTraffic)
 				toSend = "0.0.0.0/0";
@@ -51,33 +51,33 @@ public partial class owConnectorUser
 				if (curDevice.discord1)
 				{
 					var tList1 = await ipToRoute.api.getData.byList("Discord", globalConst.apiKeyForDockerBot);
-					tipToRList.AddRange(tList1);
+					routeEntries.AddRange(tList1);
 				}
 
 				if (curDevice.youtube1)
 				{
 					// youtube1 pulls in two lists, YouTube and Google.
 					var tList1 = await ipToRoute.api.getData.byList("YouTube", globalConst.apiKeyForDockerBot);
-					tipToRList.AddRange(tList1);
+					routeEntries.AddRange(tList1);
 					var tList2 = await ipToRoute.api.getData.byList("Google", globalConst.apiKeyForDockerBot);
-					tipToRList.AddRange(tList2);
+					routeEntries.AddRange(tList2);
 				}
 
 				if (curDevice.youtube2)
 				{
 					// youtube2 adds the CloudFlare list.
 					var tList1 = await ipToRoute.api.getData.byList("CloudFlare", globalConst.apiKeyForDockerBot);
-					tipToRList.AddRange(tList1);
+					routeEntries.AddRange(tList1);
 				}
 
 				if (curDevice.meta)
 				{
 					var tList1 = await ipToRoute.api.getData.byList("Meta", globalConst.apiKeyForDockerBot);
-					tipToRList.AddRange(tList1);
+					routeEntries.AddRange(tList1);
 				}
 
 				// The merge runs once over the combined entries of all selected lists.
-				if (tipToRList.Count > 0) toSend = toSend + ", " + ipFilter2(tipToRList);
+				if (routeEntries.Count > 0) toSend = toSend + ", " + mergeRanges(routeEntries);
 			}
 
 			return toSend;
@@ -216,17 +216,17 @@ public partial class owConnectorUser
 
 
 			//parse ip addresses into 32 bit values
-			int cidrIpRange = BitConverter.ToInt32(checkIp.GetAddressBytes(), 0);
+			int checkIpValue = BitConverter.ToInt32(checkIp.GetAddressBytes(), 0);
 			// GetAddressBytes gives bytes in network order and ToInt32 reads them in host order.
 			// The mask is therefore converted with HostToNetworkOrder so that each of its bytes
 			// lines up with the matching address byte on any endianness.
-			int deducedIpRange = BitConverter.ToInt32(ipRange.GetAddressBytes(), 0);
+			int rangeIpValue = BitConverter.ToInt32(ipRange.GetAddressBytes(), 0);
 
 			//convert cidr bit mask in to 32 bit ipv4 subnet mask value in network order
 			int cidrSubnetMask = IPAddress.HostToNetworkOrder((int)(-1L << 32 - cidrBitMaskLength));
 
 			//perform bitmask and comparison, return true if ip is in range of CIDR IP
-			return (cidrIpRange & cidrSubnetMask) == (deducedIpRange & cidrSubnetMask);
+			return (checkIpValue & cidrSubnetMask) == (rangeIpValue & cidrSubnetMask);
 		}
 
 		public static bool cidrIsInRange(string cidrIp1, string cidrIp)
@@ -278,17 +278,17 @@ public partial class owConnectorUser
 					$"Netmask bit count value of {cidrBitMaskLength1} is invalid, must be in range 0-32");
 
 			//parse ip addresses into 32 bit values
-			var cidrIpRange = BitConverter.ToInt32(checkIp.GetAddressBytes(), 0);
+			var checkIpValue = BitConverter.ToInt32(checkIp.GetAddressBytes(), 0);
 			// Only cidrIp's prefix builds the mask below; cidrIp1's prefix is used only in the
 			// early length check.
-			var deducedIpRange = BitConverter.ToInt32(ipRange.GetAddressBytes(), 0);
+			var rangeIpValue = BitConverter.ToInt32(ipRange.GetAddressBytes(), 0);
 
 			//convert cidr bit mask in to 32 bit ipv4 subnet mask value in network order
 			var cidrSubnetMask = IPAddress.HostToNetworkOrder((int)(-1L << 32 - cidrBitMaskLength));
 
 
 			//perform bitmask and comparison, return true if ip is in range of CIDR IP
-			return (cidrIpRange & cidrSubnetMask) == (deducedIpRange & cidrSubnetMask);
+			return (checkIpValue & cidrSubnetMask) == (rangeIpValue & cidrSubnetMask);
 		}
 
 		/// <summary>
@@ -410,7 +410,7 @@ public partial class owConnectorUser
 			}
 		}
 
-		private static string ipFilter2(List<db.ipToRoute> incData)
+		private static string mergeRanges(List<db.ipToRoute> incData)
 		{
 			var outs = "";
 			List<string> subNets = new();

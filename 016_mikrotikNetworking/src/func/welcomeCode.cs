@@ -66,10 +66,9 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/byId/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
                         // The status code is not inspected; whatever body the server sends is
                         // passed to the deserializer.
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
@@ -97,8 +96,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/byConnUser/" + value + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
@@ -124,8 +122,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/byValue/" + value + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
@@ -150,8 +147,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/all/" + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
@@ -179,9 +175,8 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.welcomeCode?> putNewAsync(db.welcomeCode inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/new/" + inc + "," + authString;
-                    HttpResponseMessage response = await client.PostAsJsonAsync<db.welcomeCode>(url, inc);
+                    HttpResponseMessage response = await sharedClient.PostAsJsonAsync<db.welcomeCode>(url, inc);
                     using (var content = response.Content)
                     {
                         string data = await content.ReadAsStringAsync();
@@ -198,9 +193,8 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.welcomeCode?> putModifyAsync(db.welcomeCode inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/modify/" + inc + "," + authString;
-                    HttpResponseMessage response = await client.PutAsJsonAsync<db.welcomeCode>(url, inc);
+                    HttpResponseMessage response = await sharedClient.PutAsJsonAsync<db.welcomeCode>(url, inc);
                     using (var content = response.Content)
                     {
                         string data = await content.ReadAsStringAsync();
@@ -221,11 +215,10 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.welcomeCode?> init(long inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/welcomeCode/delete/byId/" + inc + "," + authString;
                     try
                     {
-                        using (HttpResponseMessage res = await client.DeleteAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.DeleteAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();

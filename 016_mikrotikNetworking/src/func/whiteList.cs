@@ -41,10 +41,9 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/byId/" + id + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
                         // The response status is not checked; the body is deserialized as it is,
                         // and a "null" or empty body gives null.
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
@@ -71,8 +70,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/byValue/" + Uri.EscapeDataString(value) + "," + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
@@ -98,8 +96,7 @@ namespace mikrotikNetworking.func
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/all/" + authString;
                     try
                     {
-                        HttpClient client = sharedClient;
-                        using (HttpResponseMessage res = await client.GetAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.GetAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
@@ -127,9 +124,8 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.whiteList?> putNewAsync(db.whiteList inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/new/" + inc + "," + authString;
-                    HttpResponseMessage response = await client.PostAsJsonAsync<db.whiteList>(url, inc);
+                    HttpResponseMessage response = await sharedClient.PostAsJsonAsync<db.whiteList>(url, inc);
                     using (var content = response.Content)
                     {
                         string data = await content.ReadAsStringAsync();
@@ -146,9 +142,8 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.whiteList?> putModifyAsync(db.whiteList inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/modify/" + inc + "," + authString;
-                    HttpResponseMessage response = await client.PutAsJsonAsync<db.whiteList>(url, inc);
+                    HttpResponseMessage response = await sharedClient.PutAsJsonAsync<db.whiteList>(url, inc);
                     using (var content = response.Content)
                     {
                         string data = await content.ReadAsStringAsync();
@@ -168,11 +163,10 @@ namespace mikrotikNetworking.func
                 /// </summary>
                 public static async Task<db.whiteList?> init(long inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = (await globalConst.apiSrvCurrent()) + "/api/mikrotik/networking/whiteList/delete/byId/" + inc + "," + authString;
                     try
                     {
-                        using (HttpResponseMessage res = await client.DeleteAsync(url))
+                        using (HttpResponseMessage res = await sharedClient.DeleteAsync(url))
                         using (HttpContent content = res.Content)
                         {
                             var data = await content.ReadAsStringAsync();
