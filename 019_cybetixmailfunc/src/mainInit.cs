@@ -178,7 +178,6 @@ namespace cybetix.mail.func
             var fs = await msgQueryFile.api.getData.byQueryId(tMSG.Id, authString);
             foreach (var f in fs)
             {
-                string? fnmae = f.name;
 
                 // Read the file data
                 System.IO.Stream data = new System.IO.MemoryStream(f.data);

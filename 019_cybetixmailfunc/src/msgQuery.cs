@@ -36,13 +36,12 @@ namespace cybetix.mail.func
                 public static async System.Threading.Tasks.Task<cybetix.mail.db.msgQuery?> byId(long id, string authString)
                 {
                     string apiUrl;
-                    string tst = await globalConst.apiSrvCurrent();
-                    apiUrl = $"{tst}/api/mailService/msgQuery/byId/{id.ToString()},{authString}";
+                    string apiSrv = await globalConst.apiSrvCurrent();
+                    apiUrl = $"{apiSrv}/api/mailService/msgQuery/byId/{id.ToString()},{authString}";
 
                     try
                     {
-                        var httpClient = sharedHttpClient;
-                        using (var res = await httpClient.GetAsync(apiUrl))
+                        using (var res = await sharedHttpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
                             {
@@ -74,13 +73,12 @@ namespace cybetix.mail.func
                 public static async System.Threading.Tasks.Task<cybetix.mail.db.msgQuery?> byValue(string value, string authString)
                 {
                     string apiUrl;
-                    string tst = await globalConst.apiSrvCurrent();
-                    apiUrl = $"{tst}/api/mailService/msgQuery/byValue/{Uri.EscapeDataString(value)},{authString}";
+                    string apiSrv = await globalConst.apiSrvCurrent();
+                    apiUrl = $"{apiSrv}/api/mailService/msgQuery/byValue/{Uri.EscapeDataString(value)},{authString}";
 
                     try
                     {
-                        var httpClient = sharedHttpClient;
-                        using (var res = await httpClient.GetAsync(apiUrl))
+                        using (var res = await sharedHttpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
                             {
@@ -116,8 +114,7 @@ namespace cybetix.mail.func
                     string apiUrl = $"{await globalConst.apiSrvCurrent()}/api/mailService/msgQuery/all/{authString}";
                     try
                     {
-                        var httpClient = sharedHttpClient;
-                        using (var res = await httpClient.GetAsync(apiUrl))
+                        using (var res = await sharedHttpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
                             {
@@ -152,8 +149,7 @@ namespace cybetix.mail.func
                     string apiUrl = $"{await globalConst.apiSrvCurrent()}/api/mailService/msgQuery/allNotSended/{authString}";
                     try
                     {
-                        var httpClient = sharedHttpClient;
-                        using (var res = await httpClient.GetAsync(apiUrl))
+                        using (var res = await sharedHttpClient.GetAsync(apiUrl))
                         {
                             using (var content = res.Content)
                             {
@@ -190,12 +186,11 @@ namespace cybetix.mail.func
                 /// </summary>
                 public static async Task<cybetix.mail.db.msgQuery?> putNewAsync(cybetix.mail.db.msgQuery inc, string authString)
                 {
-                    var client = sharedHttpClient;
                     string apiUrl;
-                    string test = await globalConst.apiSrvCurrent();
-                    apiUrl = $"{test}/api/mailService/msgQuery/new/{inc?.ToString()},{authString}";
+                    string apiSrv = await globalConst.apiSrvCurrent();
+                    apiUrl = $"{apiSrv}/api/mailService/msgQuery/new/{inc?.ToString()},{authString}";
 
-                    HttpResponseMessage res = await client.PostAsJsonAsync($"{apiUrl}", inc);
+                    HttpResponseMessage res = await sharedHttpClient.PostAsJsonAsync(apiUrl, inc);
                     if (!res.IsSuccessStatusCode)
                         return null;
 
@@ -217,12 +212,11 @@ namespace cybetix.mail.func
                 /// </summary>
                 public static async Task<cybetix.mail.db.msgQuery?> putModifyAsync(cybetix.mail.db.msgQuery inc, string authString)
                 {
-                    var client = sharedHttpClient;
                     string apiUrl;
-                    string test = await globalConst.apiSrvCurrent();
-                    apiUrl = $"{test}/api/mailService/msgQuery/modify/{inc?.ToString()},{authString}";
+                    string apiSrv = await globalConst.apiSrvCurrent();
+                    apiUrl = $"{apiSrv}/api/mailService/msgQuery/modify/{inc?.ToString()},{authString}";
 
-                    HttpResponseMessage res = await client.PutAsJsonAsync($"{apiUrl}", inc);
+                    HttpResponseMessage res = await sharedHttpClient.PutAsJsonAsync(apiUrl, inc);
                     if (!res.IsSuccessStatusCode)
                         return null;
                     using (var content = res.Content)

@@ -139,11 +139,11 @@ public class fileToLoad
    }
 public class func
         {
-           public static void initNew(byte[] incData, Int64 intMsgQueryId,  string incFileName, out cybetix.mail.db.msgQueryFile outItem)
+           public static void initNew(byte[] incData, Int64 incMsgQueryId,  string incFileName, out cybetix.mail.db.msgQueryFile outItem)
            {
             outItem = null;
             cybetix.mail.db.msgQueryFile thisItem = new cybetix.mail.db.msgQueryFile{
-                data = incData, msgQueryId = intMsgQueryId, name = incFileName, timeStamp = DateTime.Now
+                data = incData, msgQueryId = incMsgQueryId, name = incFileName, timeStamp = DateTime.Now
             };
                cybetix.mail.func.msgQueryFile.add.init(thisItem, out outItem);
 
@@ -159,12 +159,12 @@ public class func
                 ctx.SaveChanges();
 
             }
-            public static void init(cybetix.mail.db.msgQueryFile inc, out cybetix.mail.db.msgQueryFile outSample)
+            public static void init(cybetix.mail.db.msgQueryFile inc, out cybetix.mail.db.msgQueryFile outItem)
             {
                 model ctx = new model();
                 ctx.msgQueryFiles.Add(inc);
                 ctx.SaveChanges();
-                outSample = inc;
+                outItem = inc;
 
             }
             public static async Task<cybetix.mail.db.msgQueryFile> initAsync(cybetix.mail.db.msgQueryFile inc)

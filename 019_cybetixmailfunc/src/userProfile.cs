@@ -21,9 +21,8 @@ namespace cybetix.mail.func
 
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = sharedClient;
 
-                        using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         res.EnsureSuccessStatusCode();
                         using HttpContent content = res.Content;
 
@@ -48,9 +47,8 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/all/" + authString;
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = sharedClient;
 
-                        using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         using HttpContent content = res.Content;
 
                         string data = await content.ReadAsStringAsync();
@@ -74,9 +72,8 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/take100/" + authString;
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = sharedClient;
 
-                        using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         using HttpContent content = res.Content;
 
                         string data = await content.ReadAsStringAsync();
@@ -102,9 +99,8 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent() + "/api/mailService/userProfile/all/byManOrder/" + value + "," + authString;
                     try
                     {
-                        System.Net.Http.HttpClient httpClient = sharedClient;
 
-                        using HttpResponseMessage res = await httpClient.GetAsync(url);
+                        using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         using HttpContent content = res.Content;
 
                         string data = await content.ReadAsStringAsync();
@@ -130,10 +126,9 @@ namespace cybetix.mail.func
             {
                 public static async Task<cybetix.mail.db.userProfile> putNewAsync(cybetix.mail.db.userProfile inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/new/" + (inc?.ToString()) + "," + authString;
 
-                    HttpResponseMessage res = await client.PostAsJsonAsync(url, inc);
+                    HttpResponseMessage res = await sharedClient.PostAsJsonAsync(url, inc);
                     using HttpContent content = res.Content;
                     string data = await content.ReadAsStringAsync();
                     if (data != null)
@@ -144,10 +139,9 @@ namespace cybetix.mail.func
                 }
                 public static async Task<cybetix.mail.db.userProfile> putModifyAsync(cybetix.mail.db.userProfile inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url =  await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/modify/" + (inc?.ToString()) + "," + authString;
 
-                    HttpResponseMessage res = await client.PutAsJsonAsync(url, inc);
+                    HttpResponseMessage res = await sharedClient.PutAsJsonAsync(url, inc);
                     using HttpContent content = res.Content;
                     string data = await content.ReadAsStringAsync();
                     if (data != null)
@@ -164,12 +158,11 @@ namespace cybetix.mail.func
 
                 public static async Task<cybetix.mail.db.userProfile> init(Int64 inc, string authString)
                 {
-                    HttpClient client = sharedClient;
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/delete/byId/" + inc + "," + authString;
 
                     try
                     {
-                        using HttpResponseMessage res = await client.DeleteAsync(url);
+                        using HttpResponseMessage res = await sharedClient.DeleteAsync(url);
                         using HttpContent content = res.Content;
                         string data = await content.ReadAsStringAsync();
                         if (data != null)
