@@ -32,7 +32,6 @@ namespace cybetix.client.func
 					// The id and the auth token share the last path segment, joined by a comma.
 					try
 					{
-
 						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{
@@ -69,7 +68,6 @@ namespace cybetix.client.func
 					// the body is read as a JSON array.
 					try
 					{
-
 						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{
@@ -101,7 +99,6 @@ namespace cybetix.client.func
 					string INC = $"{await pLib.globalConst.apiSrvCurrent(true) }/api/client/workGroup/all/byClientUserId/{id},{authString}";
 					try
 					{
-
 						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{
@@ -135,7 +132,6 @@ namespace cybetix.client.func
 					// Lists the groups for one client id; a failure yields null as above.
 					try
 					{
-
 						using (HttpResponseMessage res = await sharedClient.GetAsync(INC))
 						using (HttpContent content = res.Content)
 						{

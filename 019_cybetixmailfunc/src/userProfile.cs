@@ -21,7 +21,6 @@ namespace cybetix.mail.func
 
                     try
                     {
-
                         using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         res.EnsureSuccessStatusCode();
                         using HttpContent content = res.Content;
@@ -47,7 +46,6 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/all/" + authString;
                     try
                     {
-
                         using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         using HttpContent content = res.Content;
 
@@ -72,7 +70,6 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent()  + "/api/mailService/userProfile/take100/" + authString;
                     try
                     {
-
                         using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         using HttpContent content = res.Content;
 
@@ -99,7 +96,6 @@ namespace cybetix.mail.func
                     string url = await globalConst.apiSrvCurrent() + "/api/mailService/userProfile/all/byManOrder/" + value + "," + authString;
                     try
                     {
-
                         using HttpResponseMessage res = await sharedClient.GetAsync(url);
                         using HttpContent content = res.Content;
 
