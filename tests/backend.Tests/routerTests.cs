@@ -122,7 +122,7 @@ public class routerTests : IClassFixture<apiFixture>, IDisposable
 
         api.write.newCRT(con, "client1");
         api.write.signCRT(con, "client1", 1);
-        has(api.read.getCRTs(con), "=name=client1", "=ca=ca");
+        has(api.read.getCRTs(con), "=name=client1", "=key-size=2048", "=ca=ca");
 
         api.write.user.AddUser(con, "viewer", "view-pass", "full");
         Assert.True(new connect("127.0.0.1", router.port).Login("viewer", "view-pass"));

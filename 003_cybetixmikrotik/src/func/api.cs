@@ -703,7 +703,7 @@ namespace cybetix.mikrotik.func
                     System.Console.WriteLine(str);
             }
             /// <summary>
-            /// Adds a certificate valid for 365 days with a 1024-bit key for TLS client use.
+            /// Adds a certificate valid for 365 days with a 2048-bit key for TLS client use.
             /// Country, locality, organization and unit are fixed constants; only crtName varies,
             /// and it is used as both common-name and name. The certificate is only created here;
             /// signCRT and exportCRT act on it afterwards by crtId.
@@ -719,7 +719,7 @@ namespace cybetix.mikrotik.func
                 incConnection.Send("=organization=Northwind Telecom");
                 incConnection.Send("=unit=Users");
                 incConnection.Send("=key-usage=tls-client");
-                incConnection.Send("=key-size=1024", true);
+                incConnection.Send("=key-size=2048", true);
 
                 foreach (string str in incConnection.Read())
                     System.Console.WriteLine(str);
