@@ -324,7 +324,7 @@ namespace cybetix.mikrotik
         public static async Task<connect?> connectToMikrotik(device device, string authStr)
         {
             connect? con = new connect(device.ip, device.apiPort);
-            if (conEnebled)
+            if (con.stream != null)
             {
                 if (!con.Login(ow_mikrotik_api_user, ow_mikrotik_api_password))
                 {
@@ -340,7 +340,7 @@ namespace cybetix.mikrotik
         public static async Task<connect?> connectToMikrotik(string ip, int apiPort, string login, string password, string authStr)
         {
             connect? con = new connect(ip, apiPort);
-            if (conEnebled)
+            if (con.stream != null)
             {
                 if (!con.Login(login, password))
                 {
