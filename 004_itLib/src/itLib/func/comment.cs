@@ -357,11 +357,12 @@ public class comment
                         byte[] convertedMailBody = GetBytes(message);
                         var subject = "Новый комментарий в назначенной вам заявке номер: " + tempTicket.Id.ToString() + ".";
                         // The queue entry's userId is the comment author's client user Id, found
-                        // by the lower-cased e-mail. It stays 1 when the comment has no e-mail.
+                        // by the lower-cased e-mail. It stays 1 when the comment has no e-mail or
+                        // that e-mail matches no client user.
                         Int64 userId = 1;
                         if(tComment.email != "" && tComment.email != null)
                         {
-                            userId = (await cybetix.client.func.clientUser.api.getData.byEmail(tComment.email.ToLower(), authStr)).Id;
+                            userId = (await cybetix.client.func.clientUser.api.getData.byEmail(tComment.email.ToLower(), authStr))?.Id ?? 1;
                         }
                         // The entry is queued with sended false and both timestamps set to now. Of
                         // the three sendBy flags, only sendByITSystem is true.
