@@ -32,8 +32,8 @@ namespace cybetix.client.func {
                     userPrincipal.Save();
                 }
             }
-            public static void init(long incId, string adDomainName, string adDomainSrv, string adDomainAdminName, string adDomainAdminPassword, string authString) {
-                clientSetting.api.putData.putNew(new db.clientSetting() {
+            public static Task init(long incId, string adDomainName, string adDomainSrv, string adDomainAdminName, string adDomainAdminPassword, string authString) {
+                return clientSetting.api.putData.putNew(new db.clientSetting() {
                     adDomainName = adDomainName, 
                     adDomainSrv = adDomainSrv, 
                     adDomainAdminName = adDomainAdminName, 
@@ -83,7 +83,7 @@ namespace cybetix.client.func {
                 /// <summary>
                 /// Добавление настроек о новом пользователе API
                 /// </summary>
-                public static async void putNew(db.clientSetting inc, string authString) {
+                public static async Task putNew(db.clientSetting inc, string authString) {
                     try {
                         using HttpClient client = new();
                         string url;
@@ -94,7 +94,7 @@ namespace cybetix.client.func {
                         Console.WriteLine(ex);
                     }
                 }
-                public static async void putModify(db.clientSetting inc, string authString) {
+                public static async Task putModify(db.clientSetting inc, string authString) {
                     try {
                         using HttpClient client = new();
                         string url;

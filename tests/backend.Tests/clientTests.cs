@@ -90,11 +90,11 @@ public class clientTests : IClassFixture<apiFixture>
     {
         var c = await client.add(new cybetix.client.db.client { name = "Settings client" });
 
-        clientSetting.func.init(c.Id, "corp.example", "dc1", "admin", "pw", key);
-        var stored = await until(() => clientSetting.api.getData.byId(c.Id, key), s => s.Id != 0);
+        await clientSetting.func.init(c.Id, "corp.example", "dc1", "admin", "pw", key);
+        var stored = await clientSetting.api.getData.byId(c.Id, key);
         stored.adDomainSrv = "dc2";
-        clientSetting.api.putData.putModify(stored, key);
-        stored = await until(() => clientSetting.load.byIdAsync(c.Id), s => s?.adDomainSrv == "dc2");
+        await clientSetting.api.putData.putModify(stored, key);
+        stored = await clientSetting.load.byIdAsync(c.Id);
         cybetix.auth.currentUserWebApiAuthString = key;
         var items = await clientSetting.comboBoxs.allData(new List<cybetix.client.db.clientSetting> { stored });
         clientSetting.func.createDomainUser("admin", "pw", "corp.example", "p.ivanov@corp.example", "OU=Users", "p.ivanov", "Secret1", "Иванов", "Пётр");
