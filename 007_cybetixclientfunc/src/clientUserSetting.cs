@@ -23,26 +23,34 @@ namespace cybetix.client.func
                 Thread myThread = new Thread(async () =>
                 {
                     Thread.CurrentThread.IsBackground = true;
-                    List<db.clientUserSettings> clientUserSettings = await clientUserSetting.api.getData.all(auth.currentUserWebApiAuthString);
-                    foreach (var item in clientUserSettings)
+                    try
                     {
-                        if (item.authStr is null || item.authStr == "")
+                        List<db.clientUserSettings> clientUserSettings = await clientUserSetting.api.getData.all(auth.currentUserWebApiAuthString);
+                        foreach (var item in clientUserSettings)
                         {
-                            var authStr = await authStrGen();
-                            item.authStr = authStr;
-                            await clientUserSetting.api.putData.putModifyAsync(item, auth.currentUserWebApiAuthString);
-                        }
-                        else
-                        {
-                            var clientUserTemp = await clientUser.api.getData.forAuth(item.authStr);
-                            if (clientUserTemp is null)
+                            if (item.authStr is null || item.authStr == "")
                             {
                                 var authStr = await authStrGen();
                                 item.authStr = authStr;
                                 await clientUserSetting.api.putData.putModifyAsync(item, auth.currentUserWebApiAuthString);
                             }
-                        }
+                            else
+                            {
+                                var clientUserTemp = await clientUser.api.getData.forAuth(item.authStr);
+                                if (clientUserTemp is null)
+                                {
+                                    var authStr = await authStrGen();
+                                    item.authStr = authStr;
+                                    await clientUserSetting.api.putData.putModifyAsync(item, auth.currentUserWebApiAuthString);
+                                }
+                            }
 
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("Exception Hit------------");
+                        Console.WriteLine(ex);
                     }
                 });
                 myThread.Start();
@@ -75,7 +83,7 @@ namespace cybetix.client.func
                 string generatedAuthCode = passwordGenerator.GeneratePassword(digits: false, lowerCase: false, upperCase: true, specialSymbols: false, size: 6);
                 var user = await clientUserSetting.api.getData.byTGMode(generatedAuthCode);
                 System.Threading.Thread.Sleep(100);
-                if (user.Id == 0)
+                if (user == null || user.Id == 0)
                 {
                     tCUS.telegramAuthCode = generatedAuthCode;
                     tCUS = await clientUserSetting.api.putData.putModifyAsync(tCUS, pLib.globalConst.apiKeyForDockerBot);
