@@ -40,10 +40,9 @@ namespace cybetix.client.func
                         {
                             using (var content = response.Content)
                             {
-                                // The body is read regardless of the HTTP status code, so an error
-                                // reply is also handed to the deserializer.
+                                // An error reply is not handed to the deserializer: it gives null.
                                 var result = await content.ReadAsStringAsync();
-                                if (result != null)
+                                if (response.IsSuccessStatusCode && result != null)
                                 {
                                     return JsonConvert.DeserializeObject<cybetix.client.db.workGroupTeam>(result);
                                 }
