@@ -91,10 +91,10 @@ namespace cybetix.programs.func
             public class putData
             {
                 /// <summary>
-                /// Returns void, so callers get no reply, status or exception from the post; a
+                /// Callers get no reply, status or exception from the post, only its completion; a
                 /// failure is only written to the console.
                 /// </summary>
-                public static async void putNew(cybetix.programs.db.ftpRoute inc,string authString)
+                public static async Task putNew(cybetix.programs.db.ftpRoute inc,string authString)
                 {
                     try
                     {

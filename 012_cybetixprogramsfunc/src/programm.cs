@@ -184,7 +184,7 @@ namespace cybetix.programs.func
             /// </summary>
             public class putData
             {
-                public static async void putNew(db.programm inc, string authString)
+                public static async Task putNew(db.programm inc, string authString)
                 {
                     try
                     {

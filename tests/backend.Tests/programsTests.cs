@@ -15,8 +15,8 @@ public class programsTests : IClassFixture<apiFixture>
     [Fact]
     public async Task Programs_go_through_the_API_and_the_database_and_fill_the_drop_down()
     {
-        programm.api.putData.putNew(new cybetix.programs.db.programm { name = "Zeta", folder = "zeta", process = "zeta.exe" }, key);
-        var zeta = await clientTests.until(() => programm.api.getData.byName("Zeta", key), p => p.Id != 0);
+        await programm.api.putData.putNew(new cybetix.programs.db.programm { name = "Zeta", folder = "zeta", process = "zeta.exe" }, key);
+        var zeta = await programm.api.getData.byName("Zeta", key);
         await programm.Add(new cybetix.programs.db.programm { name = "Alpha", folder = "alpha", process = "alpha.exe" });
         var alpha = await programm.load.byNameAsync("Alpha");
 
@@ -95,8 +95,8 @@ public class programsTests : IClassFixture<apiFixture>
     [Fact]
     public async Task File_server_routes_go_through_the_API_and_the_database()
     {
-        ftpRoute.api.putData.putNew(new cybetix.programs.db.ftpRoute { ip = "127.0.0.1", port = "21", login = "put", password = "p" }, key);
-        var put = await clientTests.until(async () => (await ftpRoute.api.getData.all(key)).FirstOrDefault(r => r.login == "put"), r => r != null);
+        await ftpRoute.api.putData.putNew(new cybetix.programs.db.ftpRoute { ip = "127.0.0.1", port = "21", login = "put", password = "p" }, key);
+        var put = (await ftpRoute.api.getData.all(key)).Single(r => r.login == "put");
         await ftpRoute.Add(new cybetix.programs.db.ftpRoute { ip = "127.0.0.1", port = "2121", login = "added", password = "p" });
         var added = (await ftpRoute.load.allAsync()).Single(r => r.login == "added");
 
