@@ -110,7 +110,7 @@ public class telegramTests : IClassFixture<telegramFixture>, IClassFixture<apiFi
                 (command[1], reply[0], pelvoroWoWHelper.keyboards._default.order),
                 (command[2], reply[1], pelvoroWoWHelper.keyboards._default.orderProof),
                 (command[3], reply[2], pelvoroWoWHelper.keyboards._default.orderCancel),
-                (command[4], reply[2], pelvoroWoWHelper.keyboards._default.orderCancel),
+                (command[4], reply[3], pelvoroWoWHelper.keyboards._default.start),
                 (command[5], reply[4], pelvoroWoWHelper.keyboards._default.orderGame),
                 (command[7], reply[5], pelvoroWoWHelper.keyboards._default.orderGameProof),
                 (command[8], reply[6], pelvoroWoWHelper.keyboards._default.orderGameProof),

@@ -116,7 +116,7 @@ namespace telegramLib.func.bots
                 });
 
                 /// <summary>
-                /// Sent after both confirming and cancelling an order.
+                /// Sent after confirming an order.
                 /// </summary>
                 public static ReplyKeyboardMarkup orderCancel = new(new[]
                 {
@@ -226,10 +226,10 @@ namespace telegramLib.func.bots
             }
             else if (incMessageText == pelvoroWoWHelper.commands._default[4])
             {
-                // Cancelling sends the same accepted text and keyboard as confirming.
+                // Cancelling goes back to the main menu with the greeting.
                 await msgSend.txt(botClient, cancellationToken,
-                    pelvoroWoWHelper.keyboards._default.orderCancel,
-                    pelvoroWoWHelper.commands.msgsToSend[2],
+                    pelvoroWoWHelper.keyboards._default.start,
+                    pelvoroWoWHelper.commands.msgsToSend[3],
                     incChatId
                     );
             }
