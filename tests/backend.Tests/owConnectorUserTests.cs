@@ -63,8 +63,7 @@ public class owConnectorUserTests : IClassFixture<apiFixture>
     {
         await stored("filterOther", "10.6.0.0/16");
         await stored("filterTo", "10.5.0.1");
-        // ipFilter's one caller, routeIPFinder2, is async void and fills a fixed list, so the test
-        // calls it directly.
+        // ipFilter's one caller, routeIPFinder2, fills a fixed list, so the test calls it directly.
         await (Task)typeof(owConnectorUser.func).GetMethod("ipFilter", BindingFlags.NonPublic | BindingFlags.Static)
             .Invoke(null, ["10.4.0.0/16, 10.4.1.0/24, 10.4.1.9, 10.5.0.1", "filterTo"]);
         Assert.Equal(new[] { "10.4.0.0/16", "10.5.0.1" },

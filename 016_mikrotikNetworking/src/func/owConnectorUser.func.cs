@@ -21,9 +21,9 @@ public partial class owConnectorUser
 	{
 		/// <summary>
 		/// Seeds the "Meta" list: it passes a fixed set of single addresses and ranges, separated
-		/// by comma and space, to ipFilter. Being async void, it gives the caller no task to await.
+		/// by comma and space, to ipFilter.
 		/// </summary>
-		public static async void routeIPFinder2()
+		public static async Task routeIPFinder2()
 		{
 			await ipFilter("157.240.253.174, 157.240.253.172, 157.240.253.167, 157.240.253.63, 157.240.253.32, 157.240.252.174, 157.240.252.172, 157.240.252.167, 157.240.252.63, 157.240.252.38," +
 						   " 213.102.128.0/24, 204.15.20.0/22, 199.201.0.0/16, 185.89.0.0/16, 185.60.0.0/16, 179.60.0.0/16, 173.252.0.0/16, 164.163.191.64/26, 163.114.0.0/16," +
