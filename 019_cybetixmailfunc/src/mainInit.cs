@@ -86,7 +86,7 @@ namespace cybetix.mail.func
 
         /// <summary>
         /// Uses the same domain table, but returns null for unknown domains without recording
-        /// anything, and gives the tech.example domain its own host and port.
+        /// anything, and gives the tech.example domain its own host.
         /// </summary>
         public static MailKit.Net.Imap.ImapClient? initImapConnect(string incUserProfileEmail, string incUserProfilePassword)
         {
@@ -108,7 +108,7 @@ namespace cybetix.mail.func
                     connect(imapClient, "imap.mail.ru", 993);
                     break;
                 case "tech.example":
-                    connect(imapClient, "mail.tech.example", 995);
+                    connect(imapClient, "mail.tech.example", 993);
                     break;
                 default:
                     imapClient.Dispose();
