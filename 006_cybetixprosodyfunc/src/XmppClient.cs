@@ -324,8 +324,8 @@ public class XmppClient
                     if (IqStanza(currentData, id) is string stanza && _replies.TryRemove(id, out _))
                         reply.TrySetResult(stanza);
 
-                // Очищаем буфер если он слишком большой
-                if (xmlBuffer.Length > 8192)
+                // Очищаем буфер если он слишком большой и ни один ответ не ждёт
+                if (xmlBuffer.Length > 8192 && _replies.IsEmpty)
                 {
                     xmlBuffer.Remove(0, xmlBuffer.Length - 4096);
                 }

@@ -12,7 +12,7 @@ public class prosodyFixture : IDisposable
 {
     public readonly int port = settings.freePort(), tlsPort = settings.freePort();
     public readonly string dir = Path.Combine(Path.GetTempPath(), "prosody-" + Guid.NewGuid().ToString("N"));
-    public static readonly (string user, string password)[] accounts = { ("alice", "alice-pw"), ("bob", "bob-pw") };
+    public static readonly (string user, string password)[] accounts = { ("alice", "alice-pw"), ("bob", "bob-pw"), ("dave", "dave-pw") };
     readonly int pid;
 
     public prosodyFixture()

@@ -100,6 +100,16 @@ public class xmppClientTests : IClassFixture<prosodyFixture>
     }
 
     [Fact]
+    public async Task RequestRoster_reads_a_roster_longer_than_the_receive_buffer()
+    {
+        var dave = await connect("dave", "dave-pw");
+        for (int i = 0; i < 400; i++)
+            Assert.True(await dave.AddContactAsync($"contact{i}@localhost"));
+        Assert.Equal(400, (await dave.RequestRoster().WaitAsync(wait)).Count);
+        dave.Disconnect();
+    }
+
+    [Fact]
     public async Task RequestRoster_on_a_connected_client_raises_no_error()
     {
         var alice = await connect("alice", "alice-pw");
