@@ -358,7 +358,7 @@ public class comment
                         var subject = "Новый комментарий в назначенной вам заявке номер: " + tempTicket.Id.ToString() + ".";
                         // The queue entry's userId is the comment author's client user Id, found
                         // by the lower-cased e-mail. It stays 1 when the comment has no e-mail or
-                        // that e-mail matches no client user.
+                        // the lookup gives null.
                         Int64 userId = 1;
                         if(tComment.email != "" && tComment.email != null)
                         {
