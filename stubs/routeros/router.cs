@@ -115,7 +115,7 @@ public class router : IDisposable
     {
         string command = sentence[0];
         var words = new OrderedDictionary<string, string>();
-        foreach (string w in sentence.Skip(1).Where(w => w.StartsWith("=") && w.IndexOf('=', 1) > 0))
+        foreach (string w in sentence.Skip(1).Where(w => (w.StartsWith("=") || w.StartsWith("?")) && w.IndexOf('=', 1) > 0))
             words[w.Substring(1, w.IndexOf('=', 1) - 1)] = w.Substring(w.IndexOf('=', 1) + 1);
 
         if (command == "/login")
@@ -138,18 +138,19 @@ public class router : IDisposable
         string menu = slash > 0 ? command.Substring(0, slash) : "", verb = command.Substring(slash + 1);
         if (!menus.TryGetValue(menu, out var rows)) return trap("no such command prefix");
 
-        // An item is chosen by numbers, number or .id: its .id, its position in the print, its
-        // name or its mac-address.
+        // An item is chosen by numbers, number or .id: its .id, its position in the print or its
+        // name.
         string sel = words.GetValueOrDefault("numbers") ?? words.GetValueOrDefault("number") ?? words.GetValueOrDefault(".id");
         foreach (string k in new[] { "numbers", "number", ".id" }) words.Remove(k);
         var chosen = single.Contains(menu) ? rows.ToList() : rows.Where((r, i) => sel == i.ToString()
-            || new[] { ".id", "name", "mac-address" }.Any(k => r.GetValueOrDefault(k) == sel)).ToList();
+            || new[] { ".id", "name" }.Any(k => r.GetValueOrDefault(k) == sel)).ToList();
 
         var reply = new List<string[]>();
         switch (verb)
         {
             case "print":
-                // Words with a value filter the rows; words without one (e.g. "=stats=") are flags.
+                // Words and "?" queries with a value filter the rows; words without one (e.g.
+                // "=stats=") are flags.
                 foreach (var r in rows.Where(r => words.All(w => w.Value == "" || r.GetValueOrDefault(w.Key) == w.Value)))
                     reply.Add(row(r));
                 break;

@@ -114,10 +114,11 @@ public class routerTests : IClassFixture<apiFixture>, IDisposable
 
         api.write.wireguard.server.add(con, "wg1", "13232");
         api.write.newWireGuardPeer(con, "wg1", "peer2-key", "10.9.0.3/32", "peer2");
+        api.write.editWireGuardPeer(con, "wg1", "peer2-key", "10.9.0.4/32", "peer2");
         api.write.removeWireGuardPeer(con, "0");
         has(api.read.wireguard.server.get(con), "=name=wg1=listen-port=13232");
         var peers = api.read.getWireGuardPeersList(con);
-        has(peers, "=interface=wg1=public-key=peer2-key=allowed-address=10.9.0.3/32=comment=peer2");
+        has(peers, "=interface=wg1=public-key=peer2-key=allowed-address=10.9.0.4/32=comment=peer2");
         Assert.DoesNotContain(peers, line => line.Contains("peer1"));
 
         api.write.newCRT(con, "client1");

@@ -782,12 +782,17 @@ namespace cybetix.mikrotik.func
                     System.Console.WriteLine(str);
             }
             /// <summary>
-            /// Sends the same four attribute words as newWireGuardPeer, under the edit command
-            /// instead of add.
+            /// Finds the peer by its public key and sets the same four attribute words as
+            /// newWireGuardPeer on it.
             /// </summary>
             static public void editWireGuardPeer(connect incConnection, string incWGInstance, string incPeerPubKey, string incAllowedIPs, string comment)
             {
-                incConnection.Send("/interface/wireguard/peers/edit");
+                incConnection.Send("/interface/wireguard/peers/print");
+                incConnection.Send("?public-key=" + incPeerPubKey, true);
+                string id = incConnection.Read().FirstOrDefault(line => line.StartsWith("!re"))?.Split("=.id=")[1].Split('=')[0];
+
+                incConnection.Send("/interface/wireguard/peers/set");
+                incConnection.Send("=.id=" + id);
                 incConnection.Send("=interface=" + incWGInstance);
                 incConnection.Send("=public-key=" + incPeerPubKey);
                 incConnection.Send("=allowed-address=" + incAllowedIPs);
@@ -1360,13 +1365,16 @@ namespace cybetix.mikrotik.func
                 }
 
                 /// <summary>
-                /// Removes a registration-table entry, sending the caller's string unchanged as the
-                /// .id value.
+                /// Finds the registration-table entry of the MAC and removes it by its .id.
                 /// </summary>
                 public static void KickStation(connect connection, string macAddress)
                 {
+                    connection.Send("/caps-man/registration-table/print");
+                    connection.Send("?mac-address=" + macAddress, true);
+                    string id = connection.Read().FirstOrDefault(line => line.StartsWith("!re"))?.Split("=.id=")[1].Split('=')[0];
+
                     connection.Send("/caps-man/registration-table/remove");
-                    connection.Send("=.id=" + macAddress, true);
+                    connection.Send("=.id=" + id, true);
                     connection.Read();
                 }
 
