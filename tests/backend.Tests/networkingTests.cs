@@ -47,6 +47,7 @@ public class networkingTests : IClassFixture<apiFixture>
 
         var active = await grayList.add.initAsync(new ndb.grayList { value = "192.0.2.10", dtAdded = DateTime.Now, raiting = 3 });
         var disabled = await grayList.api.putData.putNewAsync(new ndb.grayList { value = "192.0.2.11", dtAdded = DateTime.Now, disabled = true }, "auth");
+        Assert.Null(await grayList.api.putData.putNewAsync(disabled, "auth"));
         var actives = await grayList.api.getData.allActive("auth");
         Assert.Contains(actives, g => g.Id == active.Id);
         Assert.DoesNotContain(actives, g => g.Id == disabled.Id);
@@ -85,6 +86,8 @@ public class networkingTests : IClassFixture<apiFixture>
         var link = await localNetworkToDevice.add.initAsync(new ndb.localNetworkToDevice { localNetworkId = net.Id, deviceId = 9502, portId = 4 });
         Assert.Equal(link.Id, (await localNetworkToDevice.api.getData.byParams(net.Id, 4, "auth")).Id);
         Assert.Equal(link.Id, Assert.Single(await localNetworkToDevice.api.getData.byLocalNetworkId(net.Id, "auth")).Id);
+        localNetworkToDevice.add.init(new ndb.localNetworkToDevice { localNetwork = net, deviceId = 9503, portId = 6 });
+        Assert.Equal(2, (await localNetworkToDevice.api.getData.byLocalNetworkId(net.Id, "auth")).Count);
 
         var end = await outEndPoint.add.initAsync(new ndb.outEndPoint { gw = "198.51.100.1", address = "198.51.100.2/30", network = "198.51.100.0", netmask = "30", clientId = 9501, deviceId = 9502, portId = 5 });
         end.gw = "198.51.100.3";

@@ -174,8 +174,9 @@ public class grayList
         {
             /// <summary>
             /// Posts the entry as a JSON body and returns the server's reply parsed as a new
-            /// object, not inc itself. Unlike the getData methods there is no try/catch, so network
-            /// and parse errors reach the caller. The {inc} in the URL is inc.ToString().
+            /// object, not inc itself, or null when the server answers with an error status. Unlike
+            /// the getData methods there is no try/catch, so network and parse errors reach the
+            /// caller. The {inc} in the URL is inc.ToString().
             /// </summary>
             public static async Task<db.grayList?> putNewAsync(db.grayList inc, string authString)
             {
@@ -189,7 +190,7 @@ public class grayList
                 using (HttpContent content = response.Content)
                 {
                     string data = await content.ReadAsStringAsync();
-                    if (data != null)
+                    if (response.IsSuccessStatusCode && data != null)
                     {
                         db.grayList? ret = JsonConvert.DeserializeObject<db.grayList>(data);
                         return ret;
@@ -211,7 +212,7 @@ public class grayList
                 using (HttpContent content = response.Content)
                 {
                     string data = await content.ReadAsStringAsync();
-                    if (data != null)
+                    if (response.IsSuccessStatusCode && data != null)
                     {
                         db.grayList? ret = JsonConvert.DeserializeObject<db.grayList>(data);
                         return ret;

@@ -201,11 +201,13 @@ namespace mikrotikNetworking.func
             public static db.localNetworkToDevice init(db.localNetworkToDevice inc)
             {
                 // Adding through the collection initializer marks inc and every untracked entity
-                // reachable from it as Added, including a localNetwork set on inc.
+                // reachable from it as Added; a localNetwork set on inc that is already stored is
+                // then marked Unchanged, so only the link is inserted.
                 var ctx = new model
                 {
                     localNetworkToDevices = { inc }
                 };
+                if (inc.localNetwork?.Id > 0) ctx.Entry(inc.localNetwork).State = EntityState.Unchanged;
                 // Inserts every Added entity and copies store-generated values back onto inc
                 // before it is returned.
                 ctx.SaveChanges();
