@@ -336,7 +336,8 @@ public class clientUser
         public class putData    
         {
             /// <summary>
-            /// Creates a user remotely by POSTing inc and returns the record the server sends back.
+            /// Creates a user remotely by POSTing inc and returns the record the server sends back,
+            /// or null when the server answers with an error status.
             /// Unlike getData there is no try/catch, so network errors and unparseable bodies throw
             /// to the caller instead of giving null.
             /// </summary>
@@ -352,10 +353,9 @@ public class clientUser
                 var response = await client.PostAsJsonAsync(url, inc);
                 using var content = response.Content;
                 var data = await content.ReadAsStringAsync();
-                if (data != null)
+                // An error reply is not handed to the deserializer: it gives null.
+                if (response.IsSuccessStatusCode && data != null)
                 {
-                    // The status code is not checked, so an error reply whose body parses as an
-                    // object still comes back as a record.
                     var responseItem = JsonConvert.DeserializeObject<cybetix.client.db.clientUser>(data);
                     return responseItem;
                 }

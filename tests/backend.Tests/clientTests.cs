@@ -46,6 +46,7 @@ public class clientTests : IClassFixture<apiFixture>
         {
             email = "off@company.example", fio = "Off", clientId = user.clientId, password = "", password1 = "x", disabled = true, telegramName = 555
         }, key);
+        Assert.Null(await clientUser.api.putData.putNewAsync(other, key));
 
         Assert.Equal(2, (await clientUser.api.getData.byClientId(user.clientId, key)).Count);
         Assert.Equal(user.Id, Assert.Single(await clientUser.api.getData.byClientIdEnabled(user.clientId, key)).Id);
